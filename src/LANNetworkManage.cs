@@ -1,0 +1,323 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+
+/// <summary>
+/// This is a process-wide singleton for raw TCP LAN play on port 12500. One side acts as host and
+/// the other connects as client. Each message is framed as a 2-byte length followed by a ByteBuffer
+/// payload.
+/// </summary>
+public class LANNetworkManage
+{
+
+    private static LANNetworkManage instance = null;
+    private static readonly object syncRoot = new object();
+
+    private bool isConnected;
+    private float flowedime;
+
+    private string currentIp;
+    private Thread serverThread;
+    private Thread clientThread;
+    private Thread serverMessageThread;
+    private Socket serverSocket;
+    private Socket clientSocket;
+    private Socket serverMessageSocket;
+    private Socket clientMessageSocket;
+
+    private bool isFresh = true;
+
+    /// <summary>
+    /// The lock prevents two threads from creating separate instances at the same time.
+    /// </summary>
+    public static LANNetworkManage GetInstance()
+    {
+        lock (syncRoot)
+        {
+            if (instance == null)
+            {
+                instance = new LANNetworkManage();
+            }
+        }
+        return instance;
+
+    }
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+
+    }
+
+    public void CreateHostWithName(string ipAddress)
+    {
+        IPAddress iPAddress = IPAddress.Parse(ipAddress);
+        // The port must match the one used in ConnectToHost.
+        IPEndPoint iPEndPoint = new IPEndPoint(iPAddress, 12500);
+        serverSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+        serverSocket.Bind(iPEndPoint);
+        // The backlog is 2. The game expects only a single opponent.
+        serverSocket.Listen(2);
+        Debug.Log("启动监听" + serverSocket.LocalEndPoint.ToString() + "成功");
+        serverThread = new Thread(ClientConnectListen);
+        // Background threads do not keep the process alive when the application quits.
+        serverThread.IsBackground = true;
+        serverThread.Start();
+    }
+
+    /// <summary>
+    /// This runs on a worker thread and blocks in Accept. Each accepted client replaces
+    /// serverMessageSocket, so ServersSendMessage always sends to the most recent client. The
+    /// handshake string is sent before that client's receive thread starts.
+    /// </summary>
+    void ClientConnectListen()
+    {
+        while (true)
+        {
+            serverMessageSocket = serverSocket.Accept();
+            Debug.Log("客户端" + serverMessageSocket.RemoteEndPoint.ToString() + "成功连接");
+            isConnected = true;
+            ByteBuffer buffer = new ByteBuffer();
+            buffer.WriteString("Connected success");
+            serverMessageSocket.Send(WriteMessage(buffer.ToBytes()));
+            serverMessageThread = new Thread(RecieveClientMessage);
+            serverMessageThread.IsBackground = true;
+            serverMessageThread.Start(serverMessageSocket);
+        }
+    }
+
+    void ClientMsgCreate()
+    {
+        clientThread = new Thread(RecieveServerMessage);
+        clientThread.IsBackground = true;
+        clientThread.Start(clientSocket);
+    }
+
+    /// <summary>
+    /// Each receive reads one buffer of up to 1024 bytes and treats it as exactly one framed
+    /// message. The event fires on this worker thread, not on Unity's main thread.
+    /// </summary>
+    void RecieveClientMessage(object clientSocket)
+    {
+        Socket serverSocket = (Socket)clientSocket;
+        while (true)
+        {
+            try
+            {
+                byte[] dataRecieve = new byte[1024];
+                int recieveLength = serverSocket.Receive(dataRecieve);
+                ByteBuffer buffer = new ByteBuffer(dataRecieve);
+                // This reads the frame length prefix that WriteMessage writes.
+                int length = buffer.ReadShort();
+                string content = buffer.ReadString();
+                EventsManage.GetInstance().TriigerEvent(EventsKey.LanClientMessageReveice, content);
+            }
+            catch (Exception e)
+            {
+                // Any receive or parse error shuts down and closes the socket, then ends this
+                // thread.
+                Debug.Log("error222==>" + e.Message);
+                serverSocket.Shutdown(SocketShutdown.Both);
+                serverSocket.Close();
+                break;
+            }
+           
+        }
+    }
+
+    /// <summary>
+    /// This is the client-side counterpart of RecieveClientMessage and raises the server-message
+    /// event.
+    /// </summary>
+    void RecieveServerMessage(object serverSocket)
+    {
+        Socket serverSocket1 = (Socket)serverSocket;
+        while (true)
+        {
+            try
+            {
+                byte[] dataRecieve = new byte[1024];
+                int recieveLength = serverSocket1.Receive(dataRecieve);
+                ByteBuffer buffer = new ByteBuffer(dataRecieve);
+                int length = buffer.ReadShort();
+                string content = buffer.ReadString();
+                EventsManage.GetInstance().TriigerEvent(EventsKey.LanServerMessageReveice, content);
+            }
+            catch (Exception e)
+            {
+                Debug.Log("error111==>" + e.Message);
+                serverSocket1.Shutdown(SocketShutdown.Both);
+                serverSocket1.Close();
+
+                break;
+            }
+            
+        }
+    }
+
+    /// <summary>
+    /// This blocks the calling thread during the connect and the first read. It returns true only
+    /// after the host's handshake message arrives.
+    /// </summary>
+    public bool ConnectToHost(string ipAddress)
+    {
+        if (ipAddress != null && ipAddress.Length > 0)
+        {
+            currentIp = ipAddress;
+            clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            // The 30-second timeout limits how long the handshake read and later reads can block.
+            clientSocket.ReceiveTimeout = 30000;
+            try
+            {
+                IPEndPoint iPEndPoint = new IPEndPoint(IPAddress.Parse(currentIp), 12500);
+                clientSocket.Connect(iPEndPoint);
+                Debug.Log("连接服务器成功");
+               
+            }
+            catch(Exception e)
+            {
+                Debug.Log("error333===>" + e.Message);
+                Debug.Log("连接服务器失败");
+                return false;
+            }
+            try
+            {
+                byte[] dataRecieve = new byte[1024];
+                int recieveLength = clientSocket.Receive(dataRecieve);
+                ByteBuffer buffer = new ByteBuffer(dataRecieve);
+                int length = buffer.ReadShort();
+                string content = buffer.ReadString();
+                // The background receive thread starts only after the handshake. This keeps it
+                // from consuming the handshake message.
+                ClientMsgCreate();
+                isConnected = true;
+            }
+            catch(Exception e)
+            {
+                Debug.Log("错误==>" + e.Message);
+                isConnected = false;
+            }
+            return isConnected;
+        }
+        return false;
+    }
+
+    public void ClientSendMessage(string data)
+    {
+        // Sending is ignored until a connection has been established. A failed send marks the link
+        // disconnected and closes the socket.
+        if (!isConnected) return;
+        try
+        {
+            ByteBuffer buffer = new ByteBuffer();
+            buffer.WriteString(data);
+            clientSocket.Send(WriteMessage(buffer.ToBytes()));
+        }
+        catch
+        {
+            isConnected = false;
+            clientSocket.Shutdown(SocketShutdown.Both);
+            clientSocket.Close();
+        }
+    }
+
+    public void ServersSendMessage(string data)
+    {
+        if (!isConnected) return;
+        try
+        {
+            ByteBuffer buffer = new ByteBuffer();
+            buffer.WriteString(data);
+            serverMessageSocket.Send(WriteMessage(buffer.ToBytes()));
+        }
+        catch
+        {
+            isConnected = false;
+            serverMessageSocket.Shutdown(SocketShutdown.Both);
+            serverMessageSocket.Close();
+        }
+    }
+
+    public bool IsConnected()
+    {
+        return isConnected;
+    }
+
+    /// <summary>
+    /// This prefixes the payload with its length as a little-endian ushort. Payloads longer than
+    /// 65535 bytes would wrap in the prefix.
+    /// </summary>
+    byte[] WriteMessage(byte[] message)
+    {
+        MemoryStream memoryStream = null;
+        using (memoryStream = new MemoryStream())
+        {
+            memoryStream.Position = 0;
+            BinaryWriter binaryWriter = new BinaryWriter(memoryStream);
+            ushort len = (ushort)message.Length;
+            binaryWriter.Write(len);
+            binaryWriter.Write(message);
+            binaryWriter.Flush();
+            return memoryStream.ToArray();
+        }
+    }
+
+    /// <summary>
+    /// This aborts the worker threads. Their blocking socket calls are not otherwise interrupted.
+    /// </summary>
+    public void ClearThread()
+    {
+        if (serverThread != null && serverThread.IsAlive)
+        {
+            serverThread.Abort();
+        }
+        if (serverMessageThread != null && serverMessageThread.IsAlive)
+        {
+            serverMessageThread.Abort();
+        }
+        if (clientThread != null && clientThread.IsAlive)
+        {
+            clientThread.Abort();
+        }
+    }
+
+    /// <summary>
+    /// Each socket is closed only if it reports itself as connected. All references are cleared
+    /// afterward so later calls start fresh.
+    /// </summary>
+    public void CloseSocket()
+    {
+        if(serverSocket!=null && serverSocket.Connected)
+        {
+            serverSocket.Shutdown(SocketShutdown.Both);
+            serverSocket.Close();
+        }
+        if(clientSocket!=null && clientSocket.Connected)
+        {
+            clientSocket.Shutdown(SocketShutdown.Both);
+            clientSocket.Close();
+        }
+        if(serverMessageSocket!=null && serverMessageSocket.Connected)
+        {
+            serverMessageSocket.Shutdown(SocketShutdown.Both);
+            serverMessageSocket.Close();
+        }
+        if(clientMessageSocket!=null && clientMessageSocket.Connected)
+        {
+            clientMessageSocket.Shutdown(SocketShutdown.Both);
+            clientMessageSocket.Close();
+        }
+        serverSocket = null;
+        clientSocket = null;
+        serverMessageSocket = null;
+        clientMessageSocket = null;
+
+    }
+}

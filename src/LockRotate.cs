@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps this child's X rotation tied to its rolling parent's rotation.
+/// </summary>
+public class LockRotate : MonoBehaviour {
+	private Transform ballPostion;
+
+	/// <summary>
+	/// Caches the parent once, so this object must not be a root and must not be reparented
+	/// afterward.
+	/// </summary>
+	void Start () {
+		//获得父节点
+		ballPostion = this.transform.parent;
+    }
+	void Update () {
+		
+	}
+	/// <summary>
+	/// Runs once per physics step, so the value follows the parent as physics moves it.
+	/// </summary>
+	void FixedUpdate () {
+		//保持父子节点的X轴旋转一致
+		this.transform.rotation = Quaternion.Euler(new Vector3(-ballPostion.rotation.x, 0, 0));
+    }
+}
