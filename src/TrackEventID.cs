@@ -1,0 +1,7 @@
+/// <summary>
+/// The tracked events sent through FunctionInterface.TrackEvent.
+/// </summary>
+public enum TrackEventID
+{
+    GameMode
+}
