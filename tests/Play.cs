@@ -1,0 +1,34 @@
+// Runs the example as a player would: its own process, a fresh data folder, the given lines on
+// standard input; returns what it printed.
+using System;
+using System.Diagnostics;
+using System.IO;
+
+public static class Play
+{
+    public static string NewDataFolder()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "bowling-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    public static string Run(string dataFolder, params string[] lines)
+    {
+        string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Bowling.exe");
+        ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" --seed 1 --data \"" + dataFolder + "\"")
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
+        };
+        using (Process p = Process.Start(info))
+        {
+            p.ErrorDataReceived += (s, e) => { if (e.Data != null) Console.Error.WriteLine(e.Data); };
+            p.BeginErrorReadLine();
+            p.StandardInput.Write(string.Join("\n", lines) + "\n");
+            p.StandardInput.Close();
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return output;
+        }
+    }
+}
