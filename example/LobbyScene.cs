@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using static Scene;
 
-public static class LobbyScene
+public static partial class LobbyScene
 {
     /// <summary>
     /// ProductConfig's catalogues as the scene holds them, read from the data file shipped beside
@@ -37,9 +37,6 @@ public static class LobbyScene
         GameObject lobbyPanel = UI("Lobby", canvas);
         Lobby lobby = Add<Lobby>(UI("LobbyManage", canvas));
         lobby.lobby = lobbyPanel;
-        lobby.lan_room = UI("LanRoom", canvas, false);
-        lobby.personal = UI("Personal", canvas, false);
-        lobby.championships = UI("Championships", canvas, false);
         lobby.setting = UI("Setting", canvas);
         lobby.back = UI("Back", canvas, false);
         lobby.no_ad = UI("NoAd", canvas);
@@ -52,5 +49,10 @@ public static class LobbyScene
         dialogs.trial = UI("Trial", dialogs.transform, false);
         dialogs.trial.transform.localScale = Vector3.zero;
         Btn("Play", dialogs.trial.transform, lobby.PlaySinglePlayer);
+
+        // The panels of the other modes, each built in its own file.
+        Competition(canvas, lobby);
+        Championships(canvas, lobby);
+        LanRoom(canvas, lobby);
     }
 }

@@ -17,10 +17,13 @@ public static class Program
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
             if (args[i] == "--data") Application.persistentDataPath = args[i + 1];
+            else if (args[i] == "--server") GlobalVariable.serverUrl = args[i + 1];
             else if (args[i] == "--seed") UnityEngine.Random.InitState(int.Parse(args[i + 1]));
         }
         Engine.RegisterScene(0, LobbyScene.Build);
         Engine.RegisterScene(1, SinglePlayerScene.Build);
+        Engine.RegisterScene(2, LanScene.Build);
+        Engine.RegisterScene(3, VersusScene.Build);
         Engine.LoadScene(0);
         string line;
         while (!Engine.quit && (line = Console.ReadLine()) != null)

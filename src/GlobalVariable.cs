@@ -36,6 +36,14 @@ public static class GlobalVariable
     /// Set by DataInit.ScreenScale to 0 when width/height is 0.5 or less, otherwise 1.
     /// </summary>
     public static int scaleWidthOrHeight = 1; // 视口缩放模式
+
+    /// <summary>
+    /// The game's server (match-making) and where profile pictures come from; a setting, so that a
+    /// run can point them at another machine.
+    /// </summary>
+    public static string serverUrl = "http://203.0.113.10:8080";
+
+    public static string pictureUrl = "http://graph.facebook.com/";
     #endregion
     #region Game
     public static Player currentPlayer; // 玩家信息

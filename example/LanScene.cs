@@ -1,0 +1,5 @@
+// Scene 2, the LAN match: the objects and inspector values of the scene.
+public static class LanScene
+{
+    public static void Build() { }
+}
