@@ -8,5 +8,6 @@ public static partial class LobbyScene
     {
         GameObject panel = UI("LanRoom", canvas, false);
         lobby.lan_room = panel;
+        LanPvp(panel);
     }
 }

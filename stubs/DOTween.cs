@@ -33,16 +33,21 @@ namespace DG.Tweening
             if (!started) { started = true; OnStart(); }
             float d = t - delay;
             bool finished = loops >= 0 && d >= duration * Mathf.Max(loops, 1);
-            float local = Local(d, duration, finished ? Mathf.Max(loops, 1) : loops, loopType);
-            Render(local);
+            Render(finished ? End(loops, loopType, duration) : Local(d, duration, loopType));
             return finished;
         }
 
+        /// <summary>Where the last loop ends: the start after an even number of Yoyo loops.</summary>
+        internal static float End(int loops, LoopType type, float dur)
+        {
+            return type == LoopType.Yoyo && Mathf.Max(loops, 1) % 2 == 0 ? 0 : dur;
+        }
+
         /// <summary>Time within the current loop, run backwards on odd Yoyo loops.</summary>
-        internal static float Local(float d, float dur, int loops, LoopType type)
+        internal static float Local(float d, float dur, LoopType type)
         {
             if (dur <= 0) return dur;
-            int loop = Mathf.Min((int)(d / dur), loops < 0 ? int.MaxValue : loops - 1);
+            int loop = (int)(d / dur);
             float local = Mathf.Clamp(d - loop * dur, 0, dur);
             return type == LoopType.Yoyo && loop % 2 == 1 ? dur - local : local;
         }
@@ -110,7 +115,8 @@ namespace DG.Tweening
             {
                 Tween tw = item.Value;
                 if (t < item.Key || tw.done || tw.TargetGone) continue;
-                if (tw.Goto(t - item.Key)) { tw.done = true; if (tw.onComplete != null) tw.onComplete(); }
+                // Once the sequence is over, every child is put at its end.
+                if (tw.Goto(t >= duration ? float.PositiveInfinity : t - item.Key)) { tw.done = true; if (tw.onComplete != null) tw.onComplete(); }
             }
         }
     }
@@ -291,7 +297,7 @@ namespace DG.Tweening
             float full = loops < 0 ? float.MaxValue : duration * Mathf.Max(loops, 1);
             time = Mathf.Clamp(time + direction * Time.deltaTime, 0, full);
             if (time <= 0 || time >= full) playing = false;
-            float local = Tween.Local(time, duration, time >= full ? Mathf.Max(loops, 1) : loops, loopType);
+            float local = time >= full ? Tween.End(loops, loopType, duration) : Tween.Local(time, duration, loopType);
             transform.localPosition = from + endValueV3 * Tween.Evaluate(easeType, duration <= 0 ? 1 : local / duration);
         }
     }
