@@ -409,7 +409,7 @@ public class Chamoionships : MonoBehaviour
         // The upper bound is excluded, so 4 to 7 profiles are requested. This guarantees at least
         // one bot seat.
         var facebookPersonNum = Random.Range(4, 8);
-        var url = "http://203.0.113.10:8080/v1/facebookUsers/selectRandom?userCount=";
+        var url = GlobalVariable.serverUrl + "/v1/facebookUsers/selectRandom?userCount=";
         var request = UnityWebRequest.Get(url + facebookPersonNum);
         yield return request.Send();
 
@@ -430,7 +430,7 @@ public class Chamoionships : MonoBehaviour
                 // never appears twice in the bracket.
                 if (GlobalVariable.currentPlayer.playerFBId != facebookId)
                 {
-                    var www = UnityWebRequest.GetTexture("http://graph.facebook.com/" + facebookId + "/picture?type=normal");
+                    var www = UnityWebRequest.GetTexture(GlobalVariable.pictureUrl + facebookId + "/picture?type=normal");
                     www.timeout = 15;
                     yield return www.Send();
                     // A failed picture download still fills the seat with a bot. This keeps the

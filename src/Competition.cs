@@ -277,7 +277,7 @@ public class Competition : MonoBehaviour
     /// </summary>
     IEnumerator SerachPlayer()
     {
-        string url = "http://203.0.113.10:8080/v1/facebookUsers/selectRandom?userCount=1";
+        string url = GlobalVariable.serverUrl + "/v1/facebookUsers/selectRandom?userCount=1";
 
         UnityWebRequest request = UnityWebRequest.Get(url);
 
@@ -310,7 +310,7 @@ public class Competition : MonoBehaviour
             // 自己匹配自己
             if (GlobalVariable.currentPlayer.playerFBId != facebookId)
             {
-                UnityWebRequest www = UnityWebRequest.GetTexture("http://graph.facebook.com/" + facebookId + "/picture?type=normal");
+                UnityWebRequest www = UnityWebRequest.GetTexture(GlobalVariable.pictureUrl + facebookId + "/picture?type=normal");
 
                 www.timeout = 15; //超时;
 
