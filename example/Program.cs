@@ -2,7 +2,7 @@
 // (as Unity would load them from the scene), registers the builders by scene index, runs the
 // frames and takes a player's actions from standard input, one a line:
 //   wait S | click PATH | drag X1 Y1 X2 Y2 | key NAME | tilt X | type PATH TEXT | show PATH
-// Options: --data DIR (the data folder), --server URL (the game's server), --seed N.
+// Options: --data DIR (the data folder), --server URL (the game's server and its pictures), --master HOST:PORT (the master server), --seed N.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -17,9 +17,11 @@ public static class Program
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
             if (args[i] == "--data") Application.persistentDataPath = args[i + 1];
-            else if (args[i] == "--server") GlobalVariable.serverUrl = args[i + 1];
+            else if (args[i] == "--server") GlobalVariable.pictureUrl = (GlobalVariable.serverUrl = args[i + 1]) + "/";
+            else if (args[i] == "--master") { MasterServer.ipAddress = args[i + 1].Split(':')[0]; MasterServer.port = int.Parse(args[i + 1].Split(':')[1]); }
             else if (args[i] == "--seed") UnityEngine.Random.InitState(int.Parse(args[i + 1]));
         }
+        System.IO.Directory.CreateDirectory(Application.persistentDataPath);
         Engine.RegisterScene(0, LobbyScene.Build);
         Engine.RegisterScene(1, SinglePlayerScene.Build);
         Engine.RegisterScene(2, LanScene.Build);

@@ -119,6 +119,16 @@ public static class SinglePlayerScene
         foreach (Image image in bottle.bottleImage) image.sprite = bottle.bottleOn;
     }
 
+    /// <summary>An effect that plays once; its clip's event at the end destroys it.</summary>
+    public static void Effect(string name, Transform parent)
+    {
+        GameObject effect = UI(name, parent);
+        Animation animation = Add<Animation>(effect);
+        animation.playAutomatically = true;
+        animation.clip.events = new[] { new AnimationEvent { functionName = "DestoryGameObject", time = 1 } };
+        Add<DestoryObj>(effect);
+    }
+
     public static GameObject Loading(Transform canvas)
     {
         GameObject loading = UI("Loading", canvas, false);
@@ -150,6 +160,7 @@ public static class SinglePlayerScene
         game.playerIcon = Img("PlayerIcon", canvas);
         Markers(canvas);
         Help(canvas);
+        Effect("StartEffect", canvas);
 
         game.pause = UI("Pause", canvas, false);
         Btn("Resume", game.pause.transform, () => { game.pause.SetActive(false); game.GameResume(); });

@@ -78,6 +78,7 @@ public class DataInit : MonoBehaviour
         }
 
         GlobalVariable.isFreeReward = false;
+        GlobalVariable.currentLevelUpExp = Utils.GetNextLevelExp(GlobalVariable.currentPlayer.playerLv);
 
         GlobalVariable.Ball_Reward = GlobalVariable.BALL_NEED_LEVEL.Split(new char[] { '|' });
         GlobalVariable.Pin_Reward = GlobalVariable.PIN_NEED_LEVEL.Split(new char[] { '|' });

@@ -186,6 +186,8 @@ public class GameMessage : MonoBehaviour {
                 break;
 
         }
+
+        GameDataManger.SetPlayerInfo();
     }
 
     /// <summary>

@@ -122,6 +122,7 @@ namespace UnityEngine
         public bool playAutomatically;
         float playTime = -1;
 
+        void Start() { if (playAutomatically) Play(); }
         public bool isPlaying { get { return playTime >= 0; } }
         public bool Play() { playTime = 0; return true; }
         public bool Play(string animation) { return Play(); }

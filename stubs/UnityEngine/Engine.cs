@@ -79,6 +79,8 @@ namespace UnityEngine
         /// <summary>One frame of the player loop.</summary>
         public static void Frame()
         {
+            // While a coroutine waits on a web request, frames take real time, as on a device.
+            if (coroutines.Any(c => c.wait is AsyncOperation && !((AsyncOperation)c.wait).isDone)) System.Threading.Thread.Sleep((int)(frameTime * 1000));
             Input.BeginFrame();
             float dt = frameTime * Time.timeScale;
             Time.unscaledDeltaTime = frameTime;

@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The small components, run in this process by the engine stand-in as Unity runs them.</summary>
+public class ComponentsTests
+{
+    static T Make<T>() where T : Component
+    {
+        T component = null;
+        Engine.Build(() => component = Scene.UI(typeof(T).Name, null).AddComponent<T>());
+        return component;
+    }
+
+    [Fact]
+    public void GradientColoursByHeight()
+    {
+        Text title = Make<Text>();
+        Gradient gradient = title.gameObject.AddComponent<Gradient>();
+        gradient.topColor = new Color32(200, 0, 0, 255);
+        gradient.bottomColor = new Color32(0, 0, 200, 255);
+        title.text = "A";
+        Engine.Frame();
+        Assert.Equal(200, title.mesh.Find(v => v.position.y == 1).color.r);
+        Assert.Equal(200, title.mesh.Find(v => v.position.y == 0).color.b);
+
+        List<UIVertex> vertices = new List<UIVertex>();
+        foreach (float y in new[] { 0f, 100f, 25f }) vertices.Add(new UIVertex { position = new Vector3(0, y) });
+        gradient.ModifyVertices(vertices);
+        Assert.Equal(new Color32(50, 0, 150, 255), vertices[2].color);
+    }
+
+    [Fact]
+    public void ImageGrayTurnsGreyByLuminanceAndBack()
+    {
+        Texture2D red = new Texture2D(1, 1);
+        red.SetPixels(new[] { new Color(1, 0, 0, 0.5f) });
+        Image image = null;
+        Engine.Build(() =>
+        {
+            image = Scene.Img("Icon", null);
+            image.sprite = Sprite.Create(red, new Rect(0, 0, 1, 1), Vector2.zero);
+            image.gameObject.AddComponent<ImageGray>();
+        });
+        image.GetComponent<ImageGray>().IsGray1 = true;
+        Color grey = image.sprite.texture.GetPixel(0, 0);
+        Assert.Equal(0.299f, grey.r, 3);
+        Assert.Equal(0.299f, grey.b, 3);
+        Assert.Equal(0.5f, grey.a, 3);
+        image.GetComponent<ImageGray>().IsGray1 = false;
+        Assert.Same(red, image.sprite.texture);
+    }
+
+    [Theory]
+    [InlineData(720, 1280, 1f)]
+    [InlineData(1080, 2160, 0f)]
+    public void CanvasScaleMatchesByScreenRatio(int width, int height, float match)
+    {
+        Screen.width = width;
+        Screen.height = height;
+        Application.persistentDataPath = Play.NewDataFolder();
+        CanvasScaler scaler = null;
+        Engine.Build(() =>
+        {
+            Scene.Obj("DataInit").AddComponent<DataInit>();
+            scaler = SinglePlayerScene.Canvas().GetComponent<CanvasScaler>();
+            scaler.matchWidthOrHeight = 0.5f;
+        });
+        Engine.Frame();
+        Screen.width = 1080;
+        Screen.height = 1920;
+        Assert.Equal(match, scaler.matchWidthOrHeight);
+    }
+
+    [Fact]
+    public void TimersTickOnScaledFixedAndUnscaledTime()
+    {
+        Make<TimerManager>();
+        int scaled = 0, fixedTicks = 0, unscaled = 0;
+        new Timer(0.5f, 2, () => scaled++).Start();
+        new FixedUpdateTimer(0.1f, 100, () => fixedTicks++).Start();
+        new UnScaleTimer(0.5f, 2, () => unscaled++).Start();
+        Engine.Run(0.6f);
+        Assert.Equal(1, scaled);
+        Assert.Equal(6, fixedTicks);
+        Assert.Equal(1, unscaled);
+        Time.timeScale = 0;
+        Engine.Run(0.5f);
+        Time.timeScale = 1;
+        Assert.Equal(1, scaled);
+        Assert.Equal(6, fixedTicks);
+        Assert.Equal(2, unscaled);
+    }
+}
