@@ -1,5 +1,75 @@
 // Scene 2, the LAN match: the objects and inspector values of the scene.
+using System.Linq;
+using UnityEngine;
+using static Scene;
+
 public static class LanScene
 {
-    public static void Build() { }
+    /// <summary>The ten LAN pins in their triangle, as SinglePlayerScene.PinSet.</summary>
+    static GameObject PinSet()
+    {
+        GameObject set = Obj("Bottle");
+        for (int row = 0, i = 0; row < 4; row++)
+            for (int k = 0; k <= row; k++, i++)
+            {
+                GameObject pin = Obj("Pin" + i, set.transform);
+                pin.tag = "Bowl";
+                pin.transform.localPosition = new Vector3((k - row / 2f) * 0.3f, 0, row * 0.26f);
+                Add<Rigidbody>(pin);
+                Add<MeshRenderer>(pin);
+                Add<MultiPlayerBowl>(pin).index = i;
+            }
+        return Engine.Prefab(set);
+    }
+
+    static GameObject Ball()
+    {
+        GameObject ball = Obj("Bowl");
+        ball.tag = "Ball";
+        Add<Rigidbody>(ball);
+        Add<MeshRenderer>(ball);
+        Add<MultiPlayerBallController>(ball);
+        return Engine.Prefab(ball);
+    }
+
+    /// <summary>A player's name, row of five cells (two balls and the total, three in the last) and total.</summary>
+    static MultiPlayerScoreItem[] ScoreRow(string name, Transform parent, bool isServer)
+    {
+        GameObject row = UI(name, parent);
+        return Enumerable.Range(0, 5).Select(i =>
+        {
+            GameObject cell = UI("Round" + (i + 1), row.transform);
+            MultiPlayerScoreItem item = Add<MultiPlayerScoreItem>(cell);
+            item.index = i;
+            item.isServer = isServer;
+            int balls = i == 4 ? 3 : 2;
+            item.scoreTexts = Enumerable.Range(1, balls + 1).Select(b => Label(b > balls ? "Score" : "Ball" + b, cell.transform)).ToArray();
+            return item;
+        }).ToArray();
+    }
+
+    public static void Build()
+    {
+        SinglePlayerScene.Pool(Ball(), SinglePlayerScene.Shadow(), PinSet());
+        MultiPlayerMaterialsManage materials = Add<MultiPlayerMaterialsManage>(Obj("Materials"));
+        materials.ballMaterial = new Material { name = "Ball" };
+        materials.pinMaterial = new Material { name = "Pin" };
+        materials.laneMaterial = new Material { name = "Lane" };
+        MultiPlayerManage game = Add<MultiPlayerManage>(SinglePlayerScene.Camera(null));
+
+        Transform canvas = SinglePlayerScene.Canvas().transform;
+        game.score = UI("Score", canvas);
+        game.serverName = Label("ServerName", game.score.transform);
+        game.serverScoreItems = ScoreRow("Server", game.score.transform, true);
+        game.serverTotal = Label("ServerTotal", game.score.transform);
+        game.clientName = Label("ClientName", game.score.transform);
+        game.clientScoreItems = ScoreRow("Client", game.score.transform, false);
+        game.clientTotal = Label("ClientTotal", game.score.transform);
+        game.message = Label("Message", canvas);
+        SinglePlayerScene.Help(canvas);
+        game.result = UI("Result", canvas, false);
+        game.winner = Label("Winner", game.result.transform);
+        Btn("Menu", game.result.transform, game.Menu);
+        game.loading = SinglePlayerScene.Loading(canvas);
+    }
 }

@@ -17,14 +17,15 @@ public static partial class LobbyScene
             GameObject player = UI("Player", seat);
             Label("Text", UI("Name", player.transform).transform);
             Img("Icon", player.transform);
-            UI("Lose", player.transform, false);
+            Label("Text", UI("Lose", player.transform, false).transform, "Lose");
             return player;
         }).ToArray();
     }
 
-    static void Championships(Transform modes, Lobby lobby)
+    static void Championships(Transform canvas, Lobby lobby)
     {
-        GameObject panel = UI("Championships", modes, false);
+        // Under Canvas/Modes: the panel's script reaches Lobby, on the canvas, as transform.parent.parent.
+        GameObject panel = UI("Championships", canvas.Find("Modes") ?? UI("Modes", canvas).transform, false);
         lobby.championships = panel;
         Chamoionships championships = Add<Chamoionships>(panel);
 

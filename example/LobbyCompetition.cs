@@ -25,9 +25,10 @@ public static partial class LobbyScene
 
     static GameObject Coin() { return Engine.Prefab(Img("Coin", null).gameObject); }
 
-    static void Competition(Transform modes, Lobby lobby)
+    static void Competition(Transform canvas, Lobby lobby)
     {
-        GameObject panel = UI("Competition", modes, false);
+        // Under Canvas/Modes: the panel's script reaches Lobby, on the canvas, as transform.parent.parent.
+        GameObject panel = UI("Competition", canvas.Find("Modes") ?? UI("Modes", canvas).transform, false);
         lobby.personal = panel;
         Competition competition = Add<Competition>(panel);
 

@@ -57,7 +57,8 @@ public static partial class LobbyScene
         free.onClick.AddListener(freeReward.ShowVideo);
         DialogBase dialogs = Dialogs(canvas, lobby);
 
-        // The panels of the other modes, each built in its own file (with its lobby button).
+        // The panels of the other modes, each built in its own file; then the mode buttons that
+        // those files do not add.
         Competition(canvas, lobby);
         Championships(canvas, lobby);
         LanRoom(canvas, lobby);

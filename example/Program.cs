@@ -14,6 +14,8 @@ public static class Program
     public static int Main(string[] args)
     {
         System.Threading.Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+        if (args.Contains("--realtime")) clock = System.Diagnostics.Stopwatch.StartNew();
+        args = args.Where(a => a != "--realtime").ToArray();
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
             if (args[i] == "--data") Application.persistentDataPath = args[i + 1];
@@ -36,6 +38,8 @@ public static class Program
         return 0;
     }
 
+    static System.Diagnostics.Stopwatch clock;
+
     static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
     public static void Run(string line)
@@ -44,7 +48,14 @@ public static class Program
         if (w.Length == 0 || w[0].StartsWith("#")) return;
         switch (w[0])
         {
-            case "wait": Engine.Run(F(w[1])); break;
+            case "wait":
+                if (clock == null) Engine.Run(F(w[1]));
+                else for (int i = Mathf.RoundToInt(F(w[1]) / Engine.frameTime); i > 0 && !Engine.quit; i--)
+                    {
+                        Engine.Frame();
+                        while (clock.Elapsed.TotalSeconds < Time.unscaledTime) System.Threading.Thread.Sleep(1);
+                    }
+                break;
             case "click":
                 Button button = Find(w[1]).GetComponent<Button>();
                 if (button == null || !button.interactable) throw new Exception("not an active button");

@@ -1,9 +1,103 @@
+using System.Collections.Generic;
+using System.Reflection;
+using LitJson;
+
 /// <summary>
-/// Sends and receives the LAN match's messages through LANNetworkManage. Skeleton.
+/// Sends and receives the LAN match's messages through LANNetworkManage: a model of
+/// MulitPlayerModel.cs as LitJson text, its properties beside "kind" (User, Shoot, Ball, Round).
+/// Received texts arrive on the socket threads and wait here until Receive takes them on the main
+/// thread.
 /// </summary>
 public class GameMgr
 {
-    public void SendShootInfo() { }
+    /// <summary>
+    /// Set by the room: the host sends to its client, the client to the host.
+    /// </summary>
+    public bool isServer;
 
-    public void SendBallAcex(float acex) { }
+    private readonly Queue<string> messages = new Queue<string>();
+    private bool closed;
+
+    public GameMgr()
+    {
+        EventsManage.GetInstance().AttachEvent(EventsKey.LanServerMessageReveice, Queue);
+        EventsManage.GetInstance().AttachEvent(EventsKey.LanClientMessageReveice, Queue);
+    }
+
+    void Queue(object data)
+    {
+        string text = data.ToString();
+        lock (messages)
+        {
+            // A receive thread reads an empty text once the other side has closed the connection,
+            // and keeps reading it until it is stopped, so it is queued once, as "Exit".
+            if (text.Length == 0)
+            {
+                if (closed) return;
+                closed = true;
+                text = "{\"kind\":\"Exit\"}";
+            }
+            messages.Enqueue(text);
+        }
+    }
+
+    /// <summary>
+    /// The next message received, or null.
+    /// </summary>
+    public JsonData Receive()
+    {
+        lock (messages)
+        {
+            return messages.Count > 0 ? JsonMapper.ToObject(messages.Dequeue()) : null;
+        }
+    }
+
+    public void Send(string kind, object model)
+    {
+        JsonData data = new JsonData();
+        data["kind"] = kind;
+        // Only the model's own properties: MulitPlayerRound is a MonoBehaviour.
+        foreach (PropertyInfo property in model.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+        {
+            data[property.Name] = (string)property.GetValue(model, null);
+        }
+        if (isServer)
+        {
+            LANNetworkManage.GetInstance().ServersSendMessage(data.ToJson());
+        }
+        else
+        {
+            LANNetworkManage.GetInstance().ClientSendMessage(data.ToJson());
+        }
+    }
+
+    /// <summary>
+    /// The ball is let go: where it starts across the lane.
+    /// </summary>
+    public void SendShootInfo()
+    {
+        Send("Shoot", new MulitPlayerBallModel(MultiPlayerManage.Instance.ball.position.x.ToString()));
+    }
+
+    /// <summary>
+    /// The player's steering while the ball rolls.
+    /// </summary>
+    public void SendBallAcex(float acex)
+    {
+        Send("Ball", new MulitPlayerBallModel(acex.ToString()));
+    }
+
+    /// <summary>
+    /// Stops the receive threads, then closes the sockets, and forgets what was left unread.
+    /// </summary>
+    public void Close()
+    {
+        LANNetworkManage.GetInstance().ClearThread();
+        LANNetworkManage.GetInstance().CloseSocket();
+        lock (messages)
+        {
+            messages.Clear();
+            closed = false;
+        }
+    }
 }

@@ -318,6 +318,7 @@ public class LANNetworkManage
         clientSocket = null;
         serverMessageSocket = null;
         clientMessageSocket = null;
+        isConnected = false;
 
     }
 }

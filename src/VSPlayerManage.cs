@@ -246,8 +246,7 @@ public class VSPlayerManage : MonoBehaviour
     {
         GlobalVariable.isGameOver = true;
         turnTimer.Stop();
-        // A draw goes to the player.
-        bool isWin = totals[0] >= totals[1];
+        bool isWin = totals[0] > totals[1];
         GlobalVariable.vsBattle.battleResult = isWin ? 1 : 2;
         GlobalVariable.vsBattle.isOver = true;
         if (GlobalVariable.isChampionships)

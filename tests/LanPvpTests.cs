@@ -42,9 +42,9 @@ public class LanPvpTests
         TcpListener master = MasterServerStandIn.Start(0);
         string address = "127.0.0.1:" + ((IPEndPoint)master.LocalEndpoint).Port;
         Process first = Game(address), second = Game(address);
-        Say(first, 3000, "click Canvas/Lobby/LAN", "click Canvas/Modes/LanRoom/CreateHost");
-        Say(second, 2000, "click Canvas/Lobby/LAN", "click Canvas/Modes/LanRoom/Refresh");
-        Say(second, 0, "wait 0.1", "click Canvas/Modes/LanRoom/GetHost", "click Canvas/Modes/LanRoom/LinkHost", "click Canvas/Modes/LanRoom/SendData");
+        Say(first, 3000, "click Canvas/Lobby/LAN", "click Canvas/LanRoom/CreateHost");
+        Say(second, 2000, "click Canvas/Lobby/LAN", "click Canvas/LanRoom/Refresh");
+        Say(second, 0, "wait 0.1", "click Canvas/LanRoom/GetHost", "click Canvas/LanRoom/LinkHost", "click Canvas/LanRoom/SendData");
         string said = End(second);
         Say(first, 0, "wait 0.1", "show Canvas/GameMessage");
         string shown = End(first);

@@ -13,10 +13,13 @@ public static class Play
         return dir;
     }
 
-    public static string Run(string dataFolder, params string[] lines)
+    public static string Run(string dataFolder, params string[] lines) { return Run(dataFolder, new string[0], lines); }
+
+    /// <summary>The same with more options of the example, e.g. --server URL.</summary>
+    public static string Run(string dataFolder, string[] options, params string[] lines)
     {
         string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Bowling.exe");
-        ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" --seed 1 --data \"" + dataFolder + "\"")
+        ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" --seed 1 --data \"" + dataFolder + "\" " + string.Join(" ", options))
         {
             RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
         };

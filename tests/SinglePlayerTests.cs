@@ -4,7 +4,7 @@ using Xunit;
 /// <summary>Single player through the example: a throw down the middle, at a side, into the gutter.</summary>
 public class SinglePlayerTests
 {
-    const string Middle = "drag 540 300 540 700", Side = "drag 800 300 800 700", Spare = "drag 362 300 362 700";
+    const string Middle = "drag 620 300 620 700", Side = "drag 800 300 800 700", Spare = "drag 420 300 420 700";
     static readonly string[] Gutter = { "tilt 1", Middle, "wait 6", "tilt 0" };
 
     static string Game(params string[] throws)

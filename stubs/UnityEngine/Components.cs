@@ -64,7 +64,7 @@ namespace UnityEngine
     /// </summary>
     public static class Physics
     {
-        public static float contactDistance = 0.2f, toppleDistance = 0.4f, toppleAngle = 35;
+        public static float contactDistance = 0.2f, toppleDistance = 0.4f, toppleAngle = 25;
         internal static int step;
         static readonly HashSet<KeyValuePair<Rigidbody, Rigidbody>> touching = new HashSet<KeyValuePair<Rigidbody, Rigidbody>>();
 

@@ -307,6 +307,8 @@ namespace UnityEngine
                 foreach (object item in list) copy.Add(Remap(item, map));
                 return copy;
             }
+            // A copy's events are its own (with the listeners the original was wired with).
+            if (value is Events.UnityEvent) return ((Events.UnityEvent)value).Copy();
             return value;
         }
 

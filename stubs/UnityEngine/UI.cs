@@ -24,6 +24,12 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToList()) a(); }
+        internal UnityEvent Copy()
+        {
+            UnityEvent copy = (UnityEvent)Activator.CreateInstance(GetType());
+            copy.listeners.AddRange(listeners);
+            return copy;
+        }
     }
 }
 

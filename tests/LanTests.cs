@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The LAN match (scene 2): two example processes over loopback, the message framing, the two rows' bonuses.</summary>
+public class LanTests
+{
+    const string Middle = "drag 540 300 540 700", Side = "drag 800 300 800 700", Spare = "drag 362 300 362 700", Gutter = "gutter";
+
+    /// <summary>Who throws what in each 7-second slot from second 8 on: the host first, then frame by frame in turn.</summary>
+    static readonly string[] Plan = { "H" + Middle, "C" + Middle, "H" + Middle, "C" + Side, "C" + Spare, "H" + Middle, "C" + Middle,
+        "H" + Middle, "C" + Middle, "H" + Gutter, "H" + Gutter, "C" + Side, "C" + Gutter };
+
+    /// <summary>A player's lines; a drag takes 0.24 s of its slot.</summary>
+    static string[] Player(char me)
+    {
+        List<string> lines = new List<string> { "wait " + (me == 'H' ? 2 : 3), "click Canvas/Lobby/LAN", "type Canvas/LanRoom/Address 127.0.0.1",
+            "click Canvas/LanRoom/" + (me == 'H' ? "Host" : "Join"), "show Canvas/LanRoom/Tips", "wait " + (me == 'H' ? 6 : 5) };
+        foreach (string slot in Plan)
+        {
+            string throw_ = slot.Substring(1);
+            if (slot[0] != me) lines.Add("wait 7");
+            else if (throw_ == Gutter) lines.AddRange(new[] { "tilt 1", Middle, "wait 6.76", "tilt 0" });
+            else lines.AddRange(new[] { throw_, "wait 6.76" });
+        }
+        lines.AddRange(new[] { "show Canvas", "click Canvas/Result/Menu", "wait 2" });
+        return lines.ToArray();
+    }
+
+    /// <summary>As Play.Run, with the game time keeping pace with real time.</summary>
+    static string RunRealtime(string[] lines)
+    {
+        ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Bowling.exe") + "\" --realtime --data \"" + Play.NewDataFolder() + "\"")
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false
+        };
+        using (Process p = Process.Start(info))
+        {
+            p.StandardInput.Write(string.Join("\n", lines) + "\n");
+            p.StandardInput.Close();
+            return p.StandardOutput.ReadToEnd();
+        }
+    }
+
+    static string Rows(string output)
+    {
+        return string.Join("\n", output.Split('\n').Where(l => l.StartsWith("Canvas/Score/") || l.StartsWith("Canvas/Result/")));
+    }
+
+    [Fact]
+    public void TwoPlayersOnOneNetworkPlayFiveFramesEachAndSeeTheSameResult()
+    {
+        Task<string> host = Task.Run(() => RunRealtime(Player('H')));
+        Task<string> client = Task.Run(() => RunRealtime(Player('C')));
+        Assert.Contains("Tips: " + GlobalVariable.SERVER_WAIT, host.Result);
+        Assert.Contains("Tips: " + GlobalVariable.CLIENT_JOIN, client.Result);
+        Assert.Contains("Canvas/Score/ServerTotal: Total : 90", host.Result);
+        Assert.Contains("Client/Round2/Ball1: 6\nCanvas/Score/Client/Round2/Ball2: /\nCanvas/Score/Client/Round2/Score: 20", host.Result);
+        Assert.Contains("Canvas/Score/ClientTotal: Total : 88", host.Result);
+        Assert.Contains("Canvas/Result/Winner: Player", host.Result);
+        Assert.Equal(Rows(host.Result), Rows(client.Result));
+        Assert.DoesNotContain("?", host.Result + client.Result);
+    }
+
+    [Fact]
+    public void AMessageFramedByWriteMessageReadsBackFromAReceiveBuffer()
+    {
+        ByteBuffer buffer = new ByteBuffer();
+        buffer.WriteString("{\"kind\":\"User\",\"userName\":\"示例\"}");
+        byte[] frame = (byte[])typeof(LANNetworkManage).GetMethod("WriteMessage", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(LANNetworkManage.GetInstance(), new object[] { buffer.ToBytes() });
+        byte[] received = new byte[1024];
+        frame.CopyTo(received, 0);
+        ByteBuffer read = new ByteBuffer(received);
+        Assert.Equal(frame.Length - 2, read.ReadShort());
+        Assert.Equal("{\"kind\":\"User\",\"userName\":\"示例\"}", read.ReadString());
+    }
+
+    static MultiPlayerScoreItem[] Row(bool isServer, params int[][] frames)
+    {
+        MultiPlayerScoreItem[] row = Enumerable.Range(0, 5).Select(i =>
+        {
+            MultiPlayerScoreItem item = new GameObject("Round" + i).AddComponent<MultiPlayerScoreItem>();
+            item.index = i;
+            item.isServer = isServer;
+            item.scoreTexts = Enumerable.Range(0, i == 4 ? 4 : 3).Select(t => new GameObject("Text").AddComponent<Text>()).ToArray();
+            item.Init();
+            return item;
+        }).ToArray();
+        for (int i = 0; i < frames.Length; i++)
+        {
+            row[i].isStrike = frames[i][0] == 10;
+            row[i].isSpare = frames[i].Length > 1 && frames[i][0] + frames[i][1] == 10;
+            for (int b = 0; b < frames[i].Length; b++) row[i].SetScore(b, frames[i][b]);
+        }
+        return row;
+    }
+
+    [Fact]
+    public void StrikeAndSpareBonusesComeFromTheirOwnRow()
+    {
+        MultiPlayerManage manage = new GameObject("Manage").AddComponent<MultiPlayerManage>();
+        manage.serverScoreItems = Row(true, new[] { 10 }, new[] { 10 }, new[] { 3, 4 });
+        manage.clientScoreItems = Row(false, new[] { 10 }, new[] { 1, 2 }, new[] { 9, 1 }, new[] { 5 });
+        foreach (MultiPlayerScoreItem item in manage.serverScoreItems.Concat(manage.clientScoreItems)) item.UpdateScore();
+        // A strike before a strike takes its second bonus ball from the frame after.
+        Assert.Equal(new[] { 23, 17, 7, 0, 0 }, manage.serverScoreItems.Select(i => i.allScore));
+        Assert.Equal(new[] { 13, 3, 15, 5, 0 }, manage.clientScoreItems.Select(i => i.allScore));
+    }
+}

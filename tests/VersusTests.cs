@@ -1,0 +1,91 @@
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Xunit;
+
+/// <summary>The online versus through the example, against the game's server stand-in on loopback.</summary>
+public class VersusTests
+{
+    /// <summary>A free loopback port: the server stand-in is started on it, or nothing listens there.</summary>
+    public static string FreeAddress()
+    {
+        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return "http://127.0.0.1:" + port;
+    }
+
+    public static string Serve(params string[][] users)
+    {
+        string address = FreeAddress();
+        GameServer.users = users;
+        GameServer.Start(int.Parse(address.Split(':')[2]));
+        return address;
+    }
+
+    /// <summary>A data folder with a saved player (coins and the ball, lane and pin in use).</summary>
+    public static string Saved(int coins, int item = 0)
+    {
+        string folder = Play.NewDataFolder();
+        File.WriteAllText(Path.Combine(folder, "GameData.txt"), "Boolean _|_ FIRST_RUN _|_ False\n_|_\nPlayer _|_ PLAYER _|_ {\"playerName\":\"Me\",\"playerFBId\":\"\",\"playerLv\":1,\"playerCoins\":" + coins +
+            ",\"playerBallIndex\":" + item + ",\"playerLaneIndex\":" + item + ",\"playerPinIndex\":" + item + ",\"playerChampionshipLevel\":1}\n_|_\n");
+        return folder;
+    }
+
+    /// <summary>Throws at screen x (540 the middle) whenever it is the player's turn, for a whole match.</summary>
+    public static string[] Match(int x)
+    {
+        return Enumerable.Repeat(new[] { "drag " + x + " 300 " + x + " 700", "wait 1", "show Canvas/Score" }, 120).SelectMany(l => l).ToArray();
+    }
+
+    static readonly string[] Room1 = { "wait 2", "click Canvas/Lobby/Global", "wait 1", "click Canvas/Modes/Competition/Scenes/Rooms/Room1", "wait 1" };
+
+    [Fact]
+    public void MatchAgainstAServerUserPaysTheResult()
+    {
+        string server = Serve(new[] { "1001", "Alice" });
+        string output = Play.Run(Play.NewDataFolder(), new[] { "--server", server },
+            new[] { "wait 2", "click Canvas/Dialogs/CheckIn/CheckIn" }.Concat(Room1).Concat(new[] { "click Canvas/Dialogs/Trial/Match", "wait 6",
+            "show Canvas/Modes/Competition/VSPanel/Player2" }).Concat(Match(540)).Concat(new[] { "click Canvas/Dialogs/Result/OK", "wait 1", "show Canvas/GameMessage/Money" }).ToArray());
+        Assert.Contains("VSPanel/Player2/Icon/Name: Alice", output);
+        Assert.Contains("Canvas/Score/Player2Name: Alice", output);
+        Assert.Contains("Canvas/Score/Player1Total: Total : 150", output);
+        Assert.Contains("Money/Coin/Text: +200\nCanvas/GameMessage/Money/Exp/Text: +50", output);
+    }
+
+    [Fact]
+    public void TurnsGoFrameByFrameAndAnOpenLastFrameEndsAfterTwoBalls()
+    {
+        string output = Play.Run(Play.NewDataFolder(), new[] { "--server", FreeAddress() },
+            new[] { "wait 2", "click Canvas/Dialogs/CheckIn/CheckIn" }.Concat(Room1).Concat(new[] { "click Canvas/Dialogs/Trial/Match", "wait 4" })
+            .Concat(Match(900)).Concat(new[] { "show Canvas/Dialogs/Result" }).ToArray());
+        string[] boards = output.Split(new[] { "Canvas/Score/Player1/Round1/Ball1" }, System.StringSplitOptions.None);
+        // The opponent's first ball comes after the player's two, before the player's second frame.
+        string first = boards.First(b => b.Contains("Player2/Round1/Ball1: ") && !b.Contains("Player2/Round1/Ball1: \n"));
+        Assert.DoesNotContain("Player1/Round1/Score: \n", first);
+        Assert.Contains("Player1/Round2/Ball1: \n", first);
+        Assert.Contains("Player2Name: Player", output);
+        Assert.Contains("Player1/Round5/Ball3: \n", boards.Last(b => b.Contains("Player1/Round5/Ball2: ") && !b.Contains("Player1/Round5/Ball2: \n")));
+        // Lost with lane 0: no coins, 20 experience.
+        Assert.Contains("Result/Exp/Value: +20", output);
+        Assert.DoesNotContain("Result/CoinsLose", output);
+    }
+
+    [Fact]
+    public void TooFewCoinsForTheRoom()
+    {
+        string output = Play.Run(Play.NewDataFolder(), Room1.Concat(new[] { "show Canvas/GameMessage/Message" }).ToArray());
+        Assert.Contains("Message/Content: Lack of coins", output);
+    }
+
+    [Fact]
+    public void ResultAmountsWithTheBuffs()
+    {
+        // Item 6: ball and pin buff 0.06. A win pays 200 + 12 coins, 50 + 3 experience.
+        string output = Play.Run(Saved(1000, 6), new[] { "--server", FreeAddress() }, Room1.Concat(new[] { "click Canvas/Dialogs/Trial/Match", "wait 4" })
+            .Concat(Match(540)).Concat(new[] { "show Canvas/Dialogs/Result" }).ToArray());
+        Assert.Contains("Result/Coins/Value: +200\nCanvas/Dialogs/Result/Exp/Value: +50\nCanvas/Dialogs/Result/CoinsBuff/Value: +12\nCanvas/Dialogs/Result/ExpBuff/Value: +3", output);
+    }
+}
