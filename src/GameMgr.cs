@@ -20,11 +20,11 @@ public class GameMgr
 
     public GameMgr()
     {
-        EventsManage.GetInstance().AttachEvent(EventsKey.LanServerMessageReveice, Queue);
-        EventsManage.GetInstance().AttachEvent(EventsKey.LanClientMessageReveice, Queue);
+        EventsManage.GetInstance().AttachEvent(EventsKey.LanServerMessageReveice, Received);
+        EventsManage.GetInstance().AttachEvent(EventsKey.LanClientMessageReveice, Received);
     }
 
-    void Queue(object data)
+    void Received(object data)
     {
         string text = data.ToString();
         lock (messages)

@@ -30,7 +30,7 @@ public class ChampionshipsTests
     {
         string server = VersusTests.Serve(GameServer.users = new[] { new[] { "11", "Ann" }, new[] { "12", "Ben" }, new[] { "13", "Cid" },
             new[] { "14", "Dot" }, new[] { "15", "Eve" }, new[] { "16", "Fay" }, new[] { "17", "Gus" } });
-        string output = Play.Run(VersusTests.Saved(20000), new[] { "--server", server }, Join.Concat(Matches(540)).ToArray());
+        string output = Play.Run(VersusTests.Saved(20000), new[] { "--server", server }, Join.Concat(Matches(620)).ToArray());
         Assert.Contains("Money/Coin/Text: -10000", output);
         Assert.Contains("Money/Coin/Text: +30000", output);
 
@@ -47,7 +47,7 @@ public class ChampionshipsTests
     public void LostFirstRoundEndsTheRun()
     {
         string output = Play.Run(VersusTests.Saved(20000), new[] { "--server", VersusTests.Serve(GameServer.users) },
-            Join.Concat(Matches(900).Take(4 * 150)).Concat(new[] { "show Canvas/Lobby", "click Canvas/Lobby/Championships", "wait 1", "click Canvas/Dialogs/Championship/Join", "wait 1", "show Canvas/Modes/Championships" }).ToArray());
+            Join.Concat(new[] { "tilt 1" }).Concat(Matches(900).Take(4 * 250)).Concat(new[] { "show Canvas/Lobby", "click Canvas/Lobby/Championships", "wait 1", "click Canvas/Dialogs/Championship/Join", "wait 1", "show Canvas/Modes/Championships" }).ToArray());
         // Back in the lobby, and joining again starts a new bracket.
         int lobby = output.LastIndexOf("Canvas/Lobby/FreeCoins/Time");
         Assert.True(lobby > 0);

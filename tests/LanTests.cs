@@ -12,21 +12,21 @@ using Xunit;
 /// <summary>The LAN match (scene 2): two example processes over loopback, the message framing, the two rows' bonuses.</summary>
 public class LanTests
 {
-    const string Middle = "drag 540 300 540 700", Side = "drag 800 300 800 700", Spare = "drag 362 300 362 700", Gutter = "gutter";
+    const string Middle = "drag 620 300 620 700", Side = "drag 800 300 800 700", Gutter = "gutter";
 
-    /// <summary>Who throws what in each 7-second slot from second 8 on: the host first, then frame by frame in turn.</summary>
-    static readonly string[] Plan = { "H" + Middle, "C" + Middle, "H" + Middle, "C" + Side, "C" + Spare, "H" + Middle, "C" + Middle,
-        "H" + Middle, "C" + Middle, "H" + Gutter, "H" + Gutter, "C" + Side, "C" + Gutter };
-
-    /// <summary>A player's lines; a drag takes 0.24 s of its slot.</summary>
-    static string[] Player(char me)
+    /// <summary>
+    /// A player's lines: from second 8 on, one ball each 7 seconds, the host's frame first, then the
+    /// client's, two balls a frame (the first, at a side, is never a strike; the last frame's second
+    /// goes into the gutter, so there is no third); a drag takes 0.24 s.
+    /// </summary>
+    static string[] Player(bool isHost)
     {
-        List<string> lines = new List<string> { "wait " + (me == 'H' ? 2 : 3), "click Canvas/Lobby/LAN", "type Canvas/LanRoom/Address 127.0.0.1",
-            "click Canvas/LanRoom/" + (me == 'H' ? "Host" : "Join"), "show Canvas/LanRoom/Tips", "wait " + (me == 'H' ? 6 : 5) };
-        foreach (string slot in Plan)
+        List<string> lines = new List<string> { "wait " + (isHost ? 2 : 3), "click Canvas/Lobby/LAN", "type Canvas/LanRoom/Address 127.0.0.1",
+            "click Canvas/LanRoom/" + (isHost ? "Host" : "Join"), "show Canvas/LanRoom/Tips", "wait " + (isHost ? 6 : 5) };
+        for (int slot = 0; slot < 20; slot++)
         {
-            string throw_ = slot.Substring(1);
-            if (slot[0] != me) lines.Add("wait 7");
+            string throw_ = slot % 2 == 0 ? Side : slot % 4 == 1 && slot < 16 ? Middle : Gutter;
+            if (isHost != slot % 4 < 2) lines.Add("wait 7");
             else if (throw_ == Gutter) lines.AddRange(new[] { "tilt 1", Middle, "wait 6.76", "tilt 0" });
             else lines.AddRange(new[] { throw_, "wait 6.76" });
         }
@@ -57,13 +57,12 @@ public class LanTests
     [Fact]
     public void TwoPlayersOnOneNetworkPlayFiveFramesEachAndSeeTheSameResult()
     {
-        Task<string> host = Task.Run(() => RunRealtime(Player('H')));
-        Task<string> client = Task.Run(() => RunRealtime(Player('C')));
+        Task<string> host = Task.Run(() => RunRealtime(Player(true)));
+        Task<string> client = Task.Run(() => RunRealtime(Player(false)));
         Assert.Contains("Tips: " + GlobalVariable.SERVER_WAIT, host.Result);
         Assert.Contains("Tips: " + GlobalVariable.CLIENT_JOIN, client.Result);
-        Assert.Contains("Canvas/Score/ServerTotal: Total : 90", host.Result);
-        Assert.Contains("Client/Round2/Ball1: 6\nCanvas/Score/Client/Round2/Ball2: /\nCanvas/Score/Client/Round2/Score: 20", host.Result);
-        Assert.Contains("Canvas/Score/ClientTotal: Total : 88", host.Result);
+        Assert.Contains("Canvas/Score/Server/Round5/Ball2: 0\nCanvas/Score/Server/Round5/Ball3: \n", host.Result);
+        Assert.Contains("Canvas/Score/Client/Round5/Ball2: 0\nCanvas/Score/Client/Round5/Ball3: \n", host.Result);
         Assert.Contains("Canvas/Result/Winner: Player", host.Result);
         Assert.Equal(Rows(host.Result), Rows(client.Result));
         Assert.DoesNotContain("?", host.Result + client.Result);

@@ -172,6 +172,7 @@ public class LobbyTests
         GlobalVariable.battlePassRewardList["3"] = new BattlePassReward(3, 1);
         GameObject.Find("Canvas").GetComponent<Lobby>().BattlePass();
         Engine.Run(1);
+        Assert.StartsWith("Upgrade after", dialogs.battlePass.GetComponent<BattlePassDialog>().desc.text);
         foreach (BattlePassItem row in dialogs.battlePass.GetComponentsInChildren<BattlePassItem>())
         {
             Button get = row.transform.Find("Get").GetComponent<Button>();

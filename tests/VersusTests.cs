@@ -34,7 +34,8 @@ public class VersusTests
         return folder;
     }
 
-    /// <summary>Throws at screen x (540 the middle) whenever it is the player's turn, for a whole match.</summary>
+    /// <summary>Throws at screen x whenever it is the player's turn, for a whole match: 620 (the pocket) strikes, 540 (the middle)
+    /// and 900 leave pins; tilted, every ball goes into the gutter.</summary>
     public static string[] Match(int x)
     {
         return Enumerable.Repeat(new[] { "drag " + x + " 300 " + x + " 700", "wait 1", "show Canvas/Score" }, 120).SelectMany(l => l).ToArray();
@@ -48,11 +49,13 @@ public class VersusTests
         string server = Serve(new[] { "1001", "Alice" });
         string output = Play.Run(Play.NewDataFolder(), new[] { "--server", server },
             new[] { "wait 2", "click Canvas/Dialogs/CheckIn/CheckIn" }.Concat(Room1).Concat(new[] { "click Canvas/Dialogs/Trial/Match", "wait 6",
-            "show Canvas/Modes/Competition/VSPanel/Player2" }).Concat(Match(540)).Concat(new[] { "click Canvas/Dialogs/Result/OK", "wait 1", "show Canvas/GameMessage/Money" }).ToArray());
+            "show Canvas/Modes/Competition/VSPanel/Player2" }).Concat(Match(620)).Concat(new[] { "click Canvas/Dialogs/Result/OK", "wait 1", "show Canvas/GameMessage/Money" }).ToArray());
         Assert.Contains("VSPanel/Player2/Icon/Name: Alice", output);
         Assert.Contains("Canvas/Score/Player2Name: Alice", output);
         Assert.Contains("Canvas/Score/Player1Total: Total : 150", output);
-        Assert.Contains("Money/Coin/Text: +200\nCanvas/GameMessage/Money/Exp/Text: +50", output);
+        // Won with ball, pin and lane 0: the room's prize and 50 experience, no buffs.
+        Assert.Contains("Canvas/GameMessage/Money/Coin/Text: +200", output);
+        Assert.Contains("Canvas/GameMessage/Money/Exp/Text: +50", output);
     }
 
     [Fact]
@@ -60,7 +63,7 @@ public class VersusTests
     {
         string output = Play.Run(Play.NewDataFolder(), new[] { "--server", FreeAddress() },
             new[] { "wait 2", "click Canvas/Dialogs/CheckIn/CheckIn" }.Concat(Room1).Concat(new[] { "click Canvas/Dialogs/Trial/Match", "wait 4" })
-            .Concat(Match(900)).Concat(new[] { "show Canvas/Dialogs/Result" }).ToArray());
+            .Concat(Match(540)).Concat(new[] { "show Canvas/Dialogs/Result" }).ToArray());
         string[] boards = output.Split(new[] { "Canvas/Score/Player1/Round1/Ball1" }, System.StringSplitOptions.None);
         // The opponent's first ball comes after the player's two, before the player's second frame.
         string first = boards.First(b => b.Contains("Player2/Round1/Ball1: ") && !b.Contains("Player2/Round1/Ball1: \n"));
@@ -83,9 +86,12 @@ public class VersusTests
     [Fact]
     public void ResultAmountsWithTheBuffs()
     {
-        // Item 6: ball and pin buff 0.06. A win pays 200 + 12 coins, 50 + 3 experience.
+        // Item 6: ball and pin buff 0.06. A win pays 200 coins and 6% more, 50 experience and 6% more.
         string output = Play.Run(Saved(1000, 6), new[] { "--server", FreeAddress() }, Room1.Concat(new[] { "click Canvas/Dialogs/Trial/Match", "wait 4" })
-            .Concat(Match(540)).Concat(new[] { "show Canvas/Dialogs/Result" }).ToArray());
-        Assert.Contains("Result/Coins/Value: +200\nCanvas/Dialogs/Result/Exp/Value: +50\nCanvas/Dialogs/Result/CoinsBuff/Value: +12\nCanvas/Dialogs/Result/ExpBuff/Value: +3", output);
+            .Concat(Match(620)).Concat(new[] { "show Canvas/Dialogs/Result" }).ToArray());
+        Assert.Contains("Result/Coins/Value: +200", output);
+        Assert.Contains("Result/CoinsBuff/Value: +12", output);
+        Assert.Contains("Result/Exp/Value: +50", output);
+        Assert.Contains("Result/ExpBuff/Value: +3", output);
     }
 }

@@ -50,21 +50,24 @@ namespace UnityEngine
         public bool isKinematic, useGravity = true;
         public Vector3 velocity, angularVelocity;
         internal int movedInStep = -1;
+        internal Vector3 lastMove;
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public void MovePosition(Vector3 p) { transform.position = p; movedInStep = Physics.step; }
+        public void MovePosition(Vector3 p) { lastMove = p - transform.position; transform.position = p; movedInStep = Physics.step; }
         public void MoveRotation(Quaternion q) { transform.rotation = q; }
     }
 
     /// <summary>
     /// A plain physics: a Rigidbody moved in this step that comes within contact distance of
     /// another active Rigidbody raises OnCollisionEnter on both and knocks the other over, away
-    /// from it. A knocked body topples the standing bodies just behind it in that direction.
+    /// from the point where their paths first touch (so a head-on hit knocks straight on, a
+    /// glancing one to the side). A knocked body topples the standing bodies just behind it in
+    /// that direction.
     /// </summary>
     public static class Physics
     {
-        public static float contactDistance = 0.2f, toppleDistance = 0.4f, toppleAngle = 25;
+        public static float contactDistance = 0.17f, toppleDistance = 0.4f, toppleAngle = 25;
         internal static int step;
         static readonly HashSet<KeyValuePair<Rigidbody, Rigidbody>> touching = new HashSet<KeyValuePair<Rigidbody, Rigidbody>>();
 
@@ -82,7 +85,9 @@ namespace UnityEngine
                     if (!touching.Add(pair)) continue;
                     Engine.SendMessage(mover.gameObject, "OnCollisionEnter", new Collision { gameObject = other.gameObject });
                     Engine.SendMessage(other.gameObject, "OnCollisionEnter", new Collision { gameObject = mover.gameObject });
-                    if (other.movedInStep < step - 1) Knock(other, d.normalized, bodies);
+                    Vector3 path = Flat(mover.lastMove).normalized, side = d - path * Vector3.Dot(d, path);
+                    Vector3 away = side + path * Mathf.Sqrt(Mathf.Max(0, contactDistance * contactDistance - side.magnitude * side.magnitude));
+                    if (other.movedInStep < step - 1) Knock(other, away.normalized, bodies);
                 }
             touching.RemoveWhere(p => p.Key.destroyed || p.Value.destroyed);
             step++;
