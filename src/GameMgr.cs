@@ -88,11 +88,14 @@ public class GameMgr
     }
 
     /// <summary>
-    /// Stops the receive threads, then closes the sockets, and forgets what was left unread.
+    /// Stops the receive threads, then closes the sockets, and forgets what was left unread. An
+    /// aborted receive thread closes its own socket on its way out, so it is given a moment to do
+    /// that before CloseSocket, which would otherwise close the same socket under it.
     /// </summary>
     public void Close()
     {
         LANNetworkManage.GetInstance().ClearThread();
+        System.Threading.Thread.Sleep(200);
         LANNetworkManage.GetInstance().CloseSocket();
         lock (messages)
         {

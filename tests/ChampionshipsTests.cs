@@ -5,6 +5,10 @@ using Xunit;
 /// <summary>The championship bracket through the example, against the game's server stand-in.</summary>
 public class ChampionshipsTests
 {
+    /// <summary>Enough users for any bracket: up to seven are asked for.</summary>
+    static readonly string[][] Seven = { new[] { "11", "Ann" }, new[] { "12", "Ben" }, new[] { "13", "Cid" },
+        new[] { "14", "Dot" }, new[] { "15", "Eve" }, new[] { "16", "Fay" }, new[] { "17", "Gus" } };
+
     static readonly string[] Join = { "wait 2", "click Canvas/Lobby/Championships", "wait 1", "click Canvas/Dialogs/Championship/Join", "wait 1", "show Canvas/GameMessage" };
 
     /// <summary>Throws at x on the player's turns for three matches, showing the bracket each second.</summary>
@@ -28,8 +32,7 @@ public class ChampionshipsTests
     [Fact]
     public void WonRunReachesTheResultAndItsCoins()
     {
-        string server = VersusTests.Serve(GameServer.users = new[] { new[] { "11", "Ann" }, new[] { "12", "Ben" }, new[] { "13", "Cid" },
-            new[] { "14", "Dot" }, new[] { "15", "Eve" }, new[] { "16", "Fay" }, new[] { "17", "Gus" } });
+        string server = VersusTests.Serve(Seven);
         string output = Play.Run(VersusTests.Saved(20000), new[] { "--server", server }, Join.Concat(Matches(620)).ToArray());
         Assert.Contains("Money/Coin/Text: -10000", output);
         Assert.Contains("Money/Coin/Text: +30000", output);
@@ -46,7 +49,7 @@ public class ChampionshipsTests
     [Fact]
     public void LostFirstRoundEndsTheRun()
     {
-        string output = Play.Run(VersusTests.Saved(20000), new[] { "--server", VersusTests.Serve(GameServer.users) },
+        string output = Play.Run(VersusTests.Saved(20000), new[] { "--server", VersusTests.Serve(Seven) },
             Join.Concat(new[] { "tilt 1" }).Concat(Matches(900).Take(4 * 250)).Concat(new[] { "show Canvas/Lobby", "click Canvas/Lobby/Championships", "wait 1", "click Canvas/Dialogs/Championship/Join", "wait 1", "show Canvas/Modes/Championships" }).ToArray());
         // Back in the lobby, and joining again starts a new bracket.
         int lobby = output.LastIndexOf("Canvas/Lobby/FreeCoins/Time");

@@ -37,11 +37,12 @@ namespace UnityEngine.Networking
                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                     if (timeout > 0) request.Timeout = request.ReadWriteTimeout = timeout * 1000;
                     request.Proxy = null;
+                    request.KeepAlive = false;
                     using (HttpWebResponse response = (HttpWebResponse)request.GetResponse()) Read(response);
                 }
                 catch (WebException e) when (e.Response is HttpWebResponse)
                 {
-                    Read((HttpWebResponse)e.Response);
+                    using (e.Response) Read((HttpWebResponse)e.Response);
                 }
                 catch (Exception e)
                 {
