@@ -5,33 +5,6 @@ using static Scene;
 
 public static class LanScene
 {
-    /// <summary>The ten LAN pins in their triangle, as SinglePlayerScene.PinSet.</summary>
-    static GameObject PinSet()
-    {
-        GameObject set = Obj("Bottle");
-        for (int row = 0, i = 0; row < 4; row++)
-            for (int k = 0; k <= row; k++, i++)
-            {
-                GameObject pin = Obj("Pin" + i, set.transform);
-                pin.tag = "Bowl";
-                pin.transform.localPosition = new Vector3((k - row / 2f) * 0.3f, 0, row * 0.26f);
-                Add<Rigidbody>(pin);
-                Add<MeshRenderer>(pin);
-                Add<MultiPlayerBowl>(pin).index = i;
-            }
-        return Engine.Prefab(set);
-    }
-
-    static GameObject Ball()
-    {
-        GameObject ball = Obj("Bowl");
-        ball.tag = "Ball";
-        Add<Rigidbody>(ball);
-        Add<MeshRenderer>(ball);
-        Add<MultiPlayerBallController>(ball);
-        return Engine.Prefab(ball);
-    }
-
     /// <summary>A player's name, row of five cells (two balls and the total, three in the last) and total.</summary>
     static MultiPlayerScoreItem[] ScoreRow(string name, Transform parent, bool isServer)
     {
@@ -50,7 +23,8 @@ public static class LanScene
 
     public static void Build()
     {
-        SinglePlayerScene.Pool(Ball(), SinglePlayerScene.Shadow(), PinSet());
+        SinglePlayerScene.Pool(SinglePlayerScene.Ball<MultiPlayerBallController>(), SinglePlayerScene.Shadow(),
+            Engine.Prefab(SinglePlayerScene.Pins((pin, i) => Add<MultiPlayerBowl>(pin).index = i)));
         MultiPlayerMaterialsManage materials = Add<MultiPlayerMaterialsManage>(Obj("Materials"));
         materials.ballMaterial = new Material { name = "Ball" };
         materials.pinMaterial = new Material { name = "Pin" };

@@ -2,7 +2,8 @@
 // (as Unity would load them from the scene), registers the builders by scene index, runs the
 // frames and takes a player's actions from standard input, one a line:
 //   wait S | click PATH | drag X1 Y1 X2 Y2 | key NAME | tilt X | type PATH TEXT | show PATH
-// Options: --data DIR (the data folder), --server URL (the game's server and its pictures), --master HOST:PORT (the master server), --seed N.
+// Options: --data DIR (the data folder), --server URL (the game's server and its pictures),
+// --master HOST:PORT (the master server), --seed N, --realtime (game time keeps pace with the clock).
 using System;
 using System.Globalization;
 using System.Linq;

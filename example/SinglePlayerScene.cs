@@ -7,33 +7,43 @@ using static Scene;
 
 public static class SinglePlayerScene
 {
-    /// <summary>The ten pins in their triangle, 0.3 apart, pin 0 nearest the ball.</summary>
-    public static GameObject PinSet()
+    /// <summary>
+    /// The ten pins in their triangle, 0.3 apart, pin 0 nearest the ball; pin adds a pin's own
+    /// script by its index.
+    /// </summary>
+    public static GameObject Pins(System.Action<GameObject, int> pin)
     {
         GameObject set = Obj("Bottle");
-        BottleManage manage = Add<BottleManage>(set);
-        manage.bottles = new GameObject[10];
         for (int row = 0, i = 0; row < 4; row++)
             for (int k = 0; k <= row; k++, i++)
             {
-                GameObject pin = Obj("Pin" + i, set.transform);
-                pin.tag = "Bowl";
-                pin.transform.localPosition = new Vector3((k - row / 2f) * 0.3f, 0, row * 0.26f);
-                Add<Rigidbody>(pin);
-                Add<MeshRenderer>(pin);
-                Add<Bowl>(pin).index = i;
-                manage.bottles[i] = pin;
+                GameObject p = Obj("Pin" + i, set.transform);
+                p.tag = "Bowl";
+                p.transform.localPosition = new Vector3((k - row / 2f) * 0.3f, 0, row * 0.26f);
+                Add<Rigidbody>(p);
+                Add<MeshRenderer>(p);
+                pin(p, i);
             }
+        return set;
+    }
+
+    public static GameObject[] Children(GameObject set) { return set.transform.Cast<Transform>().Select(t => t.gameObject).ToArray(); }
+
+    static GameObject PinSet()
+    {
+        GameObject set = Pins((pin, i) => Add<Bowl>(pin).index = i);
+        Add<BottleManage>(set).bottles = Children(set);
         return Engine.Prefab(set);
     }
 
-    public static GameObject Ball()
+    /// <summary>The ball with its controller T and the child that turns with it.</summary>
+    public static GameObject Ball<T>() where T : Component
     {
         GameObject ball = Obj("Bowl");
         ball.tag = "Ball";
         Add<Rigidbody>(ball);
         Add<MeshRenderer>(ball);
-        Add<BallController>(ball);
+        Add<T>(ball);
         Add<LockRotate>(Obj("Ball", ball.transform));
         return Engine.Prefab(ball);
     }
@@ -147,7 +157,7 @@ public static class SinglePlayerScene
 
     public static void Build()
     {
-        Pool(Ball(), Shadow(), PinSet());
+        Pool(Ball<BallController>(), Shadow(), PinSet());
         Materials();
         GameObject camera = Camera("GameStart");
         GameManage game = Add<GameManage>(camera);

@@ -5,40 +5,16 @@ using static Scene;
 
 public static class VersusScene
 {
-    /// <summary>The ten pins of the versus, placed as single player's.</summary>
     static GameObject PinSet()
     {
-        GameObject set = Obj("Bottle");
-        VSPlayerBowlManage manage = Add<VSPlayerBowlManage>(set);
-        manage.bottles = new GameObject[10];
-        for (int row = 0, i = 0; row < 4; row++)
-            for (int k = 0; k <= row; k++, i++)
-            {
-                GameObject pin = Obj("Pin" + i, set.transform);
-                pin.tag = "Bowl";
-                pin.transform.localPosition = new Vector3((k - row / 2f) * 0.3f, 0, row * 0.26f);
-                Add<Rigidbody>(pin);
-                Add<MeshRenderer>(pin);
-                Add<VSPlayerBowl>(pin).index = i;
-                manage.bottles[i] = pin;
-            }
+        GameObject set = SinglePlayerScene.Pins((pin, i) => Add<VSPlayerBowl>(pin).index = i);
+        Add<VSPlayerBowlManage>(set).bottles = SinglePlayerScene.Children(set);
         return Engine.Prefab(set);
-    }
-
-    static GameObject Ball()
-    {
-        GameObject ball = Obj("Bowl");
-        ball.tag = "Ball";
-        Add<Rigidbody>(ball);
-        Add<MeshRenderer>(ball);
-        Add<VSPlayerBallController>(ball);
-        Add<LockRotate>(Obj("Ball", ball.transform));
-        return Engine.Prefab(ball);
     }
 
     public static void Build()
     {
-        SinglePlayerScene.Pool(Ball(), SinglePlayerScene.Shadow(), PinSet());
+        SinglePlayerScene.Pool(SinglePlayerScene.Ball<VSPlayerBallController>(), SinglePlayerScene.Shadow(), PinSet());
         SinglePlayerScene.Materials();
         Add<TimerManager>(Obj("TimerManager"));
         VSPlayerManage game = Add<VSPlayerManage>(SinglePlayerScene.Camera("GameStart"));
