@@ -55,6 +55,9 @@ public static partial class LobbyScene
         FreeReward freeReward = Add<FreeReward>(free.gameObject);
         freeReward.freeCoinsTime = Label("Time", free.transform);
         free.onClick.AddListener(freeReward.ShowVideo);
+        Add<Gradient>(Label("Title", buttons, "Bowling").gameObject);
+        Add<ImageGray>(Img("Logo", buttons).gameObject);
+        Add<MoveRotate>(Obj("Decoration"));
         DialogBase dialogs = Dialogs(canvas, lobby);
 
         // The panels of the other modes, each built in its own file; then the mode buttons that
