@@ -47,8 +47,7 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public bool isKinematic, useGravity = true;
-        public Vector3 velocity, angularVelocity;
+        public bool isKinematic;
         internal int movedInStep = -1;
         internal Vector3 lastMove;
 
@@ -149,7 +148,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour, ITicking
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake;
+        public bool loop, mute;
         public float volume = 1;
         float playing = -1;
 
@@ -177,14 +176,12 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material material, sharedMaterial;
     }
     public class MeshRenderer : Renderer { }
 
     public class CanvasGroup : Component
     {
         public float alpha = 1;
-        public bool interactable = true, blocksRaycasts = true;
     }
 
     public enum TextureWrapMode { Repeat, Clamp }
@@ -214,7 +211,6 @@ namespace UnityEngine
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
         public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
         public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
-        public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
         public void Apply() { }
 
         public bool LoadImage(byte[] data)

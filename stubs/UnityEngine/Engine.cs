@@ -273,7 +273,7 @@ namespace UnityEngine
             copy.tag = source.tag; copy.layer = source.layer; copy.active = source.active;
             map[source] = copy;
             foreach (Component c in source.components)
-                map[c] = c is Transform ? copy.AddComponent(c.GetType()) : copy.AddComponent(c.GetType());
+                map[c] = copy.AddComponent(c.GetType());
             foreach (Transform child in source.transform.children)
                 CloneTree(child.gameObject, map).transform.SetParent(copy.transform, false);
             return copy;

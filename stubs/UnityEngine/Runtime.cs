@@ -16,18 +16,10 @@ namespace UnityEngine
 
     public enum KeyCode { None, Escape, F12, Space, Return }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-    public struct Touch
-    {
-        public Vector2 position;
-        public TouchPhase phase;
-    }
-
     /// <summary>Input as the host reports it: one finger (the mouse), the keys pressed this frame, the tilt.</summary>
     public static class Input
     {
-        static bool down, wasDown;
+        static bool down, pressedNow, wasDownLast;
         static Vector3 position;
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), nextKeys = new HashSet<KeyCode>();
         public static Vector3 acceleration;
@@ -40,27 +32,20 @@ namespace UnityEngine
         }
         public static void PressKey(KeyCode key) { nextKeys.Add(key); }
 
-        static bool pressedNow;
         internal static void BeginFrame()
         {
             keys.Clear();
             keys.UnionWith(nextKeys);
             nextKeys.Clear();
+            wasDownLast = pressedNow;
             pressedNow = down;
-            wasDownLast = wasDown;
-            wasDown = down;
         }
-        static bool wasDownLast;
 
         public static Vector3 mousePosition { get { return position; } }
         public static bool GetMouseButton(int button) { return button == 0 && pressedNow; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && pressedNow && !wasDownLast; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && !pressedNow && wasDownLast; }
         public static int touchCount { get { return pressedNow || wasDownLast ? 1 : 0; } }
-        public static Touch GetTouch(int index)
-        {
-            return new Touch { position = position, phase = !wasDownLast ? TouchPhase.Began : pressedNow ? TouchPhase.Moved : TouchPhase.Ended };
-        }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
         public static float GetAxis(string axisName) { return 0; }
     }
@@ -84,9 +69,7 @@ namespace UnityEngine
         public static string persistentDataPath = Environment.GetEnvironmentVariable("BOWLING_DATA") ?? System.IO.Path.GetTempPath();
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate;
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android; } }
         public static void Quit() { Engine.quit = true; Debug.Log("Application.Quit"); }
-        public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
     }
 
     public static class Random
@@ -95,7 +78,6 @@ namespace UnityEngine
         public static void InitState(int seed) { random = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
-        public static float value { get { return (float)random.NextDouble(); } }
     }
 
     public static class Debug

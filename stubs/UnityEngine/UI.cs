@@ -66,7 +66,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour, ITicking
     {
         [SerializeField] Color m_Color = Color.white;
-        public bool raycastTarget = true;
         internal bool dirty = true;
         /// <summary>The mesh as last built and modified, a flat triangle list.</summary>
         public List<UIVertex> mesh = new List<UIVertex>();
@@ -97,7 +96,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         [SerializeField] string m_Text = "";
-        public int fontSize = 14;
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; dirty = true; } }
         protected override int Quads() { return m_Text.Length; }
     }
