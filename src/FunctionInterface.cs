@@ -36,30 +36,75 @@ public class FunctionInterface : MonoBehaviour
         Activity.Call(method, args);
     }
 
-    public static void ShowBanner() { Call("showBanner"); }
-    public static void HideBanner() { Call("hideBanner"); }
-    public static void ShowNativeAd() { Call("showNativeAd"); }
-    public static void HideNativeAd() { Call("hideNativeAd"); }
+    public static void ShowBanner()
+    {
+        Call("showBanner");
+    }
+
+    public static void HideBanner()
+    {
+        Call("hideBanner");
+    }
+
+    public static void ShowNativeAd()
+    {
+        Call("showNativeAd");
+    }
+
+    public static void HideNativeAd()
+    {
+        Call("hideNativeAd");
+    }
 
     public static bool GetNativeAdStatus()
     {
         return Activity.Call<bool>("getNativeAdStatus");
     }
 
-    public static void ShowInterstitial() { Call("showInterstitial", "Default"); }
-    public static void ShowInterstitialForPause() { Call("showInterstitial", "Pause"); }
-    public static void ShowVideoAD() { Call("showVideoAD"); }
-    public static void ShowMoreAD() { Call("showMoreGames"); }
-    public static void Pay(string productId, string price) { Call("pay", productId, price); }
-    public static void LoginFacebook() { Call("loginFacebook"); }
+    public static void ShowInterstitial()
+    {
+        Call("showInterstitial", "Default");
+    }
+
+    public static void ShowInterstitialForPause()
+    {
+        Call("showInterstitial", "Pause");
+    }
+
+    public static void ShowVideoAD()
+    {
+        Call("showVideoAD");
+    }
+
+    public static void ShowMoreAD()
+    {
+        Call("showMoreGames");
+    }
+
+    public static void Pay(string productId, string price)
+    {
+        Call("pay", productId, price);
+    }
+
+    public static void LoginFacebook()
+    {
+        Call("loginFacebook");
+    }
 
     public static void TrackEvent(TrackEventID eventId, Dictionary<string, string> data)
     {
         Call("trackEvent", eventId.ToString(), JsonMapper.ToJson(data));
     }
 
-    public static void TrackTomorrowTurnOn() { Call("trackEvent", "TomorrowTurnOn", "{}"); }
-    public static void TrackFiveDaysTurnOn() { Call("trackEvent", "FiveDaysTurnOn", "{}"); }
+    public static void TrackTomorrowTurnOn()
+    {
+        Call("trackEvent", "TomorrowTurnOn", "{}");
+    }
+
+    public static void TrackFiveDaysTurnOn()
+    {
+        Call("trackEvent", "FiveDaysTurnOn", "{}");
+    }
 
     public static void ExitGame()
     {

@@ -18,10 +18,25 @@ public class GameHelp : MonoBehaviour
         phone = transform.Find("Phone").gameObject;
     }
 
-    public void PlayHelpArmature() { Play(help); }
-    public void StopHelpArmature() { help.SetActive(false); }
-    public void PlayPhoneArmature() { Play(phone); }
-    public void StopPhoneArmature() { phone.SetActive(false); }
+    public void PlayHelpArmature()
+    {
+        Play(help);
+    }
+
+    public void StopHelpArmature()
+    {
+        help.SetActive(false);
+    }
+
+    public void PlayPhoneArmature()
+    {
+        Play(phone);
+    }
+
+    public void StopPhoneArmature()
+    {
+        phone.SetActive(false);
+    }
 
     void Play(GameObject armature)
     {

@@ -289,14 +289,14 @@ public class LANNetworkManage
     }
 
     /// <summary>
-    /// Each socket is closed only if it reports itself as connected. All references are cleared
-    /// afterward so later calls start fresh.
+    /// The host's listening socket is always closed, so the port is free to host again; each other
+    /// socket only if it reports itself as connected. All references are cleared afterward so
+    /// later calls start fresh.
     /// </summary>
     public void CloseSocket()
     {
-        if(serverSocket!=null && serverSocket.Connected)
+        if(serverSocket!=null)
         {
-            serverSocket.Shutdown(SocketShutdown.Both);
             serverSocket.Close();
         }
         if(clientSocket!=null && clientSocket.Connected)

@@ -27,9 +27,20 @@ public class SoundManage : MonoBehaviour
         effect = gameObject.AddComponent<AudioSource>();
     }
 
-    public void PlayLobbyBGM() { PlayMusic("LobbyBGM"); }
-    public void PlayGameBGM() { PlayMusic("GameBGM"); }
-    public void PlayChampionsBGM() { PlayMusic("ChampionsBGM"); }
+    public void PlayLobbyBGM()
+    {
+        PlayMusic("LobbyBGM");
+    }
+
+    public void PlayGameBGM()
+    {
+        PlayMusic("GameBGM");
+    }
+
+    public void PlayChampionsBGM()
+    {
+        PlayMusic("ChampionsBGM");
+    }
 
     public void StopBGM()
     {
@@ -44,18 +55,65 @@ public class SoundManage : MonoBehaviour
         music.mute = !isOn;
     }
 
-    public void BtnClick() { PlayEffect("BtnClick"); }
-    public void BtnBack() { PlayEffect("BtnBack"); }
-    public void RollBall() { PlayEffect("RollBall"); }
-    public void ClapHand() { PlayEffect("ClapHand"); }
-    public void ResultWin() { PlayEffect("ResultWin"); }
-    public void NoMoney() { PlayEffect("NoMoney"); }
-    public void CoinsChange() { PlayEffect("CoinsChange"); }
-    public void SmallCoins() { PlayEffect("SmallCoins"); }
-    public void BattleReward() { PlayEffect("BattleReward"); }
-    public void CheckIn() { PlayEffect("CheckIn"); }
-    public void MachingBattle() { PlayEffect("MachingBattle"); }
-    public void MachingSuccess() { PlayEffect("MachingSuccess"); }
+    public void BtnClick()
+    {
+        PlayEffect("BtnClick");
+    }
+
+    public void BtnBack()
+    {
+        PlayEffect("BtnBack");
+    }
+
+    public void RollBall()
+    {
+        PlayEffect("RollBall");
+    }
+
+    public void ClapHand()
+    {
+        PlayEffect("ClapHand");
+    }
+
+    public void ResultWin()
+    {
+        PlayEffect("ResultWin");
+    }
+
+    public void NoMoney()
+    {
+        PlayEffect("NoMoney");
+    }
+
+    public void CoinsChange()
+    {
+        PlayEffect("CoinsChange");
+    }
+
+    public void SmallCoins()
+    {
+        PlayEffect("SmallCoins");
+    }
+
+    public void BattleReward()
+    {
+        PlayEffect("BattleReward");
+    }
+
+    public void CheckIn()
+    {
+        PlayEffect("CheckIn");
+    }
+
+    public void MachingBattle()
+    {
+        PlayEffect("MachingBattle");
+    }
+
+    public void MachingSuccess()
+    {
+        PlayEffect("MachingSuccess");
+    }
 
     /// <summary>
     /// Pins 0 to 5, the front of the set, sound one hit, the back row the other.

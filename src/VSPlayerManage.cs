@@ -78,8 +78,16 @@ public class VSPlayerManage : MonoBehaviour
         // The room chosen in Competition gives the lane scene.
         gameScene = Instantiate(scenes[GlobalVariable.lanSceneIndex]);
 
-        foreach (ScoreItem scoreItem in player1ScoreItems) { scoreItem.Init(); scoreItem.ShowScore(); }
-        foreach (ScoreItem scoreItem in player2ScoreItems) { scoreItem.Init(); scoreItem.ShowScore(); }
+        foreach (ScoreItem scoreItem in player1ScoreItems)
+        {
+            scoreItem.Init();
+            scoreItem.ShowScore();
+        }
+        foreach (ScoreItem scoreItem in player2ScoreItems)
+        {
+            scoreItem.Init();
+            scoreItem.ShowScore();
+        }
         ShowPlayer(GlobalVariable.vsBattle.player1, player1Name, player1Icon);
         ShowPlayer(GlobalVariable.vsBattle.player2, player2Name, player2Icon);
         CreateBottle();

@@ -1,5 +1,5 @@
 // Stand-in for the DragonBones armature component (DragonBones.UnityArmatureComponent and its
-// Animation): only the members the game calls. Playing records the animation's name.
+// Animation): only the members the game calls. Nothing is drawn, so playing does nothing.
 using UnityEngine;
 
 namespace DragonBones
@@ -11,15 +11,6 @@ namespace DragonBones
 
     public class Animation
     {
-        /// <summary>Name of the last animation played; null before any.</summary>
-        public string lastAnimationName;
-        public bool isPlaying;
-
-        /// <summary>playTimes -1 uses the animation's own count, 0 loops forever.</summary>
-        public void Play(string animationName, int playTimes = -1)
-        {
-            lastAnimationName = animationName;
-            isPlaying = true;
-        }
+        public void Play(string animationName) { }
     }
 }

@@ -38,6 +38,4 @@ public class UUICenterOnChild : MonoBehaviour
         RectTransform rt = list as RectTransform;
         if (rt != null) rt.anchoredPosition = new Vector2(-page * pageWidth, rt.anchoredPosition.y);
     }
-
-    public void CenterOn(Transform child) { CenterOn(child.GetSiblingIndex()); }
 }

@@ -58,6 +58,16 @@ public class ChampionshipsTests
     }
 
     [Fact]
+    public void UsersWhosePictureFailsAreSeatedAsComputerPlayers()
+    {
+        // Ids starting with "0": the server stand-in drops the connection before the picture.
+        string[][] noPictures = Seven.Select(u => new[] { "0" + u[0], u[1] }).ToArray();
+        string output = Play.Run(VersusTests.Saved(20000), new[] { "--server", VersusTests.Serve(noPictures) },
+            Join.Concat(new[] { "wait 10", "show Canvas/Modes/Championships" }).ToArray());
+        Assert.Equal(new[] { "Me", "Player" }, Enumerable.Range(0, 8).Select(i => Seat(output, 1, i)).Distinct().OrderBy(n => n));
+    }
+
+    [Fact]
     public void TooFewCoinsToJoin()
     {
         string output = Play.Run(Play.NewDataFolder(), Join.Concat(new[] { "show Canvas/Modes" }).ToArray());

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using com.unity3d.player;
 using UnityEngine;
 using UnityEngine.UI;
@@ -28,10 +29,12 @@ public class LobbyTests
     public void CheckInPaysDayOneOnceThenShowsThePreview()
     {
         string dir = Play.NewDataFolder();
-        string output = Play.Run(dir, "wait 2", "click Canvas/Dialogs/CheckIn/CheckIn", "show Canvas/GameMessage/Money", "wait 3.5",
-            "show Canvas/Dialogs/BattlePassPreview");
+        string output = Play.Run(dir, "wait 2", "click Canvas/Dialogs/CheckIn/CheckIn", "show Canvas/GameMessage/Money", "show Canvas/Dialogs/BattlePassPreview",
+            "wait 3.5", "show Canvas/Dialogs/BattlePassPreview");
         Assert.Contains("Canvas/GameMessage/Money/Coin/Text: +100", output);
-        Assert.DoesNotContain("?", output);
+        // The preview is not up while the reward shows, and is up once the check-in has closed: only the first show misses it.
+        Assert.Equal(new[] { "? show Canvas/Dialogs/BattlePassPreview: no active object at Canvas/Dialogs/BattlePassPreview" },
+            output.Split('\n').Where(l => l.StartsWith("?")).Select(l => l.Trim()));
         Assert.Contains("\"playerCoins\":100", Saved(dir));
         output = Play.Run(dir, "wait 2", "click Canvas/Lobby/CheckIn", "wait 1", "click Canvas/Dialogs/CheckIn/CheckIn");
         Assert.Contains("? click Canvas/Dialogs/CheckIn/CheckIn: not an active button", output);

@@ -14,12 +14,6 @@ namespace UnityEngine
         readonly Type type;
         readonly object instance;
 
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            type = JavaClass(className);
-            instance = Activator.CreateInstance(type, args);
-        }
-
         internal AndroidJavaObject(Type type, object instance) { this.type = type; this.instance = instance; }
 
         internal static Type JavaClass(string className)
@@ -31,8 +25,6 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) { Invoke(instance, methodName, args); }
         public ReturnType Call<ReturnType>(string methodName, params object[] args) { return (ReturnType)Invoke(instance, methodName, args); }
-        public void CallStatic(string methodName, params object[] args) { Invoke(null, methodName, args); }
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return (ReturnType)Invoke(null, methodName, args); }
 
         public FieldType GetStatic<FieldType>(string fieldName)
         {

@@ -42,7 +42,6 @@ namespace UnityEngine
     {
         public GameObject gameObject;
         public Transform transform { get { return gameObject.transform; } }
-        public Rigidbody rigidbody { get { return gameObject.GetComponent<Rigidbody>(); } }
     }
 
     public class Rigidbody : Component
@@ -127,7 +126,6 @@ namespace UnityEngine
         float playTime = -1;
 
         void Start() { if (playAutomatically) Play(); }
-        public bool isPlaying { get { return playTime >= 0; } }
         public bool Play() { playTime = 0; return true; }
         public bool Play(string animation) { return Play(); }
         public void Stop() { playTime = -1; }
@@ -149,10 +147,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop, mute;
-        public float volume = 1;
         float playing = -1;
 
-        public bool isPlaying { get { return playing >= 0; } }
         public void Play() { playing = 0; }
         public void Stop() { playing = -1; }
         public void Pause() { playing = -1; }
@@ -168,9 +164,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
     }
 
     public class Renderer : Component

@@ -27,7 +27,6 @@ namespace UnityEngine
 
         /// <summary>Seconds of game time a frame takes at time scale 1.</summary>
         public static float frameTime = 0.02f;
-        public static int loadedScene = -1;
         public static bool quit;
 
         class InvokeEntry { public MonoBehaviour target; public string method; public float due, repeat; }
@@ -61,7 +60,6 @@ namespace UnityEngine
         public static void LoadScene(int index)
         {
             foreach (GameObject g in objects.Where(o => o.transform.parent == null && !o.dontDestroy).ToList()) DestroyNow(g);
-            loadedScene = index;
             Build(builders[index]);
         }
 
@@ -85,7 +83,6 @@ namespace UnityEngine
             float dt = frameTime * Time.timeScale;
             Time.unscaledDeltaTime = frameTime;
             Time.unscaledTime += frameTime;
-            Time.realtimeSinceStartup += frameTime;
             Starts();
             fixedAccumulator += dt;
             while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f && Time.fixedDeltaTime > 0)
@@ -104,7 +101,6 @@ namespace UnityEngine
             RunCoroutines();
             foreach (ITicking t in Behaviours().Where(b => b.enabled).OfType<ITicking>()) t.Tick(dt);
             Call("LateUpdate");
-            Time.frameCount++;
             foreach (var d in toDestroy.Where(d => d.Key <= Time.time).ToList()) { toDestroy.Remove(d); DestroyNow(d.Value); }
             if (pendingScene >= 0) { int s = pendingScene; pendingScene = -1; LoadScene(s); }
         }
@@ -270,7 +266,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
             GameObject copy = new GameObject(source.name);
-            copy.tag = source.tag; copy.layer = source.layer; copy.active = source.active;
+            copy.tag = source.tag; copy.active = source.active;
             map[source] = copy;
             foreach (Component c in source.components)
                 map[c] = copy.AddComponent(c.GetType());

@@ -59,7 +59,12 @@ namespace UnityEngine.Networking
             responseCode = (long)response.StatusCode;
             using (MemoryStream m = new MemoryStream())
             {
-                response.GetResponseStream().CopyTo(m);
+                // A read that fails or ends before the announced length is an error, as in Unity.
+                try { response.GetResponseStream().CopyTo(m); }
+                catch (Exception e) { error = e.Message; }
+                if (error == null && response.ContentLength >= 0 && m.Length < response.ContentLength)
+                    error = "Received " + m.Length + " of " + response.ContentLength + " bytes";
+                isError = error != null;
                 downloadHandler.data = m.ToArray();
             }
         }

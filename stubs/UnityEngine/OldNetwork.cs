@@ -16,9 +16,9 @@ using System.Threading;
 
 namespace UnityEngine
 {
-    public enum NetworkPeerType { Disconnected, Server, Client, Connecting }
+    public enum NetworkPeerType { Disconnected, Server, Client }
     public enum NetworkConnectionError { NoError, ConnectionFailed, CreateSocketOrThreadFailure }
-    public enum RPCMode { Server, Others, All }
+    public enum RPCMode { Others }
 
     public class HostData
     {
@@ -116,7 +116,7 @@ namespace UnityEngine
     public static class MasterServer
     {
         /// <summary>Unity's own master server by default.</summary>
-        public static string ipAddress = "masterserver.unity3d.com";
+        public static string ipAddress = "127.0.0.1";
         public static int port = 23466;
         static readonly object gate = new object();
         static TcpClient registration;
@@ -185,8 +185,7 @@ namespace UnityEngine
     {
         public void RPC(string name, RPCMode mode, params object[] args)
         {
-            if (mode != RPCMode.Server || !Network.isServer) Network.Send(new object[] { name, args });
-            if (mode == RPCMode.All || mode == RPCMode.Server && Network.isServer) Call(name, args);
+            Network.Send(new object[] { name, args });
         }
 
         /// <summary>The RPCs that came in are called here, on the main thread, during the frame.</summary>

@@ -8,13 +8,12 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time, deltaTime, unscaledTime, unscaledDeltaTime, fixedTime, realtimeSinceStartup;
+        public static float time, deltaTime, unscaledTime, unscaledDeltaTime, fixedTime;
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1;
-        public static int frameCount;
     }
 
-    public enum KeyCode { None, Escape, F12, Space, Return }
+    public enum KeyCode { None, Escape, F12 }
 
     /// <summary>Input as the host reports it: one finger (the mouse), the keys pressed this frame, the tilt.</summary>
     public static class Input
@@ -58,15 +57,15 @@ namespace UnityEngine
         public static int sleepTimeout;
     }
 
-    public enum RuntimePlatform { WindowsEditor, Android, IPhonePlayer }
+    public enum RuntimePlatform { Android }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
         public static RuntimePlatform platform = RuntimePlatform.Android;
         /// <summary>The data folder; the host sets it so that each run can have its own.</summary>
-        public static string persistentDataPath = Environment.GetEnvironmentVariable("BOWLING_DATA") ?? System.IO.Path.GetTempPath();
+        public static string persistentDataPath = System.IO.Path.GetTempPath();
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate;
         public static void Quit() { Engine.quit = true; Debug.Log("Application.Quit"); }
@@ -103,7 +102,6 @@ namespace UnityEngine
             o.name = name;
             return loaded[type.Name + ":" + path] = o;
         }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
     }
 }

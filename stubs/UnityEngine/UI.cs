@@ -22,7 +22,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToList()) a(); }
         internal UnityEvent Copy()
         {
@@ -52,7 +51,6 @@ namespace UnityEngine.UI
     public class VertexHelper
     {
         readonly List<UIVertex> triangles = new List<UIVertex>();
-        public int currentVertCount { get { return triangles.Count; } }
         public void Clear() { triangles.Clear(); }
         public void GetUIVertexStream(List<UIVertex> stream) { stream.Clear(); stream.AddRange(triangles); }
         public void AddUIVertexTriangleStream(List<UIVertex> verts) { triangles.AddRange(verts); }
