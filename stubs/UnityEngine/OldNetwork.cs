@@ -115,7 +115,7 @@ namespace UnityEngine
 
     public static class MasterServer
     {
-        /// <summary>Unity's own master server by default.</summary>
+        /// <summary>This machine by default (the master server stand-in).</summary>
         public static string ipAddress = "127.0.0.1";
         public static int port = 23466;
         static readonly object gate = new object();
