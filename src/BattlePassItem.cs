@@ -164,8 +164,11 @@ public class BattlePassItem : ItemRender {
                     rewardIndex = 0;
                 }
                 icon.sprite = ProductConfig.balls[rewardIndex].ballIcon;
-				// This branch never destroys an earlier effect, so a reused row that showed a ball
-				// before gets a second effect on top.
+				// A reused row that showed a ball before drops its effect, so effects never stack.
+				if (ballEffect != null) {
+					Destroy(ballEffect);
+					ballEffect = null;
+				}
 				if (ProductConfig.balls[rewardIndex].effectName.Length > 0) {
 					ballEffect = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Ball2DEffect/"+ ProductConfig.balls[rewardIndex].effectName), icon.rectTransform) as GameObject;
 				}

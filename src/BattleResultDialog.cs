@@ -46,12 +46,14 @@ public class BattleResultDialog : MonoBehaviour {
             else
             {
                 coinsLose.SetActive(false);
+                rewardCoins = 0;
             }
             expValue = 20;
         }
         else
         {
             coins.SetActive(true);
+            coinsLose.SetActive(false);
             rewardCoins = GlobalVariable.vsBattle.rewardCoins;
             coins.transform.Find("Value").GetComponent<UnityEngine.UI.Text>().text = "+" + rewardCoins;
             // Ball 0 gives no bonus. For example, 100 coins with a coinsBuff of 0.2 shows +20 and

@@ -136,6 +136,11 @@ public class GameMessage : MonoBehaviour {
                 }
                 else
                 {
+                    if (effectObject != null)
+                    {
+                        Destroy(effectObject);
+                        effectObject = null;
+                    }
                     ballIcon.enabled = true;
                     ballIcon.sprite = ProductConfig.balls[int.Parse(r_lei[1])].ballIcon;
                     ballIcon.SetNativeSize();

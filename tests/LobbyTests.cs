@@ -119,10 +119,13 @@ public class LobbyTests
         Raise(EventsKey.RefreshBattlePassReward, "JA|3");
         Assert.Equal(1017, GameDataManger.GetPlayerInfo().playerCoins);
         Assert.Equal(98, GameDataManger.GetPlayerInfo().playerJewel);
-        foreach (string item in new[] { "BALL|4:Ball 5", "PIN|2:Pin 3", "LANE|1:Lane 2" })
+        foreach (string item in new[] { "BALL|9:Ball 10", "BALL|4:Ball 5", "PIN|2:Pin 3", "LANE|1:Lane 2" })
         {
             Raise(EventsKey.RefreshBattlePassReward, item.Split(':')[0]);
+            Engine.Frame();
             Assert.Equal(item.Split(':')[1], GameObject.Find("Canvas/GameMessage/Reward/Bg/RewardModel/Text").GetComponent<Text>().text);
+            // Only ball 10 has an effect; it goes with the next reward.
+            Assert.Equal(item == "BALL|9:Ball 10" ? 1 : 0, GameObject.Find("Canvas/GameMessage/Reward/Bg/RewardModel/Icon").transform.childCount);
         }
         Raise(EventsKey.GameMessgae, "Lack of coins");
         Assert.Equal("Lack of coins", GameObject.Find("Canvas/GameMessage/Message/Content").GetComponent<Text>().text);
@@ -136,6 +139,42 @@ public class LobbyTests
         Engine.Run(2.5f);
         dialogs.levelUp.GetComponent<LevelUpDialog>().okBtn.GetComponent<Button>().onClick.Invoke();
         Assert.Equal(1017 + 3 + 100, p.playerCoins);
+    }
+
+    [Fact]
+    public void TheResultDialogShownAgainShowsAndPaysOnlyTheNewResult()
+    {
+        DialogBase dialogs = StartLobby();
+        BattleResultDialog result = dialogs.result.GetComponent<BattleResultDialog>();
+        Player p = GlobalVariable.currentPlayer;
+        // A loss in lane 1 (half of 200 times its buff 0.01), a win, a loss in lane 0.
+        foreach (int[] shown in new[] { new[] { 0, 1, 1 }, new[] { 1, 0, 200 }, new[] { 0, 0, 0 } })
+        {
+            GlobalVariable.vsBattle = new Battle { rewardCoins = 200, battleResult = shown[0] };
+            p.playerLaneIndex = shown[1];
+            int coins = p.playerCoins;
+            Raise(EventsKey.ShowDialog, "Result");
+            Assert.Equal(shown[1] != 0, result.coinsLose.activeSelf);
+            result.Ok();
+            Engine.Run(0.5f);
+            Assert.Equal(coins + shown[2], p.playerCoins);
+        }
+    }
+
+    [Fact]
+    public void ReusedPassRowsKeepOneBallEffect()
+    {
+        DialogBase dialogs = StartLobby();
+        // The first claimable reward is level 86, ball 10 with its effect, so the list opens there each time.
+        GlobalVariable.battlePassRewardList["86"] = new BattlePassReward(86, 1);
+        for (int open = 0; open < 2; open++)
+        {
+            Raise(EventsKey.ShowDialog, "BattlePass");
+            Engine.Run(1);
+            dialogs.battlePass.GetComponent<BattlePassDialog>().CloseDialog();
+            Engine.Run(1);
+        }
+        Assert.Single(dialogs.battlePass.GetComponentsInChildren<Transform>(true), t => t.name == "Effect9(Clone)");
     }
 
     [Fact]
