@@ -15,6 +15,12 @@ public class GameMessage : MonoBehaviour {
     /// </summary>
     private GameObject effectObject;
 
+    /// <summary>
+    /// The money tip's running pop-up, killed when the next tip starts so its end does not hide
+    /// the new one.
+    /// </summary>
+    private Sequence moneySequence;
+
     private static Dictionary<string, int> cn;
     private void OnEnable()
     {
@@ -229,7 +235,7 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(false);
                 moneyObject.transform.Find("Exp").Find("Text").GetComponent<Text>().text = "+" + r_lei[1]; ;
                 GlobalVariable.currentPlayer.playerExp += int.Parse(r_lei[1]);
-                if (GlobalVariable.currentPlayer.playerExp >= GlobalVariable.currentLevelUpExp)
+                while (GlobalVariable.currentPlayer.playerExp >= GlobalVariable.currentLevelUpExp)
                 {
                     // playerLv is raised before GetNextLevelExp so the new threshold is computed
                     // for the new level.
@@ -289,7 +295,7 @@ public class GameMessage : MonoBehaviour {
                 GlobalVariable.currentPlayer.playerCoins += int.Parse(r_lei[1]);
                 GlobalVariable.currentPlayer.playerExp += int.Parse(r_lei[2]);
                 EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Coin");
-                if (GlobalVariable.currentPlayer.playerExp >= GlobalVariable.currentLevelUpExp)
+                while (GlobalVariable.currentPlayer.playerExp >= GlobalVariable.currentLevelUpExp)
                 {
                     GlobalVariable.currentPlayer.playerLv += 1;
                     Invoke("LevelUp", 1.5f);
@@ -307,7 +313,11 @@ public class GameMessage : MonoBehaviour {
 
         // Same 1.6 s timeline as Message, but between local y -150 and -100. The 1.3 below must
         // track the fade and hold durations.
-        Sequence enterSequence = DOTween.Sequence();
+        if (moneySequence != null)
+        {
+            moneySequence.Kill();
+        }
+        Sequence enterSequence = moneySequence = DOTween.Sequence();
         enterSequence.Append(moneyObject.DOFade(1, 0.3f));
         enterSequence.Insert(0, moneyObject.transform.DOLocalMoveY(-150, 0.3f).SetEase(Ease.OutCirc));
         enterSequence.AppendInterval(1);

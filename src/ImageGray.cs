@@ -5,6 +5,7 @@ public class ImageGray : MonoBehaviour
 {
     bool IsGray;
     Texture2D _Texture2D;
+    Sprite _NowSprite;
     /// <summary>
     /// These are luminance weights for red, green and blue, and they sum to 1. Pure red (1,0,0)
     /// becomes grey 0.299.
@@ -32,6 +33,16 @@ public class ImageGray : MonoBehaviour
     //按值更改灰度值
     void UpdateColor()
     {
+        // The sprite, and the grey texture, made by the last toggle are released before new ones
+        // are made.
+        if (_NowSprite != null)
+        {
+            if (_NowSprite.texture != _Texture2D)
+            {
+                Destroy(_NowSprite.texture);
+            }
+            Destroy(_NowSprite);
+        }
         if (IsGray)
         {
             // GetPixels requires the source texture to be readable.
@@ -49,11 +60,11 @@ public class ImageGray : MonoBehaviour
             _NowTexture.SetPixels(_ColorList);
             _NowTexture.Apply();
 
-            transform.GetComponent<Image>().sprite = Sprite.Create(_NowTexture, new Rect(0, 0, _NowTexture.width, _NowTexture.height), Vector2.one * 0.5f);
+            transform.GetComponent<Image>().sprite = _NowSprite = Sprite.Create(_NowTexture, new Rect(0, 0, _NowTexture.width, _NowTexture.height), Vector2.one * 0.5f);
         }
         else
         {
-            transform.GetComponent<Image>().sprite = Sprite.Create(_Texture2D, new Rect(0, 0, _Texture2D.width, _Texture2D.height), Vector2.one * 0.5f);
+            transform.GetComponent<Image>().sprite = _NowSprite = Sprite.Create(_Texture2D, new Rect(0, 0, _Texture2D.width, _Texture2D.height), Vector2.one * 0.5f);
         }
     }
 }

@@ -162,6 +162,12 @@ namespace DG.Tweening
         void Update() { DOTween.Tick(Time.deltaTime); }
     }
 
+    public static class TweenExtensions
+    {
+        /// <summary>Stops the tween where it is, without its OnComplete.</summary>
+        public static void Kill(this Tween t) { t.done = true; }
+    }
+
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }

@@ -212,7 +212,9 @@ namespace UnityEngine
             GameObject go = obj as GameObject;
             if (go == null)
             {
-                Component c = (Component)obj;
+                Component c = obj as Component;
+                // A texture, sprite or other asset made at run time is only marked gone.
+                if (c == null) { obj.destroyed = true; return; }
                 if (c is Behaviour && ((Behaviour)c).onEnabled) { ((Behaviour)c).onEnabled = false; Send(c, "OnDisable"); }
                 if (c is Behaviour && ((Behaviour)c).awoken) Send(c, "OnDestroy");
                 Forget(c);
