@@ -231,6 +231,7 @@ public class Chamoionships : MonoBehaviour
             });
         
         yield return new WaitForSeconds(1);
+        animTimes = 0;
         // The method is named as a string, so renaming CoinsAnim breaks both this call and the
         // CancelInvoke call without any compile error.
         InvokeRepeating("CoinsAnim", 1, 0.1f);

@@ -145,13 +145,15 @@ public class Competition : MonoBehaviour
     }
 
     /// <summary>
-    /// Page 0 hides the left arrow and page 2 the right; pages between show both.
+    /// Page 0 hides the left arrow and page 2 the right, each showing the other; pages between show
+    /// both.
     /// </summary>
     private void RefreshButton()
     {
         if (index <= 0)
         {
             leftButton.localScale = Vector3.zero;
+            rightButton.localScale = Vector3.one;
         }
         else if (index > 0 && index < 2)
         {
@@ -160,13 +162,14 @@ public class Competition : MonoBehaviour
         }
         else
         {
+            leftButton.localScale = Vector3.one;
             rightButton.localScale = Vector3.zero;
         }
     }
 
     /// <summary>
-    /// The parameter shadows the index field. The fee check uses this argument, but TrialMaching
-    /// charges and loads with the field.
+    /// The parameter shadows the index field. Once its fee is met it is stored in the field, with
+    /// which TrialMaching (also called from the Trial dialog) charges and loads.
     /// </summary>
     public void SceneChoose(int index)
     {
@@ -176,6 +179,8 @@ public class Competition : MonoBehaviour
             {
                 if (GlobalVariable.currentPlayer.playerCoins >= ProductConfig.scenes[index].entryFee)
                 {
+                    this.index = index;
+
                     // With all three trial items active, an exhausted count (0) opens the Trial
                     // dialog and no match starts.
                     if (GlobalVariable.isBallTrial && GlobalVariable.isPinTrial && GlobalVariable.isLaneTrial)
@@ -429,6 +434,7 @@ public class Competition : MonoBehaviour
         machingTime = UnityEngine.Random.Range(1, 3);
 
         playerTransform = worldMap.transform.Find("Player");
+        playerTransform.gameObject.SetActive(true);
 
         // Tick rate 0.5 matches the machingTime decrement, so machingTime counts in seconds.
         InvokeRepeating("MachPlayer", 0, 0.5f);
@@ -475,6 +481,7 @@ public class Competition : MonoBehaviour
         });
 
         // Ten coin bursts, 0.1 s apart, from 1 s in; CoinsAnim stops them at animTimes 10.
+        animTimes = 0;
         InvokeRepeating("CoinsAnim", 1, 0.1f);
     }
 
@@ -525,8 +532,6 @@ public class Competition : MonoBehaviour
                 Destroy(obj2.gameObject);
             });
 
-        // animTimes is never reset, so in a later match on the same component the first tick
-        // reaches the limit and only one burst plays.
         animTimes++;
 
         if (animTimes >= 10)
@@ -568,9 +573,14 @@ public class Competition : MonoBehaviour
             searchRoutine = null;
         }
 
-        // A pending StopMatch invoke is not cancelled here, so exiting within one second of a
-        // match still shows the reveal.
-        CancelInvoke("MachPlayer");
+        // A match already found is dropped too: the pending StopMatch, the coin bursts, the prize
+        // count and StartGame stop, and the reveal is hidden, so the versus scene does not load.
+        CancelInvoke();
+        vsPanel.transform.Find("Coins").Find("Num").GetComponent<Text>().DOKill();
+        StopAllCoroutines();
+        vsPanel.transform.Find("Coins").gameObject.SetActive(false);
+        vsPanel.transform.Find("VS").gameObject.SetActive(false);
+        exitMatchingBtn.SetActive(true);
 
         worldMap.SetActive(false);
         vsPanel.SetActive(false);

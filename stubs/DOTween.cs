@@ -141,6 +141,13 @@ namespace DG.Tweening
 
         internal static void Remove(Tween t) { live.Remove(t); }
 
+        internal static int Kill(Object target)
+        {
+            int n = 0;
+            foreach (Tween t in live) if (!t.done && ReferenceEquals(t.target, target)) { t.done = true; n++; }
+            return n;
+        }
+
         internal static void Tick(float dt)
         {
             foreach (Tween t in live.ToArray())
@@ -182,6 +189,9 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         static float Lerp(float a, float b, float f) { return a + (b - a) * f; }
+
+        /// <summary>Stops the target's tweens without completing them: their OnComplete does not run.</summary>
+        public static int DOKill(this Component target) { return DOTween.Kill(target); }
 
         static Tweener Move(Transform t, float d, bool local, Func<Vector3, Vector3> end)
         {

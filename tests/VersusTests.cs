@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using UnityEngine;
 using Xunit;
 
 /// <summary>The online versus through the example, against the game's server stand-in on loopback.</summary>
@@ -93,5 +94,39 @@ public class VersusTests
         Assert.Contains("Result/CoinsBuff/Value: +12", output);
         Assert.Contains("Result/Exp/Value: +50", output);
         Assert.Contains("Result/ExpBuff/Value: +3", output);
+    }
+
+    [Fact]
+    public void TheTappedRoomIsChargedAndLeavingAFoundMatchStaysInTheLobby()
+    {
+        // Room2 tapped while the list shows page 0; the opponent is found within 3 s, the match would load by 9 s.
+        string output = Play.Run(Saved(1000), new[] { "--server", FreeAddress() }, "wait 2", "click Canvas/Lobby/Global", "wait 1",
+            "click Canvas/Modes/Competition/Scenes/Rooms/Room2", "click Canvas/Dialogs/Trial/Match", "wait 0.2", "show Canvas/GameMessage/Money", "wait 4",
+            "click Canvas/Modes/Competition/VSPanel/ExitMatching", "click Canvas/Dialogs/ExitMatching/Exit", "wait 8", "show Canvas/Score");
+        Assert.Contains("Money/Coin/Text: -500", output);
+        Assert.DoesNotContain("Canvas/Score/", output);
+    }
+
+    [Fact]
+    public void LeavingTheSearchShowsTheArrowsOfThePage()
+    {
+        GlobalVariable.serverUrl = FreeAddress();
+        Engine.RegisterScene(0, LobbyScene.Build);
+        Engine.LoadScene(0);
+        Engine.Run(2);
+        GlobalVariable.currentPlayer.playerCoins = 10000;
+        Program.Run("click Canvas/Lobby/Global");
+        Competition competition = Object.FindObjectOfType<Competition>();
+        // On page 0 the right arrow comes back, on page 2 the left; matching hid both.
+        foreach (Transform arrow in new[] { competition.rightButton, competition.leftButton })
+        {
+            competition.TrialMaching();
+            Engine.Run(1);
+            Program.Run("click Canvas/Modes/Competition/VSPanel/ExitMatching");
+            Program.Run("click Canvas/Dialogs/ExitMatching/Exit");
+            Assert.Equal(Vector3.one, arrow.localScale);
+            Program.Run("click Canvas/Modes/Competition/Scenes/Right");
+            Program.Run("click Canvas/Modes/Competition/Scenes/Right");
+        }
     }
 }

@@ -169,6 +169,7 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, routine); }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, null, methodName); }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 
         public static void print(object message) { Debug.Log(message); }
     }
