@@ -419,6 +419,7 @@ public class Chamoionships : MonoBehaviour
         if (request.responseCode == 200)
         {
             var resultData = request.downloadHandler.text;
+            request.Dispose();
             var data = JsonMapper.ToObject(resultData);
 
             // Indexes up to facebookPersonNum in the response, so the server must return at least
@@ -438,6 +439,7 @@ public class Chamoionships : MonoBehaviour
                     // seat count equal to the requested number.
                     if (www.isError)
                     {
+                        www.Dispose();
                         GlobalVariable.championshipsPlayerList.Add(new Player("Player",null, null,
                             GlobalVariable.currentPlayer.playerLv + Random.Range(0, 3), 0, 0,
                             Random.Range(5, GlobalVariable.currentPlayer.playerLv * 10) * 100, Random.Range(0, 20),
@@ -449,6 +451,7 @@ public class Chamoionships : MonoBehaviour
                     // texture to the decoded image.
                     var tex = new Texture2D(100, 100) {wrapMode = TextureWrapMode.Clamp};
                     tex.LoadImage(www.downloadHandler.data);
+                    www.Dispose();
 
                     var player = new Player();
                     player.playerName = username;
@@ -544,6 +547,7 @@ public class Chamoionships : MonoBehaviour
         }
         else
         {
+            request.Dispose();
             searchMaching.text = "Matching Failed...";
             yield return new WaitForSeconds(2);
             StartCoroutine(Maching());

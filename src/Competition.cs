@@ -302,6 +302,7 @@ public class Competition : MonoBehaviour
         if (request.responseCode == 200)
         {
             string resultData = request.downloadHandler.text;
+            request.Dispose();
 
             print(resultData);
 
@@ -325,6 +326,7 @@ public class Competition : MonoBehaviour
                 // it a random bundled icon.
                 if (www.isError)
                 {
+                    www.Dispose();
                     MachingAI(username);
                     yield break;
                 }
@@ -333,6 +335,7 @@ public class Competition : MonoBehaviour
                 Texture2D tex = new Texture2D(100, 100);
                 tex.wrapMode = TextureWrapMode.Clamp;
                 tex.LoadImage(www.downloadHandler.data);
+                www.Dispose();
 
                 Player vsPlayer = new Player();
 
@@ -378,6 +381,7 @@ public class Competition : MonoBehaviour
         }
         else
         {
+            request.Dispose();
             MachingAI("Player");
         }
     }

@@ -13,7 +13,7 @@ namespace UnityEngine.Networking
         public string text { get { return data == null ? null : System.Text.Encoding.UTF8.GetString(data); } }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         readonly string url;
         public int timeout;
@@ -26,6 +26,9 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
         public static UnityWebRequest GetTexture(string uri) { return new UnityWebRequest(uri); }
+
+        /// <summary>Releases what was downloaded; the handler is gone afterwards.</summary>
+        public void Dispose() { downloadHandler = null; }
 
         public AsyncOperation Send()
         {
