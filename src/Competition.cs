@@ -221,7 +221,7 @@ public class Competition : MonoBehaviour
         // again.
         isReady = true;
 
-        // "CD|fee" tells the money-tips listener to deduct the entry fee of the current page.
+        // "CD|fee" tells the money-tips listener to deduct the entry fee of the chosen room.
         EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "CD|" + ProductConfig.scenes[index].entryFee);
 
         GlobalVariable.isChampionships = false;
