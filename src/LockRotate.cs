@@ -22,6 +22,7 @@ public class LockRotate : MonoBehaviour {
 	/// </summary>
 	void FixedUpdate () {
 		//保持父子节点的X轴旋转一致
-		this.transform.rotation = Quaternion.Euler(new Vector3(-ballPostion.rotation.x, 0, 0));
+		// The parent turns about X only, so its angle in degrees is 2 atan2(x, w) of its rotation.
+		this.transform.rotation = Quaternion.Euler(new Vector3(-2 * Mathf.Atan2(ballPostion.rotation.x, ballPostion.rotation.w) * Mathf.Rad2Deg, 0, 0));
     }
 }

@@ -40,6 +40,12 @@ public class TimerManager : MonoBehaviour
 	                    {
 	                        m_timerList[i].m_callbackAction();
 	                    }
+	                    // A timer that its callback stopped or removed is dropped on the next tick,
+	                    // without the finish callback.
+	                    if (!m_timerList[i].isRunning)
+	                    {
+	                        continue;
+	                    }
 	                    // A loop count of 3 gives three callbacks, then the finish callback. A
 	                    // count of 0 or below still fires the callback once.
 	                    m_timerList[i].m_curLoopCount--;
@@ -50,10 +56,13 @@ public class TimerManager : MonoBehaviour
 	                        {
 	                            m_timerList[i].m_finishCallBackAction();
 	                        }
-	                        // Stepping i back keeps the element that shifts into slot i from being
-	                        // skipped.
-	                        m_timerList.RemoveAt(i);
-	                        i--;
+	                        // A finish callback that restarts the timer keeps it listed. Stepping i
+	                        // back keeps the element that shifts into slot i from being skipped.
+	                        if (!m_timerList[i].isRunning)
+	                        {
+	                            m_timerList.RemoveAt(i);
+	                            i--;
+	                        }
 	                    }
 	                    else
 	                    {
@@ -89,6 +98,10 @@ public class TimerManager : MonoBehaviour
 						{
 							m_unscaleTimer[i].m_callbackAction();
 						}
+						if (!m_unscaleTimer[i].isRunning)
+						{
+							continue;
+						}
 						m_unscaleTimer[i].m_curLoopCount--;
 						if (m_unscaleTimer[i].m_curLoopCount <= 0)
 						{
@@ -97,8 +110,11 @@ public class TimerManager : MonoBehaviour
 							{
 								m_unscaleTimer[i].m_finishCallBackAction();
 							}
-							m_unscaleTimer.RemoveAt(i);
-							i--;
+							if (!m_unscaleTimer[i].isRunning)
+							{
+								m_unscaleTimer.RemoveAt(i);
+								i--;
+							}
 						}
 						else
 						{
@@ -136,6 +152,10 @@ public class TimerManager : MonoBehaviour
 	                    {
 	                        m_fixedUpdateTimer[i].m_callbackAction();
 	                    }
+	                    if (!m_fixedUpdateTimer[i].isRunning)
+	                    {
+	                        continue;
+	                    }
 	                    m_fixedUpdateTimer[i].m_curLoopCount--;
 	                    if (m_fixedUpdateTimer[i].m_curLoopCount <= 0)
 	                    {
@@ -144,8 +164,11 @@ public class TimerManager : MonoBehaviour
 	                        {
 	                            m_fixedUpdateTimer[i].m_finishCallBackAction();
 	                        }
-	                        m_fixedUpdateTimer.RemoveAt(i);
-	                        i--;
+	                        if (!m_fixedUpdateTimer[i].isRunning)
+	                        {
+	                            m_fixedUpdateTimer.RemoveAt(i);
+	                            i--;
+	                        }
 	                    }
 	                    else
 	                    {
@@ -176,14 +199,15 @@ public class TimerManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Removes the timer at once, and the finish callback never fires.
+    /// Stops the timer at once, and the finish callback never fires. Update drops the entry on its
+    /// next tick, so a callback can remove timers without shifting the list being ticked.
     /// </summary>
     public static void RemoveTimer(Timer timer)
     {
 		 lock (m_timerList)
 		 {
 	         if (m_timerList.Contains(timer)) {
-	             m_timerList.Remove(timer);
+	             timer.isRunning = false;
 	         }
 		}
     }
@@ -204,7 +228,7 @@ public class TimerManager : MonoBehaviour
 		 lock (m_unscaleTimer)
 		 {
 	         if (m_unscaleTimer.Contains(timer)) {
-	             m_unscaleTimer.Remove(timer);
+	             timer.isRunning = false;
 	         }
 		}
     }
@@ -225,7 +249,7 @@ public class TimerManager : MonoBehaviour
 		 lock (m_fixedUpdateTimer)
 		 {
 	         if (m_fixedUpdateTimer.Contains(timer)) {
-	             m_fixedUpdateTimer.Remove(timer);
+	             timer.isRunning = false;
 	         }
 		 }
 	}

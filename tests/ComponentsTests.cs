@@ -91,5 +91,35 @@ public class ComponentsTests
         Assert.Equal(1, scaled);
         Assert.Equal(6, fixedTicks);
         Assert.Equal(2, unscaled);
+
+        // A finish callback may start its timer again; a tick callback may remove its own timer or
+        // one listed before it.
+        int restarts = 0, removals = 0, ticks = 0, finishes = 0;
+        Timer again = null, early = new Timer(10, 1, null), self = null;
+        again = new Timer(0.1f, 1, null, () => { if (++restarts < 3) again.Start(); });
+        self = new Timer(0.1f, 3, () => { ticks++; TimerManager.RemoveTimer(self); }, () => finishes++);
+        early.Start();
+        new Timer(0.1f, 1, () => { removals++; TimerManager.RemoveTimer(early); }).Start();
+        self.Start();
+        again.Start();
+        Engine.Run(0.6f);
+        Assert.Equal(new[] { 3, 1, 1, 0 }, new[] { restarts, removals, ticks, finishes });
+    }
+
+    [Fact]
+    public void LockRotateTurnsByTheParentsAngle()
+    {
+        Transform ball = null, child = null;
+        Engine.Build(() =>
+        {
+            ball = Scene.Obj("Bowl").transform;
+            child = Scene.Obj("Ball", ball).transform;
+            child.gameObject.AddComponent<LockRotate>();
+        });
+        ball.rotation = Quaternion.Euler(120, 0, 0);
+        Engine.Frame();
+        double angle = 2 * System.Math.Acos(System.Math.Abs(child.rotation.w)) * 180 / System.Math.PI;
+        Object.DestroyImmediate(ball.gameObject);
+        Assert.Equal(120, angle, 1);
     }
 }
