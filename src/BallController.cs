@@ -21,6 +21,12 @@ public class BallController : MonoBehaviour
     Vector3 ballPushOrgin;
     Vector3 ballPushDir;
     Vector3 startVector;
+    /// <summary>
+    /// Whether the finger was down at the last physics step that read the touch; a press and a
+    /// lift are told from it, since Input's down and up last one rendered frame, and a frame can
+    /// pass without a physics step.
+    /// </summary>
+    bool wasTouching;
     float ballVelocity;
     /// <summary>
     /// Static, so it is shared by every spawned ball; InitBowl clears it so a respawned ball waits
@@ -134,7 +140,7 @@ public class BallController : MonoBehaviour
 
     void GetTouchInput()
     {
-        if (Input.GetMouseButtonDown(0))
+        if (Input.GetMouseButton(0) && !wasTouching)
         {
             startVector = Input.mousePosition;
         }
@@ -185,10 +191,11 @@ public class BallController : MonoBehaviour
                 ballTrans.position = new Vector3(Camera.main.ScreenToWorldPoint(Input.mousePosition + new Vector3(0, 0, 1.4f)).x, ballTrans.position.y, ballTrans.position.z);
             }
         }
-        if (Input.GetMouseButtonUp(0))
+        if (!Input.GetMouseButton(0) && wasTouching)
         {
             startVector = Vector3.zero;
         }
+        wasTouching = Input.GetMouseButton(0);
     }
 
     void RollBall()

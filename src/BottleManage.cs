@@ -5,7 +5,7 @@ public class BottleManage : MonoBehaviour
     public GameObject[] bottles;
     Vector3 defaultRotation = Vector3.zero;
     /// <summary>
-    /// Starting positions captured once in Awake, indexed the same as bottles.
+    /// Starting positions under the pin set, captured once in Awake, indexed the same as bottles.
     /// </summary>
     private Vector3[] bottlesDefaultVector;
     void Awake()
@@ -39,7 +39,7 @@ public class BottleManage : MonoBehaviour
         bottlesDefaultVector = new Vector3[bottles.Length];
         for (int i = 0; i < bottles.Length; i++)
         {
-            bottlesDefaultVector[i] = bottles[i].transform.position;
+            bottlesDefaultVector[i] = bottles[i].transform.localPosition;
         }
     }
 

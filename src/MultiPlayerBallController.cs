@@ -10,6 +10,12 @@ public class MultiPlayerBallController : MonoBehaviour
     private Vector3 ballPushOrgin;
     private Vector3 ballPushDir;
     private Vector3 startVector;
+    /// <summary>
+    /// Whether the finger was down at the last physics step that read the touch; a press and a
+    /// lift are told from it, since Input's down and up last one rendered frame, and a frame can
+    /// pass without a physics step.
+    /// </summary>
+    private bool wasTouching;
     private float ballVelocity;
     private Transform mainCamera;
     private bool isPlaySound;
@@ -67,6 +73,7 @@ public class MultiPlayerBallController : MonoBehaviour
             if (ballTrans.position.z >= 9)
             {
                 GlobalVariable.gamePool.Despawn(transform);
+                GlobalVariable.gamePool.Despawn(ballShadow);
             }
             return;
         }
@@ -139,6 +146,7 @@ public class MultiPlayerBallController : MonoBehaviour
         else
         {
             GlobalVariable.gamePool.Despawn(transform);
+            GlobalVariable.gamePool.Despawn(ballShadow);
             EventsManage.GetInstance().TriigerEvent(EventsKey.BowlOutArea, null);
             isOutArea = false;
         }
@@ -146,7 +154,7 @@ public class MultiPlayerBallController : MonoBehaviour
 
     void GetTouchInput()
     {
-        if (Input.GetMouseButtonDown(0))
+        if (Input.GetMouseButton(0) && !wasTouching)
         {
             startVector = Input.mousePosition;
 			MultiPlayerManage.Instance.ShowAndHideSocre(false);
@@ -194,10 +202,11 @@ public class MultiPlayerBallController : MonoBehaviour
             }
         }
 
-        if (Input.GetMouseButtonUp(0))
+        if (!Input.GetMouseButton(0) && wasTouching)
         {
             startVector = Vector3.zero;
         }
+        wasTouching = Input.GetMouseButton(0);
     }
 
     void RollBall()

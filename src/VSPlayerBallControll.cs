@@ -15,6 +15,12 @@ public class VSPlayerBallController : MonoBehaviour {
     private Vector3 ballPushOrgin;//Balls被推时的摄像机坐标
     private Vector3 ballPushDir;//力的方向
     private Vector3 startVector;//触摸开始位置
+    /// <summary>
+    /// Whether the finger was down at the last physics step that read the touch; a press and a
+    /// lift are told from it, since Input's down and up last one rendered frame, and a frame can
+    /// pass without a physics step.
+    /// </summary>
+    private bool wasTouching;
 
     float ballVelocity;//Ball水平移动速度
     Transform mainCamera;
@@ -359,7 +365,7 @@ public class VSPlayerBallController : MonoBehaviour {
     /// </summary>
     void GetTouchInput()
     {
-        if (Input.GetMouseButtonDown(0))
+        if (Input.GetMouseButton(0) && !wasTouching)
         {
             startVector = Input.mousePosition;
             VSPlayerManage.Instance.ShowAndHideSocre(false);
@@ -415,10 +421,11 @@ public class VSPlayerBallController : MonoBehaviour {
             }
         }
 
-        if (Input.GetMouseButtonUp(0))
+        if (!Input.GetMouseButton(0) && wasTouching)
         {
             startVector = Vector3.zero;
         }
+        wasTouching = Input.GetMouseButton(0);
     }
 
     void RollBall()
@@ -543,7 +550,7 @@ public class VSPlayerBowlManage : MonoBehaviour
         bottlesDefaultVector = new Vector3[bottles.Length];
         for (int i = 0; i < bottles.Length; i++)
         {
-            bottlesDefaultVector[i] = bottles[i].transform.position;
+            bottlesDefaultVector[i] = bottles[i].transform.localPosition;
         }
     }
     /// <summary>

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
+using PathologicalGames;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -112,5 +113,27 @@ public class LanTests
         // A strike before a strike takes its second bonus ball from the frame after.
         Assert.Equal(new[] { 23, 17, 7, 0, 0 }, manage.serverScoreItems.Select(i => i.allScore));
         Assert.Equal(new[] { 13, 3, 15, 5, 0 }, manage.clientScoreItems.Select(i => i.allScore));
+    }
+
+    [Fact]
+    public void EachBallReturnsItsShadowToThePool()
+    {
+        Engine.Build(() =>
+        {
+            SinglePlayerScene.Pool(SinglePlayerScene.Ball<MultiPlayerBallController>(), SinglePlayerScene.Shadow());
+            SinglePlayerScene.Camera(null);
+        });
+        SpawnPool pool = GlobalVariable.gamePool = PoolManager.Pools["GamePool"];
+        // Two balls of the other side, as MultiPlayerManage shows them, each gone past z 9.
+        for (int i = 0; i < 2; i++)
+        {
+            Transform ball = pool.Spawn("Bowl", new Vector3(0, 0.2f, -9.2f), Quaternion.identity);
+            ball.GetComponent<MultiPlayerBallController>().InitBowl(false);
+            ball.position = new Vector3(0, 0.2f, 9.5f);
+            Engine.Frame();
+        }
+        int shadows = pool.transform.Cast<Transform>().Count(t => t.name.StartsWith("BallShadow"));
+        UnityEngine.Object.DestroyImmediate(pool.gameObject);
+        Assert.Equal(1, shadows);
     }
 }

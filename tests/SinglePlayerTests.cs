@@ -1,4 +1,7 @@
+using System;
 using System.Linq;
+using PathologicalGames;
+using UnityEngine;
 using Xunit;
 
 /// <summary>Single player through the example: a throw down the middle, at a side, into the gutter.</summary>
@@ -43,5 +46,70 @@ public class SinglePlayerTests
         string output = Game("gutter", "gutter", "gutter", "gutter", "gutter", "gutter", "gutter", "gutter", Side, "gutter");
         Assert.Contains("Canvas/Result/Score/Value: 6", output);
         Assert.Contains("Round5/Ball2: 0", output);
+    }
+
+    /// <summary>
+    /// A pin set placed under a lane away from the origin, as the game places it; one pin is moved
+    /// and tipped, then BottleReset stands it back where it was under the set.
+    /// </summary>
+    public static void ResetStandsAPinBack(Action<GameObject, int> pin, Action<GameObject> manage)
+    {
+        GameObject lane = null, set = null;
+        Engine.Build(() =>
+        {
+            lane = Scene.Obj("Lane");
+            lane.transform.position = new Vector3(0, 0, 16.5f);
+            set = SinglePlayerScene.Pins(pin);
+            set.transform.SetParent(lane.transform, false);
+            set.transform.localPosition = new Vector3(0, 0, -8.1f);
+            manage(set);
+        });
+        Transform moved = SinglePlayerScene.Children(set)[4].transform;
+        Vector3 start = moved.localPosition;
+        moved.localPosition += new Vector3(0.1f, 0, 0.2f);
+        moved.localRotation = Quaternion.Euler(10, 0, 0);
+        EventsManage.GetInstance().TriigerEvent(EventsKey.BottleReset);
+        UnityEngine.Object.DestroyImmediate(lane);
+        Assert.Equal(start, moved.localPosition);
+    }
+
+    [Fact]
+    public void ResetStandsThePinsBackUnderTheLane()
+    {
+        ResetStandsAPinBack((pin, i) => pin.AddComponent<Bowl>().index = i, set => set.AddComponent<BottleManage>().bottles = SinglePlayerScene.Children(set));
+    }
+
+    [Fact]
+    public void PressesAreSeenWhenFramesOutpaceThePhysicsSteps()
+    {
+        // The game asks for 60 frames a second; physics steps every 0.02 s, so some frames have no step.
+        Engine.frameTime = 1f / 60;
+        try
+        {
+            Engine.Build(() =>
+            {
+                SinglePlayerScene.Pool(SinglePlayerScene.Ball<BallController>(), SinglePlayerScene.Shadow());
+                SinglePlayerScene.Camera(null);
+                Scene.Obj("Sound").AddComponent<SoundManage>();
+                SinglePlayerScene.Help(SinglePlayerScene.Canvas().transform);
+            });
+            GlobalVariable.gamePool = PoolManager.Pools["GamePool"];
+            GlobalVariable.isGameOver = false;
+            Transform ball = GlobalVariable.gamePool.Spawn("Bowl", new Vector3(0, 0.2f, -9.2f), Quaternion.identity);
+            ball.GetComponent<BallController>().InitBowl();
+            // Six taps held still for four frames, one frame apart: one press falls in a frame without a step.
+            for (int i = 0; i < 30; i++)
+            {
+                Input.SetTouch(i % 5 < 4 ? new Vector2(540, 300) : (Vector2?)null);
+                Engine.Frame();
+            }
+            bool thrown = !ball.GetComponent<Rigidbody>().isKinematic;
+            UnityEngine.Object.DestroyImmediate(GlobalVariable.gamePool.gameObject);
+            Assert.False(thrown);
+        }
+        finally
+        {
+            Engine.frameTime = 0.02f;
+        }
     }
 }

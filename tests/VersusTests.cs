@@ -129,4 +129,10 @@ public class VersusTests
             Program.Run("click Canvas/Modes/Competition/Scenes/Right");
         }
     }
+
+    [Fact]
+    public void ResetStandsThePinsBackUnderTheLane()
+    {
+        SinglePlayerTests.ResetStandsAPinBack((pin, i) => pin.AddComponent<VSPlayerBowl>().index = i, set => set.AddComponent<VSPlayerBowlManage>().bottles = SinglePlayerScene.Children(set));
+    }
 }
