@@ -29,8 +29,8 @@ public class GameMgr
         string text = data.ToString();
         lock (messages)
         {
-            // A receive thread reads an empty text once the other side has closed the connection,
-            // and keeps reading it until it is stopped, so it is queued once, as "Exit".
+            // A receive thread raises an empty text when the other side has closed the connection;
+            // it is queued once, as "Exit".
             if (text.Length == 0)
             {
                 if (closed) return;

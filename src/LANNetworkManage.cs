@@ -101,8 +101,8 @@ public class LANNetworkManage
     }
 
     /// <summary>
-    /// Each receive reads one buffer of up to 1024 bytes and treats it as exactly one framed
-    /// message. The event fires on this worker thread, not on Unity's main thread.
+    /// Each pass reads exactly one framed message. The event fires on this worker thread, not on
+    /// Unity's main thread.
     /// </summary>
     void RecieveClientMessage(object clientSocket)
     {
@@ -111,8 +111,16 @@ public class LANNetworkManage
         {
             try
             {
-                byte[] dataRecieve = new byte[1024];
-                int recieveLength = serverSocket.Receive(dataRecieve);
+                byte[] dataRecieve = RecieveMessage(serverSocket);
+                if (dataRecieve == null)
+                {
+                    // The client has closed the connection: the socket is closed, the game gets one
+                    // empty text and this thread ends.
+                    isConnected = false;
+                    serverSocket.Close();
+                    EventsManage.GetInstance().TriigerEvent(EventsKey.LanClientMessageReveice, "");
+                    break;
+                }
                 ByteBuffer buffer = new ByteBuffer(dataRecieve);
                 // This reads the frame length prefix that WriteMessage writes.
                 int length = buffer.ReadShort();
@@ -121,9 +129,10 @@ public class LANNetworkManage
             }
             catch (Exception e)
             {
-                // Any receive or parse error shuts down and closes the socket, then ends this
-                // thread.
+                // Any receive or parse error marks the link disconnected, shuts down and closes the
+                // socket, then ends this thread.
                 Debug.Log("error222==>" + e.Message);
+                isConnected = false;
                 serverSocket.Shutdown(SocketShutdown.Both);
                 serverSocket.Close();
                 break;
@@ -143,8 +152,14 @@ public class LANNetworkManage
         {
             try
             {
-                byte[] dataRecieve = new byte[1024];
-                int recieveLength = serverSocket1.Receive(dataRecieve);
+                byte[] dataRecieve = RecieveMessage(serverSocket1);
+                if (dataRecieve == null)
+                {
+                    isConnected = false;
+                    serverSocket1.Close();
+                    EventsManage.GetInstance().TriigerEvent(EventsKey.LanServerMessageReveice, "");
+                    break;
+                }
                 ByteBuffer buffer = new ByteBuffer(dataRecieve);
                 int length = buffer.ReadShort();
                 string content = buffer.ReadString();
@@ -153,6 +168,7 @@ public class LANNetworkManage
             catch (Exception e)
             {
                 Debug.Log("error111==>" + e.Message);
+                isConnected = false;
                 serverSocket1.Shutdown(SocketShutdown.Both);
                 serverSocket1.Close();
 
@@ -172,7 +188,7 @@ public class LANNetworkManage
         {
             currentIp = ipAddress;
             clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            // The 30-second timeout limits how long the handshake read and later reads can block.
+            // The 30-second timeout limits how long the handshake read can block.
             clientSocket.ReceiveTimeout = 30000;
             try
             {
@@ -185,15 +201,17 @@ public class LANNetworkManage
             {
                 Debug.Log("error333===>" + e.Message);
                 Debug.Log("连接服务器失败");
+                clientSocket.Close();
                 return false;
             }
             try
             {
-                byte[] dataRecieve = new byte[1024];
-                int recieveLength = clientSocket.Receive(dataRecieve);
+                byte[] dataRecieve = RecieveMessage(clientSocket);
                 ByteBuffer buffer = new ByteBuffer(dataRecieve);
                 int length = buffer.ReadShort();
                 string content = buffer.ReadString();
+                // Later reads wait as long as the host takes to send.
+                clientSocket.ReceiveTimeout = 0;
                 // The background receive thread starts only after the handshake. This keeps it
                 // from consuming the handshake message.
                 ClientMsgCreate();
@@ -203,6 +221,7 @@ public class LANNetworkManage
             {
                 Debug.Log("错误==>" + e.Message);
                 isConnected = false;
+                clientSocket.Close();
             }
             return isConnected;
         }
@@ -211,8 +230,8 @@ public class LANNetworkManage
 
     public void ClientSendMessage(string data)
     {
-        // Sending is ignored until a connection has been established. A failed send marks the link
-        // disconnected and closes the socket.
+        // Sending is ignored until a connection has been established, and after a receive thread
+        // has closed it. A failed send marks the link disconnected and closes the socket.
         if (!isConnected) return;
         try
         {
@@ -248,6 +267,28 @@ public class LANNetworkManage
     public bool IsConnected()
     {
         return isConnected;
+    }
+
+    /// <summary>
+    /// This reads one whole frame, the length prefix and then that many payload bytes, however TCP
+    /// joins or splits the frames. It returns null once the peer has closed the connection.
+    /// </summary>
+    byte[] RecieveMessage(Socket socket)
+    {
+        byte[] dataRecieve = new byte[2];
+        int recieved = 0;
+        while (recieved < dataRecieve.Length)
+        {
+            int recieveLength = socket.Receive(dataRecieve, recieved, dataRecieve.Length - recieved, SocketFlags.None);
+            if (recieveLength == 0) return null;
+            recieved += recieveLength;
+            if (recieved == 2)
+            {
+                // With the prefix read, the buffer grows to hold the payload it announces.
+                Array.Resize(ref dataRecieve, 2 + new ByteBuffer(dataRecieve).ReadShort());
+            }
+        }
+        return dataRecieve;
     }
 
     /// <summary>

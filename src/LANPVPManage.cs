@@ -59,9 +59,9 @@ public class LANPVPManage : MonoBehaviour
             this.m_host = new Dictionary<string, HostData>();
             foreach (var host in data)
             {
-                if (host.connectedPlayers == 1)
+                if (host.connectedPlayers == 1 && !this.m_host.ContainsKey(host.gameName))
                 {
-                    // Dictionary.Add throws if two rooms share the same game name.
+                    // Of the rooms that share a game name, the first listed is kept.
                     this.m_host.Add(host.gameName, host);
                     this.m_hostName.Add(host.gameName);
                 }
@@ -82,7 +82,7 @@ public class LANPVPManage : MonoBehaviour
             bool useNat = !Network.HavePublicAddress();
             // The server allows one connection on port 12500. NAT punch-through is used when the
             // peer has no public address.
-            Network.InitializeServer(1, 12500, useNat);
+            if (Network.InitializeServer(1, 12500, useNat) != NetworkConnectionError.NoError) return false;
             MasterServer.RegisterHost("PvP", hostName);
             return true;
         }
@@ -102,9 +102,9 @@ public class LANPVPManage : MonoBehaviour
         MasterServer.ClearHostList();
         MasterServer.RequestHostList("PvP");
 
-        // m_host stays null until LateUpdate sees a new host list. Calling ConnectToHost before
-        // then throws.
-        this.m_host = null;
+        // m_host stays empty until LateUpdate sees a new host list. Calling ConnectToHost before
+        // then joins nothing.
+        this.m_host = new Dictionary<string, HostData>();
         isFresh = true;
     }
 
@@ -115,6 +115,7 @@ public class LANPVPManage : MonoBehaviour
 
     public void GetHost()
     {
+        if (this.GetHostName().Count == 0) return;
         Debug.Log("Count==>"+this.GetHostName()[0]);
     }
 
@@ -123,7 +124,8 @@ public class LANPVPManage : MonoBehaviour
     /// </summary>
     public void LinkHost()
     {
-        // This always joins the first listed room and throws if the list is empty.
+        // This always joins the first listed room, and none if the list is empty.
+        if (this.GetHostName().Count == 0) return;
         string hostName = this.GetHostName()[0];
         Debug.Log("hostName==>"+hostName);
         this.ConnectToHost(hostName);

@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using PathologicalGames;
 using UnityEngine;
@@ -69,18 +72,74 @@ public class LanTests
         Assert.DoesNotContain("?", host.Result + client.Result);
     }
 
+    /// <summary>A text framed as the other device's LANNetworkManage sends it.</summary>
+    static byte[] Frame(string text)
+    {
+        ByteBuffer buffer = new ByteBuffer();
+        buffer.WriteString(text);
+        return (byte[])typeof(LANNetworkManage).GetMethod("WriteMessage", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(LANNetworkManage.GetInstance(), new object[] { buffer.ToBytes() });
+    }
+
     [Fact]
     public void AMessageFramedByWriteMessageReadsBackFromAReceiveBuffer()
     {
-        ByteBuffer buffer = new ByteBuffer();
-        buffer.WriteString("{\"kind\":\"User\",\"userName\":\"示例\"}");
-        byte[] frame = (byte[])typeof(LANNetworkManage).GetMethod("WriteMessage", BindingFlags.NonPublic | BindingFlags.Instance)
-            .Invoke(LANNetworkManage.GetInstance(), new object[] { buffer.ToBytes() });
+        byte[] frame = Frame("{\"kind\":\"User\",\"userName\":\"示例\"}");
         byte[] received = new byte[1024];
         frame.CopyTo(received, 0);
         ByteBuffer read = new ByteBuffer(received);
         Assert.Equal(frame.Length - 2, read.ReadShort());
         Assert.Equal("{\"kind\":\"User\",\"userName\":\"示例\"}", read.ReadString());
+    }
+
+    const string Ball1 = "{\"kind\":\"Ball\",\"ballPostion\":\"0.1\"}", Ball2 = "{\"kind\":\"Ball\",\"ballPostion\":\"0.2\"}";
+
+    /// <summary>
+    /// The other device (a socket here) sends two steering messages that TCP delivers in one read,
+    /// then leaves; returns the texts this side's receive thread raised under key.
+    /// </summary>
+    static List<string> Received(EventsKey key, Action join, Func<Socket> peer, int silenceMs)
+    {
+        List<string> texts = new List<string>();
+        Action<object> add = text => { lock (texts) texts.Add((string)text); };
+        EventsManage.GetInstance().AttachEvent(key, add);
+        join();
+        using (Socket other = peer())
+        {
+            Thread.Sleep(silenceMs);
+            other.Send(Frame(Ball1).Concat(Frame(Ball2)).ToArray());
+        }
+        for (int i = 0; i < 100 && texts.Count < 3; i++) Thread.Sleep(20);
+        Thread.Sleep(100);
+        EventsManage.GetInstance().DetachEvent(key, add);
+        return texts;
+    }
+
+    [Fact]
+    public void EachSideReadsBothMessagesOfOneReadAndOneEmptyTextWhenTheOtherLeaves()
+    {
+        LANNetworkManage lan = LANNetworkManage.GetInstance();
+        try
+        {
+            Assert.Equal(new[] { Ball1, Ball2, "" }, Received(EventsKey.LanClientMessageReveice, () => lan.CreateHostWithName("127.0.0.1"),
+                () => { Socket other = new TcpClient("127.0.0.1", 12500).Client; other.Receive(new byte[1024]); return other; }, 0));
+            lan.ClearThread();
+            lan.CloseSocket();
+
+            // The host's player takes over 30 seconds for a throw before the two messages.
+            TcpListener host = new TcpListener(IPAddress.Loopback, 12500);
+            host.Start();
+            Assert.Equal(new[] { Ball1, Ball2, "" }, Received(EventsKey.LanServerMessageReveice, () => ThreadPool.QueueUserWorkItem(_ => lan.ConnectToHost("127.0.0.1")),
+                () => { Socket other = host.AcceptSocket(); other.Send(Frame("Connected success")); return other; }, 31000));
+            host.Stop();
+            // The receive thread has closed the socket: a steering message after it is not sent.
+            lan.ClientSendMessage(Ball1);
+        }
+        finally
+        {
+            lan.ClearThread();
+            lan.CloseSocket();
+        }
     }
 
     static MultiPlayerScoreItem[] Row(bool isServer, params int[][] frames)
