@@ -1,10 +1,12 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using UnityEngine;
 using Xunit;
 
 /// <summary>LANPVPManage's rooms: two example processes and the master server stand-in on loopback.</summary>
@@ -52,5 +54,33 @@ public class LanPvpTests
 
         Assert.Contains("Count==>Room1\nhostName==>Room1\nerror==>NoError", said);
         Assert.Contains("Canvas/GameMessage/Message/Content: 示例示例示例", shown);
+    }
+
+    [Fact]
+    public void RoomsThatShareANameAreListedOnceAndTheRoomsAfterThemStillAre()
+    {
+        TcpListener master = MasterServerStandIn.Start(0);
+        MasterServer.port = ((IPEndPoint)master.LocalEndpoint).Port;
+        // Other devices' rooms, in this order: two made by CreateHost, so both "Room1", then a "Room2".
+        TcpClient[] rooms = new[] { "Room1", "Room1", "Room2" }.Select(name =>
+        {
+            TcpClient room = new TcpClient("127.0.0.1", MasterServer.port);
+            byte[] line = Encoding.UTF8.GetBytes("REGISTER\tPvP\t" + name + "\t12500\t1\n");
+            room.GetStream().Write(line, 0, line.Length);
+            Thread.Sleep(100);
+            return room;
+        }).ToArray();
+        LANPVPManage pvp = null;
+        Engine.Build(() => pvp = new GameObject("LanRoom").AddComponent<LANPVPManage>());
+        pvp.Refresh();
+        for (int i = 0; i < 50 && pvp.GetHostName().Count < 2; i++)
+        {
+            Thread.Sleep(20);
+            Engine.Frame();
+        }
+        foreach (TcpClient room in rooms) room.Close();
+        master.Stop();
+
+        Assert.Equal(new[] { "Room1", "Room2" }, pvp.GetHostName());
     }
 }

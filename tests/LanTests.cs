@@ -123,8 +123,7 @@ public class LanTests
         {
             Assert.Equal(new[] { Ball1, Ball2, "" }, Received(EventsKey.LanClientMessageReveice, () => lan.CreateHostWithName("127.0.0.1"),
                 () => { Socket other = new TcpClient("127.0.0.1", 12500).Client; other.Receive(new byte[1024]); return other; }, 0));
-            lan.ClearThread();
-            lan.CloseSocket();
+            Singleton<GameMgr>.instance.Close();
 
             // The host's player takes over 30 seconds for a throw before the two messages.
             TcpListener host = new TcpListener(IPAddress.Loopback, 12500);
@@ -137,8 +136,7 @@ public class LanTests
         }
         finally
         {
-            lan.ClearThread();
-            lan.CloseSocket();
+            Singleton<GameMgr>.instance.Close();
         }
     }
 
