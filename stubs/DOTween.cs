@@ -141,11 +141,9 @@ namespace DG.Tweening
 
         internal static void Remove(Tween t) { live.Remove(t); }
 
-        internal static int Kill(Object target)
+        internal static void Kill(Object target)
         {
-            int n = 0;
-            foreach (Tween t in live) if (!t.done && ReferenceEquals(t.target, target)) { t.done = true; n++; }
-            return n;
+            foreach (Tween t in live) if (ReferenceEquals(t.target, target)) t.Kill();
         }
 
         internal static void Tick(float dt)
@@ -191,7 +189,7 @@ namespace DG.Tweening
         static float Lerp(float a, float b, float f) { return a + (b - a) * f; }
 
         /// <summary>Stops the target's tweens without completing them: their OnComplete does not run.</summary>
-        public static int DOKill(this Component target) { return DOTween.Kill(target); }
+        public static void DOKill(this Component target) { DOTween.Kill(target); }
 
         static Tweener Move(Transform t, float d, bool local, Func<Vector3, Vector3> end)
         {
