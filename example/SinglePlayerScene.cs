@@ -77,7 +77,7 @@ public static class SinglePlayerScene
     {
         GameObject camera = Obj("Main Camera");
         camera.tag = "MainCamera";
-        camera.transform.position = GlobalVariable.cameraDefaultPostion;
+        camera.transform.position = GlobalVariable.cameraDefaultPosition;
         camera.transform.rotation = Quaternion.Euler(GlobalVariable.cameraDefaultRotation);
         Add<UnityEngine.Camera>(camera);
         Add<CameraInit>(camera);

@@ -18,7 +18,7 @@ public class BallController : MonoBehaviour
     [SerializeField]
     float ballRadius;
     Rigidbody ballRigidbody;
-    Vector3 ballPushOrgin;
+    Vector3 ballPushOrigin;
     Vector3 ballPushDir;
     Vector3 startVector;
     /// <summary>
@@ -111,11 +111,11 @@ public class BallController : MonoBehaviour
                 if (ballTrans.position.z >= 7)
                 {
                     GameHelp.instance.StopPhoneArmature();
-                    mainCamera.position = GlobalVariable.cameraBattlePostion;
+                    mainCamera.position = GlobalVariable.cameraBattlePosition;
                     mainCamera.rotation = Quaternion.Euler(GlobalVariable.cameraBattleRotation);
                 }
                 else {
-                    mainCamera.position = ballTrans.position + GlobalVariable.cameraFollowPostion;
+                    mainCamera.position = ballTrans.position + GlobalVariable.cameraFollowPosition;
                 }
             }
 
@@ -134,7 +134,7 @@ public class BallController : MonoBehaviour
             // BowlOutArea stops a new ball being scheduled then.
             GlobalVariable.gamePool.Despawn(transform);
             
-            EventsManage.GetInstance().TriigerEvent(EventsKey.BowlOutArea);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.BowlOutArea);
         }
     }
 

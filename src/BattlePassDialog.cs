@@ -17,7 +17,7 @@ public class BattlePassDialog : MonoBehaviour
     /// <summary>
     /// 偶数状态下为金币奖励，奇数为宝石奖励
     /// </summary>
-    private int moneyRewardTpye;
+    private int moneyRewardType;
 
     public Image expProgress;
 
@@ -70,17 +70,17 @@ public class BattlePassDialog : MonoBehaviour
                 // Money levels alternate coins then gems, counting only levels that no item
                 // claims. For example, level 1 gives coins x130 (100 + 1*30), level 2 gives gems
                 // x14 (10 + 2*2), and level 3 is a ball.
-                if (moneyRewardTpye > 0)
+                if (moneyRewardType > 0)
                 {
                     gemBase = 10 + i * 2;
-                    moneyRewardTpye = 0;
+                    moneyRewardType = 0;
                     name = "x" + gemBase;
                     type = -1;
                 }
                 else
                 {
                     coinsBase = 100 + i * 30;
-                    moneyRewardTpye += 1;
+                    moneyRewardType += 1;
                     name = "x" + coinsBase;
                     type = -2;
                 }
@@ -166,7 +166,7 @@ public class BattlePassDialog : MonoBehaviour
     {
         SoundManage.Instance.BtnBack();
 
-        EventsManage.GetInstance().TriigerEvent(EventsKey.CloseDialog, gameObject);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.CloseDialog, gameObject);
 
         if (GlobalVariable.currentBattlePass.passStatus)
         {

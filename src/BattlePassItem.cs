@@ -220,32 +220,32 @@ public class BattlePassItem : ItemRender {
         switch (type)
         {
             case "-2":
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshBattlePassReward, "CA|" + rewardDesc.text.Replace("x", string.Empty));
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshBattlePassReward, "CA|" + rewardDesc.text.Replace("x", string.Empty));
                 break;
 
             case "-1":
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshBattlePassReward, "JA|" + rewardDesc.text.Replace("x", string.Empty));
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshBattlePassReward, "JA|" + rewardDesc.text.Replace("x", string.Empty));
                 break;
 
             case "0":
                 if (GameDataManger.GetBallStatus(rewardIndex).status != 1)
                 {
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshBattlePassReward, "BALL|" + rewardIndex);
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshBattlePassReward, "BALL|" + rewardIndex);
                     GameDataManger.SetBallStatus(rewardIndex, new BallModel(1));
                     // The trial flags are computed again after ownership changes, so a reward that
                     // gives a trial item ends that trial.
                     GlobalVariable.isBallTrial = Utils.GetTrialBallStatus();
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshBallStatus, null);
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshBallStatus, null);
                 }
                 else
                 {
                     if (ProductConfig.balls[rewardIndex].unlockType == UnlockType.COINS)
                     {
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshBattlePassReward, "CA|" + ProductConfig.balls[rewardIndex].unlockPrice);
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshBattlePassReward, "CA|" + ProductConfig.balls[rewardIndex].unlockPrice);
                     }
                     else
                     {
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshBattlePassReward, "JA|" + ProductConfig.balls[rewardIndex].unlockPrice);
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshBattlePassReward, "JA|" + ProductConfig.balls[rewardIndex].unlockPrice);
                     }
                 }
                 break;
@@ -253,7 +253,7 @@ public class BattlePassItem : ItemRender {
             case "1":
                 if (GameDataManger.GetPinStatus(rewardIndex).status != 1)
                 {
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshBattlePassReward, "PIN|" + rewardIndex);
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshBattlePassReward, "PIN|" + rewardIndex);
                     GameDataManger.SetPinStatus(rewardIndex, new PinModel(1));
                     GlobalVariable.isPinTrial = Utils.GetTrialPinStatus();
                 }
@@ -261,11 +261,11 @@ public class BattlePassItem : ItemRender {
                 {
                     if (ProductConfig.pins[rewardIndex].unlockType == UnlockType.COINS)
                     {
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshBattlePassReward, "CA|" + ProductConfig.pins[rewardIndex].unlockPrice);
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshBattlePassReward, "CA|" + ProductConfig.pins[rewardIndex].unlockPrice);
                     }
                     else
                     {
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshBattlePassReward, "JA|" + ProductConfig.pins[rewardIndex].unlockPrice);
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshBattlePassReward, "JA|" + ProductConfig.pins[rewardIndex].unlockPrice);
                     }
                 }
                 break;
@@ -273,7 +273,7 @@ public class BattlePassItem : ItemRender {
             case "2":
                 if (GameDataManger.GetLaneStatus(rewardIndex).status != 1)
                 {
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshBattlePassReward, "LANE|" + rewardIndex);
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshBattlePassReward, "LANE|" + rewardIndex);
                     GameDataManger.SetLaneStatus(rewardIndex, new LaneModel(1));
                     GlobalVariable.isLaneTrial = Utils.GetTrialLaneStatus();
                 }
@@ -281,11 +281,11 @@ public class BattlePassItem : ItemRender {
                 {
                     if (ProductConfig.lanes[rewardIndex].unlockType == UnlockType.COINS)
                     {
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshBattlePassReward, "CA|" + ProductConfig.lanes[rewardIndex].unlockPrice);
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshBattlePassReward, "CA|" + ProductConfig.lanes[rewardIndex].unlockPrice);
                     }
                     else
                     {
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshBattlePassReward, "JA|" + ProductConfig.lanes[rewardIndex].unlockPrice);
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshBattlePassReward, "JA|" + ProductConfig.lanes[rewardIndex].unlockPrice);
                     }
                 }
                 break;
@@ -295,7 +295,7 @@ public class BattlePassItem : ItemRender {
         currentReward.rewardStatus = 2;
         GlobalVariable.battlePassRewardList[dataModel[2]] = currentReward;
         GameDataManger.SetBattlePassStatus(GlobalVariable.battlePassRewardList);
-        EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshTips, "Hide");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshTips, "Hide");
         RefreshStatus();
     }
 }

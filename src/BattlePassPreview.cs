@@ -17,12 +17,12 @@ public class BattlePassPreview : MonoBehaviour {
     public void CloseDialog()
     {
         SoundManage.Instance.BtnBack();
-        EventsManage.GetInstance().TriigerEvent(EventsKey.CloseDialog, gameObject);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.CloseDialog, gameObject);
     }
 
     public void ShowBattlePass()
     {
-        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "BattlePass");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "BattlePass");
     }
 
     /// <summary>

@@ -40,9 +40,9 @@ public class BattlePassTips : MonoBehaviour
         else
         {
             bool isExist = false;
-            foreach (BattlePassReward batteBattlePassReward in GlobalVariable.battlePassRewardList.Values)
+            foreach (BattlePassReward battlePassReward in GlobalVariable.battlePassRewardList.Values)
             {
-                if (batteBattlePassReward.rewardStatus == 1)
+                if (battlePassReward.rewardStatus == 1)
                 {
                     isExist = true;
                     break;

@@ -90,11 +90,11 @@ public class BattleResultDialog : MonoBehaviour {
     public void Ok()
     {
         SoundManage.Instance.BtnBack();
-        EventsManage.GetInstance().TriigerEvent(EventsKey.CloseDialog, gameObject);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.CloseDialog, gameObject);
         // A reward of 0 coins sends an experience-only message, so no coin entry is shown.
         if(rewardCoins == 0)
-            EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "EA|" + expValue);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "EA|" + expValue);
         else
-            EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "CAEA|" + rewardCoins + "|" + expValue);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "CAEA|" + rewardCoins + "|" + expValue);
     }
 }

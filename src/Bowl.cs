@@ -26,7 +26,7 @@ public class Bowl : MonoBehaviour
             {
                 isScore = true;
                 GameManage.Instance.tempScore++;
-                EventsManage.GetInstance().TriigerEvent(EventsKey.BottleDown, index);
+                EventsManage.GetInstance().TriggerEvent(EventsKey.BottleDown, index);
             }
         }
     }

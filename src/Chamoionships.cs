@@ -40,7 +40,7 @@ public class Chamoionships : MonoBehaviour
         if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.F12))
         {
             SoundManage.Instance.BtnClick();
-            EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "ExitMatching");
+            EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "ExitMatching");
         }
     }
 
@@ -58,7 +58,7 @@ public class Chamoionships : MonoBehaviour
             {
                 case 2 :
                     // Rebuilds the first-round column from the saved list. Each list index is a
-                    // fixed seat, so it must keep the order set by the shuffle in Maching.
+                    // fixed seat, so it must keep the order set by the shuffle in Matching.
                     for (var i = 0; i < GlobalVariable.championshipsPlayerList.Count ; i++)
                     {
                         var tmp = GlobalVariable.championshipsPlayerList[i];
@@ -178,7 +178,7 @@ public class Chamoionships : MonoBehaviour
         {
             GlobalVariable.championshipsPlayerList.Clear();
             searchPlayer.SetActive(true);
-            MachingPlayers();
+            MatchingPlayers();
         }
     }
 
@@ -187,9 +187,9 @@ public class Chamoionships : MonoBehaviour
     }
     
 
-    private void MachingPlayers()
+    private void MatchingPlayers()
     {
-        StartCoroutine(Maching());
+        StartCoroutine(Matching());
     }
 
     private void CoinsAnim()
@@ -210,7 +210,7 @@ public class Chamoionships : MonoBehaviour
         {
             CancelInvoke("CoinsAnim");
             championshipResult.transform.Find("Back").gameObject.SetActive(true);
-            EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "CA|30000");
+            EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "CA|30000");
         }
     }
     
@@ -275,14 +275,14 @@ public class Chamoionships : MonoBehaviour
         }
         
         searchPlayer.SetActive(false);
-        GlobalVariable.vsBattle.player1 = GlobalVariable.championshipsPlayerList[GlobalVariable.chamoionshipMyPlayerIndex];
+        GlobalVariable.vsBattle.player1 = GlobalVariable.championshipsPlayerList[GlobalVariable.championshipMyPlayerIndex];
         // Seats 4 to 7 form the lower half, so the semifinal opponent is the other level-2 player
         // in that same half. Only one other winner should exist there.
-        if ((GlobalVariable.chamoionshipMyPlayerIndex / 4) > 0)
+        if ((GlobalVariable.championshipMyPlayerIndex / 4) > 0)
         {
             for (var i = 4; i < GlobalVariable.championshipsPlayerList.Count; i++)
             {
-                if (i != GlobalVariable.chamoionshipMyPlayerIndex)
+                if (i != GlobalVariable.championshipMyPlayerIndex)
                 {
                     if (GlobalVariable.championshipsPlayerList[i].playerChampionshipLevel == 2)
                     {
@@ -295,7 +295,7 @@ public class Chamoionships : MonoBehaviour
         {
             for (var i = 0 ; i < 4 ; i++)
             {
-                if (i != GlobalVariable.chamoionshipMyPlayerIndex)
+                if (i != GlobalVariable.championshipMyPlayerIndex)
                 {
                     if (GlobalVariable.championshipsPlayerList[i].playerChampionshipLevel == 2)
                     {
@@ -306,7 +306,7 @@ public class Chamoionships : MonoBehaviour
         }
         // Eight yoyo loops of 0.3 s flash the player's block for 2.4 s before the pairing shows.
         // The 4 s wait below therefore leaves the pairing visible for about 1.6 s.
-        level2Player[GlobalVariable.chamoionshipMyPlayerIndex/2].transform.parent.Find("Block").GetComponent<Image>().DOFade(0.4f, 0.3f).SetLoops(8, LoopType.Yoyo).SetEase(Ease.Linear)
+        level2Player[GlobalVariable.championshipMyPlayerIndex/2].transform.parent.Find("Block").GetComponent<Image>().DOFade(0.4f, 0.3f).SetLoops(8, LoopType.Yoyo).SetEase(Ease.Linear)
             .OnComplete(() =>
             {
                 battleInfo.SetActive(true);
@@ -318,9 +318,9 @@ public class Chamoionships : MonoBehaviour
         searchPlayer.SetActive(true);
         searchMaching.text = "Entering the game...";
         yield return new WaitForSeconds(3);
-        // VSPlayeBattleIndex copies VSPlayerIndex, so the two must be set in this order.
+        // VSPlayerBattleIndex copies VSPlayerIndex, so the two must be set in this order.
         GlobalVariable.VSPlayerIndex = 1;
-        GlobalVariable.VSPlayeBattleIndex = GlobalVariable.VSPlayerIndex;
+        GlobalVariable.VSPlayerBattleIndex = GlobalVariable.VSPlayerIndex;
         transform.parent.parent.GetComponent<Lobby>().ChangeScene(3);
     }
 
@@ -368,20 +368,20 @@ public class Chamoionships : MonoBehaviour
             }
         }
         searchPlayer.SetActive(false);
-        GlobalVariable.vsBattle.player1 = GlobalVariable.championshipsPlayerList[GlobalVariable.chamoionshipMyPlayerIndex];
+        GlobalVariable.vsBattle.player1 = GlobalVariable.championshipsPlayerList[GlobalVariable.championshipMyPlayerIndex];
         // Any level-3 player other than the local one is the final opponent. The last match found
         // wins if several qualify.
         for (var i = 0; i < GlobalVariable.championshipsPlayerList.Count; i++)
         {
             if (GlobalVariable.championshipsPlayerList[i].playerChampionshipLevel == 3)
             {
-                if (i != GlobalVariable.chamoionshipMyPlayerIndex)
+                if (i != GlobalVariable.championshipMyPlayerIndex)
                 {
                     GlobalVariable.vsBattle.player2 = GlobalVariable.championshipsPlayerList[i];
                 }
             }
         }
-        level3Player[GlobalVariable.chamoionshipMyPlayerIndex/4].transform.parent.Find("Block").GetComponent<Image>().DOFade(0.4f, 0.3f).SetLoops(8, LoopType.Yoyo).SetEase(Ease.Linear)
+        level3Player[GlobalVariable.championshipMyPlayerIndex/4].transform.parent.Find("Block").GetComponent<Image>().DOFade(0.4f, 0.3f).SetLoops(8, LoopType.Yoyo).SetEase(Ease.Linear)
             .OnComplete(() =>
             {
                 battleInfo.SetActive(true);
@@ -394,7 +394,7 @@ public class Chamoionships : MonoBehaviour
         searchMaching.text = "Entering the game...";
         yield return new WaitForSeconds(3);
         GlobalVariable.VSPlayerIndex = 1;
-        GlobalVariable.VSPlayeBattleIndex = GlobalVariable.VSPlayerIndex;
+        GlobalVariable.VSPlayerBattleIndex = GlobalVariable.VSPlayerIndex;
         transform.parent.parent.GetComponent<Lobby>().ChangeScene(3);
     }
 
@@ -402,7 +402,7 @@ public class Chamoionships : MonoBehaviour
     /// Builds the eight-seat bracket: 4 to 7 remote profiles, bots for the rest, and the local
     /// player. It then shuffles and pairs the local player for round one.
     /// </summary>
-    private IEnumerator Maching()
+    private IEnumerator Matching()
     {
         searchMaching.text = "Matching players...";
         
@@ -518,17 +518,17 @@ public class Chamoionships : MonoBehaviour
             searchPlayer.SetActive(false);
             // Must run after the shuffle, because the seat index decides every later pairing
             // through i/2 and i/4.
-            GlobalVariable.chamoionshipMyPlayerIndex = GlobalVariable.championshipsPlayerList.IndexOf(GlobalVariable.currentPlayer);
+            GlobalVariable.championshipMyPlayerIndex = GlobalVariable.championshipsPlayerList.IndexOf(GlobalVariable.currentPlayer);
             GlobalVariable.vsBattle = null;
             GlobalVariable.vsBattle = new Battle();
-            GlobalVariable.vsBattle.player1 = GlobalVariable.championshipsPlayerList[GlobalVariable.chamoionshipMyPlayerIndex];
+            GlobalVariable.vsBattle.player1 = GlobalVariable.championshipsPlayerList[GlobalVariable.championshipMyPlayerIndex];
             // A round-one opponent is the neighbouring seat: even seats pair with the seat after,
             // odd seats with the seat before. For example, seat 5 plays seat 4.
             GlobalVariable.vsBattle.player2 =
                 GlobalVariable.championshipsPlayerList[
-                    GlobalVariable.chamoionshipMyPlayerIndex % 2 == 0 ? GlobalVariable.chamoionshipMyPlayerIndex + 1 : GlobalVariable.chamoionshipMyPlayerIndex - 1];
+                    GlobalVariable.championshipMyPlayerIndex % 2 == 0 ? GlobalVariable.championshipMyPlayerIndex + 1 : GlobalVariable.championshipMyPlayerIndex - 1];
 
-            level1Player[GlobalVariable.chamoionshipMyPlayerIndex].transform.parent.Find("Block").GetComponent<Image>().DOFade(0.4f, 0.3f).SetLoops(8, LoopType.Yoyo).SetEase(Ease.Linear)
+            level1Player[GlobalVariable.championshipMyPlayerIndex].transform.parent.Find("Block").GetComponent<Image>().DOFade(0.4f, 0.3f).SetLoops(8, LoopType.Yoyo).SetEase(Ease.Linear)
                 .OnComplete(() =>
                 {
                     battleInfo.SetActive(true);
@@ -541,7 +541,7 @@ public class Chamoionships : MonoBehaviour
             searchMaching.text = "Entering the game...";
             yield return new WaitForSeconds(3);
             GlobalVariable.VSPlayerIndex = 1;
-            GlobalVariable.VSPlayeBattleIndex = GlobalVariable.VSPlayerIndex;
+            GlobalVariable.VSPlayerBattleIndex = GlobalVariable.VSPlayerIndex;
             transform.parent.parent.GetComponent<Lobby>().ChangeScene(3);
             
         }
@@ -550,7 +550,7 @@ public class Chamoionships : MonoBehaviour
             request.Dispose();
             searchMaching.text = "Matching Failed...";
             yield return new WaitForSeconds(2);
-            StartCoroutine(Maching());
+            StartCoroutine(Matching());
         }
     }
 
@@ -587,17 +587,17 @@ public class Chamoionships : MonoBehaviour
     public void StopMatching()
     {
         SoundManage.Instance.BtnClick();
-        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "ExitMatching");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "ExitMatching");
     }
 
-    public void ExitMaching()
+    public void ExitMatching()
     {
         SoundManage.Instance.PlayLobbyBGM();
         GlobalVariable.championshipsLevel = 1;
         GlobalVariable.championshipsPlayerList.Clear();
         // Level and list are cleared before the screen is hidden, so the next OnEnable starts a
         // new bracket instead of resuming a round.
-        StopCoroutine(Maching());
+        StopCoroutine(Matching());
         searchPlayer.SetActive(false);
         gameObject.SetActive(false);
         bottomBanner.DOPlayBackwards();

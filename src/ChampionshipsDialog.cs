@@ -25,7 +25,7 @@ public class ChampionshipsDialog : MonoBehaviour {
         {
             if (GlobalVariable.currentPlayer.playerCoins >= 10000)
             {
-                EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "CD|10000");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "CD|10000");
                 GlobalVariable.isChampionships = true;
                 Close();
                 lobby.SetActive(false);
@@ -37,18 +37,18 @@ public class ChampionshipsDialog : MonoBehaviour {
             else
             {
                 SoundManage.Instance.NoMoney();
-                EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "Lack of coins");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "Lack of coins");
             }
         }
         else
         {
-            EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "Please your network");
+            EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "Please your network");
         }
     }
 
     public void Close()
     {
         SoundManage.Instance.BtnBack();
-        EventsManage.GetInstance().TriigerEvent(EventsKey.CloseDialog, gameObject);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.CloseDialog, gameObject);
     }
 }

@@ -25,7 +25,7 @@ public class CheckInDialog : MonoBehaviour {
     public void CloseDialog()
     {
         SoundManage.Instance.BtnBack();
-        EventsManage.GetInstance().TriigerEvent(EventsKey.CloseDialog, gameObject);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.CloseDialog, gameObject);
         if (!GlobalVariable.currentBattlePass.passStatus)
         {
             Invoke("ShowBattlePass", 1f);
@@ -34,7 +34,7 @@ public class CheckInDialog : MonoBehaviour {
 
     void ShowBattlePass()
     {
-        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "BattlePassPreview");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "BattlePassPreview");
     }
 
 
@@ -50,11 +50,11 @@ public class CheckInDialog : MonoBehaviour {
         {
             if (ProductConfig.logins[GlobalVariable.currentLoginDays].rewardType == UnlockType.COINS)
             {
-                EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "CA|" + ProductConfig.logins[GlobalVariable.currentLoginDays].rewardNum);
+                EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "CA|" + ProductConfig.logins[GlobalVariable.currentLoginDays].rewardNum);
             }
             else if (ProductConfig.logins[GlobalVariable.currentLoginDays].rewardType == UnlockType.GEMS)
             {
-                EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "JA|" + ProductConfig.logins[GlobalVariable.currentLoginDays].rewardNum);
+                EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "JA|" + ProductConfig.logins[GlobalVariable.currentLoginDays].rewardNum);
             }
         }
         else
@@ -63,7 +63,7 @@ public class CheckInDialog : MonoBehaviour {
             {
                 if (ProductConfig.logins[GlobalVariable.currentLoginDays].rewardType == UnlockType.CHECKIN)
                 {
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshBattlePassReward, "BALL|4");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshBattlePassReward, "BALL|4");
                     GameDataManger.SetBallStatus(4, new BallModel(1));
                 }
             }
@@ -71,7 +71,7 @@ public class CheckInDialog : MonoBehaviour {
             {
                 if (ProductConfig.logins[GlobalVariable.currentLoginDays].rewardType == UnlockType.CHECKIN)
                 {
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshBattlePassReward, "PIN|2");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshBattlePassReward, "PIN|2");
                     GameDataManger.SetPinStatus(2, new PinModel(1));
                 }
             }
@@ -82,7 +82,7 @@ public class CheckInDialog : MonoBehaviour {
         GlobalVariable.currentLoginDays++;
         GameDataManger.SetLoginDays();
         GameDataManger.SetCheckInDay();
-        EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshLogin, null);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshLogin, null);
         checkIn.interactable = false;
         Invoke("CheckInExit", 2f);
     }

@@ -34,7 +34,7 @@ public class Competition : MonoBehaviour
     /// <summary>
     /// Seconds left before the real search starts; MachPlayer takes 0.5 off on each tick.
     /// </summary>
-    private float machingTime;
+    private float matchingTime;
     private Transform playerTransform;
     /// <summary>
     /// Scene page from 0 to 2; 2 is the hard upper bound for the arrow buttons.
@@ -42,7 +42,7 @@ public class Competition : MonoBehaviour
     private int index;
     private int animTimes;
     /// <summary>
-    /// Blocks a second entry fee or match start until ExitMaching or OnEnable clears it.
+    /// Blocks a second entry fee or match start until ExitMatching or OnEnable clears it.
     /// </summary>
     private bool isMatch;
 
@@ -65,7 +65,7 @@ public class Competition : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // The Escape/F12 back key during matching only opens the exit dialog; ExitMaching does the
+        // The Escape/F12 back key during matching only opens the exit dialog; ExitMatching does the
         // teardown.
         if ((Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape)) || Input.GetKeyDown(KeyCode.F12))
         {
@@ -187,7 +187,7 @@ public class Competition : MonoBehaviour
                     {
                         if (GlobalVariable.trialInfo.ballTrial == 0 || GlobalVariable.trialInfo.pinTrial == 0 || GlobalVariable.trialInfo.laneTrial == 0)
                         {
-                            EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "Trial");
+                            EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "Trial");
                         }
                         else
                         {
@@ -203,14 +203,14 @@ public class Competition : MonoBehaviour
                 {
                     SoundManage.Instance.NoMoney();
 
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "Lack of coins");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "Lack of coins");
                 }
             }
             else
             {
                 SoundManage.Instance.NoMoney();
 
-                EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "Please check your network");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "Please check your network");
             }
         }
     }
@@ -222,7 +222,7 @@ public class Competition : MonoBehaviour
         isReady = true;
 
         // "CD|fee" tells the money-tips listener to deduct the entry fee of the chosen room.
-        EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "CD|" + ProductConfig.scenes[index].entryFee);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "CD|" + ProductConfig.scenes[index].entryFee);
 
         GlobalVariable.isChampionships = false;
 
@@ -248,12 +248,12 @@ public class Competition : MonoBehaviour
         player1.transform.Find("Icon").Find("Name").GetComponent<Text>().text = GlobalVariable.currentPlayer.playerName;
         player1.transform.Find("Icon").Find("Level").Find("Value").GetComponent<Text>().text = "Lv:" + GlobalVariable.currentPlayer.playerLv;
 
-        Maching(true);
+        Matching(true);
 
-        StartMaching();
+        StartMatching();
     }
 
-    public void Maching(bool isStart)
+    public void Matching(bool isStart)
     {
         if (isStart)
         {
@@ -280,7 +280,7 @@ public class Competition : MonoBehaviour
     /// One online match attempt. A response other than 200 falls back to a computer opponent. If
     /// the pick is this player, the coroutine restarts itself, with no limit on retries.
     /// </summary>
-    IEnumerator SerachPlayer()
+    IEnumerator SearchPlayer()
     {
         string url = GlobalVariable.serverUrl + "/v1/facebookUsers/selectRandom?userCount=1";
 
@@ -327,7 +327,7 @@ public class Competition : MonoBehaviour
                 if (www.isError)
                 {
                     www.Dispose();
-                    MachingAI(username);
+                    MatchingAI(username);
                     yield break;
                 }
 
@@ -372,21 +372,21 @@ public class Competition : MonoBehaviour
 
                 Invoke("StopMatch", 1);
 
-                SoundManage.Instance.MachingSuccess();
+                SoundManage.Instance.MatchingSuccess();
             }
             else
             {
-                searchRoutine = StartCoroutine(SerachPlayer());
+                searchRoutine = StartCoroutine(SearchPlayer());
             }
         }
         else
         {
             request.Dispose();
-            MachingAI("Player");
+            MatchingAI("Player");
         }
     }
 
-    private void MachingAI(string name)
+    private void MatchingAI(string name)
     {
         Texture2D tex = null;
 
@@ -424,23 +424,23 @@ public class Competition : MonoBehaviour
 
         Invoke("StopMatch", 1);
 
-        SoundManage.Instance.MachingSuccess();
+        SoundManage.Instance.MatchingSuccess();
     }
 
     /// <summary>
     /// 调用匹配玩家
     /// </summary>
-    private void StartMaching()
+    private void StartMatching()
     {
         worldMap.SetActive(true);
 
         // Int overload, so this is 1 or 2 seconds: two or four 0.5 s ticks before the search.
-        machingTime = UnityEngine.Random.Range(1, 3);
+        matchingTime = UnityEngine.Random.Range(1, 3);
 
         playerTransform = worldMap.transform.Find("Player");
         playerTransform.gameObject.SetActive(true);
 
-        // Tick rate 0.5 matches the machingTime decrement, so machingTime counts in seconds.
+        // Tick rate 0.5 matches the matchingTime decrement, so matchingTime counts in seconds.
         InvokeRepeating("MachPlayer", 0, 0.5f);
     }
 
@@ -449,22 +449,22 @@ public class Competition : MonoBehaviour
     /// </summary>
     private void MachPlayer()
     {
-        SoundManage.Instance.MachingBattle();
+        SoundManage.Instance.MatchingBattle();
 
         float random_1 = UnityEngine.Random.Range(-135, 136);
         float random_2 = UnityEngine.Random.Range(-5, 231);
 
         playerTransform.GetComponent<RectTransform>().localPosition = new Vector2(random_1, random_2);
 
-        machingTime -= 0.5f;
+        matchingTime -= 0.5f;
 
         // isMatch makes the search start once; the invoke keeps moving the marker until an
         // opponent is set.
-        if (!isMatch && machingTime <= 0)
+        if (!isMatch && matchingTime <= 0)
         {
             isMatch = true;
 
-            searchRoutine = StartCoroutine(SerachPlayer());
+            searchRoutine = StartCoroutine(SearchPlayer());
         }
     }
 
@@ -548,7 +548,7 @@ public class Competition : MonoBehaviour
     {
         SoundManage.Instance.BtnClick();
 
-        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "ExitMatching");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "ExitMatching");
     }
 
     public void LoginFacebook()
@@ -561,11 +561,11 @@ public class Competition : MonoBehaviour
         }
         else
         {
-            EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "You've been logged in");
+            EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "You've been logged in");
         }
     }
 
-    public void ExitMaching()
+    public void ExitMatching()
     {
         SoundManage.Instance.PlayLobbyBGM();
 
@@ -590,7 +590,7 @@ public class Competition : MonoBehaviour
         vsPanel.SetActive(false);
         scenes.SetActive(true);
 
-        Maching(false);
+        Matching(false);
 
         isReady = false;
     }

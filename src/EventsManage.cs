@@ -42,7 +42,7 @@ public class EventsManage
         }
     }
 
-    public void TriigerEvent(EventsKey key, object data = null)
+    public void TriggerEvent(EventsKey key, object data = null)
     {
         Action<object>[] handlers;
         lock (events)

@@ -16,7 +16,7 @@ public class ExitMatchingDialog : MonoBehaviour {
     public void Close()
     {
         SoundManage.Instance.BtnBack();
-        EventsManage.GetInstance().TriigerEvent(EventsKey.CloseDialog, gameObject);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.CloseDialog, gameObject);
     }
 
     /// <summary>
@@ -27,12 +27,12 @@ public class ExitMatchingDialog : MonoBehaviour {
     {
         if (competition.activeInHierarchy)
         {
-            competition.GetComponent<Competition>().ExitMaching();
+            competition.GetComponent<Competition>().ExitMatching();
         }
         if (championships.activeInHierarchy)
         {
-            championships.GetComponent<Chamoionships>().ExitMaching();
+            championships.GetComponent<Chamoionships>().ExitMatching();
         }
-        EventsManage.GetInstance().TriigerEvent(EventsKey.CloseDialog, gameObject);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.CloseDialog, gameObject);
     }
 }

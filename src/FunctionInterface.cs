@@ -126,7 +126,7 @@ public class FunctionInterface : MonoBehaviour
         GameDataManger.SetBattlePass();
         GlobalVariable.battlePassRewardList["1"] = new BattlePassReward(1, 1);
         GameDataManger.SetBattlePassStatus(GlobalVariable.battlePassRewardList);
-        EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshTips, "Show");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshTips, "Show");
     }
 
     /// <summary>
@@ -142,8 +142,8 @@ public class FunctionInterface : MonoBehaviour
         GlobalVariable.isVideoReward = false;
         if (GlobalVariable.videoRewardString == "FreeReward")
         {
-            EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "CA|" + FREE_REWARD_COINS);
-            EventsManage.GetInstance().TriigerEvent(EventsKey.FreeCoinsReset, null);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "CA|" + FREE_REWARD_COINS);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.FreeCoinsReset, null);
         }
     }
 
@@ -155,6 +155,6 @@ public class FunctionInterface : MonoBehaviour
         GlobalVariable.currentPlayer.playerFBId = facebookId;
         GlobalVariable.currentPlayer.playerFacebookStatus = 1;
         GameDataManger.SetPlayerInfo();
-        EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshFacebookStatus, null);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshFacebookStatus, null);
     }
 }

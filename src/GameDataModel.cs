@@ -260,9 +260,9 @@ public class Battle
 #region 联机房间信息
 public class RoomModel
 {
-    public RoomModel(string roonName, string roomIp, bool isStart)
+    public RoomModel(string roomName, string roomIp, bool isStart)
     {
-        this.roomName = roonName;
+        this.roomName = roomName;
         this.roomIp = roomIp;
         this.isStart = isStart;
     }

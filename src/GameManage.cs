@@ -116,7 +116,7 @@ public class GameManage : MonoBehaviour
     public void GameStart()
     {
         CreateBowl();
-        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "letGo");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "letGo");
         GameHelp.instance.PlayHelpArmature();
         scoreItems[round].GetComponent<ScoreItem>().ShowBlock(true);
     }
@@ -138,8 +138,8 @@ public class GameManage : MonoBehaviour
         tempScore = 0;  //每次计分完后 归零
         // Clear must come before Reset: hidden pins are skipped by Reset, which reads the same
         // isScore flags.
-        EventsManage.GetInstance().TriigerEvent(EventsKey.BottleClear);
-        EventsManage.GetInstance().TriigerEvent(EventsKey.BottleReset);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.BottleClear);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.BottleReset);
 
     }
 
@@ -191,7 +191,7 @@ public class GameManage : MonoBehaviour
                     tempNumBowl = 1;
                     ClearAllBottle();
                     CreateBottle();
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "strike");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "strike");
                     SoundManage.Instance.ClapHand();
                 }
                 else
@@ -199,7 +199,7 @@ public class GameManage : MonoBehaviour
                     scoreItems[round].SetScore(0, score);
                     scoreItems[round].ShowScore();
                     tempNumBowl = 2;
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "letSharp");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "letSharp");
                 }
                 ResetCamera();
             }
@@ -210,7 +210,7 @@ public class GameManage : MonoBehaviour
                 {
                     print("Spare补中");
                     scoreItems[round].isSpare = true;
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "sharp");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "sharp");
                     SoundManage.Instance.ClapHand();
                 }
                 scoreItems[round].SetScore(1, score);
@@ -230,14 +230,14 @@ public class GameManage : MonoBehaviour
                 {
                     print("Strike全中");
                     scoreItems[round].isStrike = true;
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "strike");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "strike");
                     SoundManage.Instance.ClapHand();
                     ClearAllBottle();
                     CreateBottle();
                 }
                 else
                 {
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "letSharp");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "letSharp");
                 }
                 // Slot is tempNumBowl - 1, so ball 1 goes to slot 0.
                 scoreItems[round].SetScore(tempNumBowl - 1, score);
@@ -256,7 +256,7 @@ public class GameManage : MonoBehaviour
                         scoreItems[round].SetScore(tempNumBowl - 1, score);
                         scoreItems[round].ShowScore();
                         tempNumBowl = 3;
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "sharp");
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "sharp");
                         SoundManage.Instance.ClapHand();
                         ClearAllBottle();
                         CreateBottle();
@@ -284,12 +284,12 @@ public class GameManage : MonoBehaviour
                 {
                     if (score == 10)//第二个球是全中
                     {
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "strike");
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "strike");
                         ClearAllBottle();
                         CreateBottle();
                     }
                     else {
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowTips, "letSharp");
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "letSharp");
                     }
                     scoreItems[4].SetScore(tempNumBowl - 1, score);
                     scoreItems[4].ShowScore();
@@ -343,7 +343,7 @@ public class GameManage : MonoBehaviour
     /// </summary>
     void ResetCamera()
     {
-        Camera.main.transform.position = GlobalVariable.cameraDefaultPostion;
+        Camera.main.transform.position = GlobalVariable.cameraDefaultPosition;
         Camera.main.transform.rotation = Quaternion.Euler(GlobalVariable.cameraDefaultRotation);
     }
 
@@ -357,7 +357,7 @@ public class GameManage : MonoBehaviour
     }
     void ClearAllBottle()
     {
-       EventsManage.GetInstance().TriigerEvent(EventsKey.BottleRestAll);
+       EventsManage.GetInstance().TriggerEvent(EventsKey.BottleRestAll);
         // The pin set is destroyed rather than returned to the pool.
         DestroyImmediate(bottleObject.gameObject);
     }

@@ -92,7 +92,7 @@ public class GameMessage : MonoBehaviour {
                 // The balance changes before RefreshPlayerInfo fires, so listeners read the new
                 // value.
                 GlobalVariable.currentPlayer.playerCoins += int.Parse(r_lei[1]);
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Coin");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
                 break;
             case "JA":
                 rewardObject.transform.Find("Bg").Find("RewardCoins").gameObject.SetActive(false);
@@ -100,7 +100,7 @@ public class GameMessage : MonoBehaviour {
                 rewardObject.transform.Find("Bg").Find("RewardModel").gameObject.SetActive(false);
                 rewardObject.transform.Find("Bg").Find("RewardGems").Find("Text").GetComponent<Text>().text = "+" + r_lei[1]; ;
                 GlobalVariable.currentPlayer.playerJewel += int.Parse(r_lei[1]);
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
                 break;
             case "CAJA":
                 rewardObject.transform.Find("Bg").Find("RewardCoins").gameObject.SetActive(true);
@@ -110,8 +110,8 @@ public class GameMessage : MonoBehaviour {
                 rewardObject.transform.Find("Bg").Find("RewardGems").Find("Text").GetComponent<Text>().text = "+" + r_lei[2]; ;
                 GlobalVariable.currentPlayer.playerCoins += int.Parse(r_lei[1]);
                 GlobalVariable.currentPlayer.playerJewel += int.Parse(r_lei[2]);
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Coin");
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
                 break;
             case "BALL":
                 rewardObject.transform.Find("Bg").Find("RewardCoins").gameObject.SetActive(false);
@@ -219,7 +219,7 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Exp").gameObject.SetActive(false);
                 moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "+" + r_lei[1]; ;
                 GlobalVariable.currentPlayer.playerCoins += int.Parse(r_lei[1]);
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Coin");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
                 break;
             case "JA":
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(true);
@@ -227,7 +227,7 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Exp").gameObject.SetActive(false);
                 moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "+" + r_lei[1]; ;
                 GlobalVariable.currentPlayer.playerJewel += int.Parse(r_lei[1]);
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
                 break;
             case "EA":
                 moneyObject.transform.Find("Exp").gameObject.SetActive(true);
@@ -246,7 +246,7 @@ public class GameMessage : MonoBehaviour {
                     Invoke("LevelUp", 1.5f);
                     GlobalVariable.currentLevelUpExp = Utils.GetNextLevelExp(GlobalVariable.currentPlayer.playerLv);
                 }
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Exp");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Exp");
                 break;
             case "CD":
                 moneyObject.transform.Find("Coin").gameObject.SetActive(true);
@@ -254,7 +254,7 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Exp").gameObject.SetActive(false);
                 moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "-" + r_lei[1]; ;
                 GlobalVariable.currentPlayer.playerCoins -= int.Parse(r_lei[1]);
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Coin");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
                 break;
             case "JD":
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(true);
@@ -262,7 +262,7 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Exp").gameObject.SetActive(false);
                 moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "-" + r_lei[1]; ;
                 GlobalVariable.currentPlayer.playerJewel -= int.Parse(r_lei[1]);
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
                 break;
             case "CAJA":
                 moneyObject.transform.Find("Coin").gameObject.SetActive(true);
@@ -272,8 +272,8 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "+" + r_lei[2]; ;
                 GlobalVariable.currentPlayer.playerCoins += int.Parse(r_lei[1]);
                 GlobalVariable.currentPlayer.playerJewel += int.Parse(r_lei[2]);
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Coin");
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
                 break;
             case "CAJD":
                 moneyObject.transform.Find("Coin").gameObject.SetActive(true);
@@ -283,8 +283,8 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "-" + r_lei[2]; ;
                 GlobalVariable.currentPlayer.playerCoins += int.Parse(r_lei[1]);
                 GlobalVariable.currentPlayer.playerJewel -= int.Parse(r_lei[2]);
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Coin");
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
                 break;
             case "CAEA":
                 moneyObject.transform.Find("Coin").gameObject.SetActive(true);
@@ -294,14 +294,14 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Exp").Find("Text").GetComponent<Text>().text = "+" + r_lei[2]; ;
                 GlobalVariable.currentPlayer.playerCoins += int.Parse(r_lei[1]);
                 GlobalVariable.currentPlayer.playerExp += int.Parse(r_lei[2]);
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Coin");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
                 while (GlobalVariable.currentPlayer.playerExp >= GlobalVariable.currentLevelUpExp)
                 {
                     GlobalVariable.currentPlayer.playerLv += 1;
                     Invoke("LevelUp", 1.5f);
                     GlobalVariable.currentLevelUpExp = Utils.GetNextLevelExp(GlobalVariable.currentPlayer.playerLv);
                 }
-                EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshPlayerInfo, "Exp");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Exp");
                 break;
 
         }
@@ -335,7 +335,7 @@ public class GameMessage : MonoBehaviour {
 
     private void LevelUp()
     {
-        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "levelUp");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "levelUp");
 
     }
 }

@@ -22,15 +22,15 @@ public static class GlobalVariable
 
     public static SpawnPool gamePool; // 预设对象池
 
-    public static Vector3 cameraDefaultPostion = new Vector3(0.0f, 0.9f, -10.5f); // 会档位置
+    public static Vector3 cameraDefaultPosition = new Vector3(0.0f, 0.9f, -10.5f); // 会档位置
 
     public static Vector3 cameraDefaultRotation = new Vector3(15.0f, 0.0f, 0.0f); // 会档角度
 
-    public static Vector3 cameraBattlePostion = new Vector3(-1.14f, 0.9f, 6.38f); // 燃冰位置
+    public static Vector3 cameraBattlePosition = new Vector3(-1.14f, 0.9f, 6.38f); // 燃冰位置
 
     public static Vector3 cameraBattleRotation = new Vector3(25.00f, 27.50f, 0.00f); // 燃冰角度
 
-    public static Vector3 cameraFollowPostion = new Vector3(0.0f, 0.25f, -1.0f); // 镜头跟随置位
+    public static Vector3 cameraFollowPosition = new Vector3(0.0f, 0.25f, -1.0f); // 镜头跟随置位
 
     /// <summary>
     /// Set by DataInit.ScreenScale to 0 when width/height is 0.5 or less, otherwise 1.
@@ -54,7 +54,7 @@ public static class GlobalVariable
 
     public static int currentLevelUpExp; // 升级经验需求
 
-    public static int chamoionshipMyPlayerIndex; // 存储玩家冠军赛玩家id
+    public static int championshipMyPlayerIndex; // 存储玩家冠军赛玩家id
     #endregion
     #region Other
     public static float rewardTime; // 进化球奖励领取冷却时间
@@ -76,7 +76,7 @@ public static class GlobalVariable
 
     public static int lanPlayerIndex; // 联机玩家球号
 
-    public static int lanPlayerCurrnetIndex; // 请求玩家自己的球号
+    public static int lanPlayerCurrentIndex; // 请求玩家自己的球号
 
     // 联机提示信息
     public const string SERVER_WAIT = "Waiting for player to join...";
@@ -88,11 +88,11 @@ public static class GlobalVariable
     public const string OPPONENT_EXIT = "The opponent has retired from the game";
     #endregion
     #region VSBattle && Championships
-    public static Vector3 WAIT_PLAYER_CAMERA_POSTION = new Vector3(-1.75f, 1.35f, -10.5f); // 对战排位首次加入玩家的摄像机位置
+    public static Vector3 WAIT_PLAYER_CAMERA_POSITION = new Vector3(-1.75f, 1.35f, -10.5f); // 对战排位首次加入玩家的摄像机位置
 
     public static Vector3 WAIT_PLAYER_CAMERA_ROTATION = new Vector3(15.0f, 45.0f, 0.0f); // 对战排位首次加入玩家的摄像机角度
 
-    public static Vector3 DEFAULT_CAMERA_POSTION = new Vector3(0.0f, 0.9f, -10.5f); // 默认摄像机位置
+    public static Vector3 DEFAULT_CAMERA_POSITION = new Vector3(0.0f, 0.9f, -10.5f); // 默认摄像机位置
 
     public static Vector3 DEFAULT_CAMERA_ROTATION = new Vector3(15.0f, 0.0f, 0.0f); // 默认摄像机角度
 
@@ -109,7 +109,7 @@ public static class GlobalVariable
         UnityEngine.Random.Range(500,700), 
         UnityEngine.Random.Range(50,300)}; // 记录对战房间当前人数
 
-    public static int VSPlayeBattleIndex; // 冠军赛对手记录
+    public static int VSPlayerBattleIndex; // 冠军赛对手记录
 
     public static List<Player> championshipsPlayerList = new List<Player>(); // 冠军赛本地玩家记录
 
@@ -124,7 +124,7 @@ public static class GlobalVariable
 
     public static bool adStatus = true; // 广告开关
 
-    public static bool isSpalsh = true; // 开启开关界面
+    public static bool isSplash = true; // 开启开关界面
 
     public static bool isBallTrial = false;    // 进入高级球试用模式
 

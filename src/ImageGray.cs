@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class ImageGray : MonoBehaviour
 {
-    bool IsGray;
+    bool isGray;
     Texture2D _Texture2D;
     Sprite _NowSprite;
     /// <summary>
@@ -12,11 +12,11 @@ public class ImageGray : MonoBehaviour
     /// </summary>
     public Vector3 _NowColor = new Vector3(0.299f, 0.587f, 0.114f);
 
-    public bool IsGray1
+    public bool IsGray
 
     {
-        get { return IsGray; }
-        set { IsGray = value; UpdateColor(); }
+        get { return isGray; }
+        set { isGray = value; UpdateColor(); }
 
     }
 
@@ -43,16 +43,16 @@ public class ImageGray : MonoBehaviour
             }
             Destroy(_NowSprite);
         }
-        if (IsGray)
+        if (isGray)
         {
             // GetPixels requires the source texture to be readable.
             Color[] _ColorList = _Texture2D.GetPixels();
             for (int i = 0; i < _ColorList.Length; i++)
             {
                 Vector3 _OldColor = new Vector3(_ColorList[i].r, _ColorList[i].g, _ColorList[i].b);
-                float _CaleColor = Vector3.Dot(_OldColor, _NowColor);
+                float _CalcColor = Vector3.Dot(_OldColor, _NowColor);
                 // Alpha is kept so that transparent areas stay transparent.
-                _ColorList[i] = new Vector4(_CaleColor, _CaleColor, _CaleColor, _ColorList[i].a);
+                _ColorList[i] = new Vector4(_CalcColor, _CalcColor, _CalcColor, _ColorList[i].a);
             }
             // A new texture is built on every grey toggle, so the source texture is never
             // modified.

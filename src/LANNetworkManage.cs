@@ -87,7 +87,7 @@ public class LANNetworkManage
             ByteBuffer buffer = new ByteBuffer();
             buffer.WriteString("Connected success");
             serverMessageSocket.Send(WriteMessage(buffer.ToBytes()));
-            serverMessageThread = new Thread(RecieveClientMessage);
+            serverMessageThread = new Thread(ReceiveClientMessage);
             serverMessageThread.IsBackground = true;
             serverMessageThread.Start(serverMessageSocket);
         }
@@ -95,7 +95,7 @@ public class LANNetworkManage
 
     void ClientMsgCreate()
     {
-        clientThread = new Thread(RecieveServerMessage);
+        clientThread = new Thread(ReceiveServerMessage);
         clientThread.IsBackground = true;
         clientThread.Start(clientSocket);
     }
@@ -104,28 +104,28 @@ public class LANNetworkManage
     /// Each pass reads exactly one framed message. The event fires on this worker thread, not on
     /// Unity's main thread.
     /// </summary>
-    void RecieveClientMessage(object clientSocket)
+    void ReceiveClientMessage(object clientSocket)
     {
         Socket serverSocket = (Socket)clientSocket;
         while (true)
         {
             try
             {
-                byte[] dataRecieve = RecieveMessage(serverSocket);
-                if (dataRecieve == null)
+                byte[] dataReceived = ReceiveMessage(serverSocket);
+                if (dataReceived == null)
                 {
                     // The client has closed the connection: the socket is closed, the game gets one
                     // empty text and this thread ends.
                     isConnected = false;
                     serverSocket.Close();
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.LanClientMessageReveice, "");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.LanClientMessageReveice, "");
                     break;
                 }
-                ByteBuffer buffer = new ByteBuffer(dataRecieve);
+                ByteBuffer buffer = new ByteBuffer(dataReceived);
                 // This reads the frame length prefix that WriteMessage writes.
                 int length = buffer.ReadShort();
                 string content = buffer.ReadString();
-                EventsManage.GetInstance().TriigerEvent(EventsKey.LanClientMessageReveice, content);
+                EventsManage.GetInstance().TriggerEvent(EventsKey.LanClientMessageReveice, content);
             }
             catch (Exception e)
             {
@@ -142,28 +142,28 @@ public class LANNetworkManage
     }
 
     /// <summary>
-    /// This is the client-side counterpart of RecieveClientMessage and raises the server-message
+    /// This is the client-side counterpart of ReceiveClientMessage and raises the server-message
     /// event.
     /// </summary>
-    void RecieveServerMessage(object serverSocket)
+    void ReceiveServerMessage(object serverSocket)
     {
         Socket serverSocket1 = (Socket)serverSocket;
         while (true)
         {
             try
             {
-                byte[] dataRecieve = RecieveMessage(serverSocket1);
-                if (dataRecieve == null)
+                byte[] dataReceived = ReceiveMessage(serverSocket1);
+                if (dataReceived == null)
                 {
                     isConnected = false;
                     serverSocket1.Close();
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.LanServerMessageReveice, "");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.LanServerMessageReveice, "");
                     break;
                 }
-                ByteBuffer buffer = new ByteBuffer(dataRecieve);
+                ByteBuffer buffer = new ByteBuffer(dataReceived);
                 int length = buffer.ReadShort();
                 string content = buffer.ReadString();
-                EventsManage.GetInstance().TriigerEvent(EventsKey.LanServerMessageReveice, content);
+                EventsManage.GetInstance().TriggerEvent(EventsKey.LanServerMessageReveice, content);
             }
             catch (Exception e)
             {
@@ -206,8 +206,8 @@ public class LANNetworkManage
             }
             try
             {
-                byte[] dataRecieve = RecieveMessage(clientSocket);
-                ByteBuffer buffer = new ByteBuffer(dataRecieve);
+                byte[] dataReceived = ReceiveMessage(clientSocket);
+                ByteBuffer buffer = new ByteBuffer(dataReceived);
                 int length = buffer.ReadShort();
                 string content = buffer.ReadString();
                 // Later reads wait as long as the host takes to send.
@@ -273,22 +273,22 @@ public class LANNetworkManage
     /// This reads one whole frame, the length prefix and then that many payload bytes, however TCP
     /// joins or splits the frames. It returns null once the peer has closed the connection.
     /// </summary>
-    byte[] RecieveMessage(Socket socket)
+    byte[] ReceiveMessage(Socket socket)
     {
-        byte[] dataRecieve = new byte[2];
-        int recieved = 0;
-        while (recieved < dataRecieve.Length)
+        byte[] dataReceived = new byte[2];
+        int received = 0;
+        while (received < dataReceived.Length)
         {
-            int recieveLength = socket.Receive(dataRecieve, recieved, dataRecieve.Length - recieved, SocketFlags.None);
-            if (recieveLength == 0) return null;
-            recieved += recieveLength;
-            if (recieved == 2)
+            int receiveLength = socket.Receive(dataReceived, received, dataReceived.Length - received, SocketFlags.None);
+            if (receiveLength == 0) return null;
+            received += receiveLength;
+            if (received == 2)
             {
                 // With the prefix read, the buffer grows to hold the payload it announces.
-                Array.Resize(ref dataRecieve, 2 + new ByteBuffer(dataRecieve).ReadShort());
+                Array.Resize(ref dataReceived, 2 + new ByteBuffer(dataReceived).ReadShort());
             }
         }
-        return dataRecieve;
+        return dataReceived;
     }
 
     /// <summary>

@@ -15,7 +15,7 @@ public class LANPVPManage : MonoBehaviour
 
     HostData m_connectedHost;
     bool isConnected =false;
-    public byte[] RecievedMsg
+    public byte[] ReceivedMsg
     {
         get
         {

@@ -14,6 +14,6 @@ public class LANPVPMessage : MonoBehaviour
 
     void ShowMessage(byte[] msg)
     {
-        EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, Encoding.Default.GetString(msg));
+        EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, Encoding.Default.GetString(msg));
     }
 }

@@ -36,8 +36,8 @@ public class LevelUpDialog : MonoBehaviour {
 
     public void OK()
     {
-        EventsManage.GetInstance().TriigerEvent(EventsKey.GameMoneyTips, "CA|" + (GlobalVariable.currentPlayer.playerLv - 1) * 100);
-        EventsManage.GetInstance().TriigerEvent(EventsKey.CloseDialog, gameObject);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.GameMoneyTips, "CA|" + (GlobalVariable.currentPlayer.playerLv - 1) * 100);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.CloseDialog, gameObject);
     }
 
     void OnDisable()

@@ -70,7 +70,7 @@ public class Lobby : MonoBehaviour
         {
             GlobalVariable.vsBattle.isOver = false;
 
-            EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "Result");
+            EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "Result");
         }
 
         FunctionInterface.HideBanner();
@@ -134,7 +134,7 @@ public class Lobby : MonoBehaviour
                 {
                     if (GlobalVariable.trialInfo.ballTrial == 0 || GlobalVariable.trialInfo.pinTrial == 0 || GlobalVariable.trialInfo.laneTrial == 0)
                     {
-                        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "Trial");
+                        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "Trial");
                     }
                     else
                     {
@@ -152,7 +152,7 @@ public class Lobby : MonoBehaviour
                 {
                     SoundManage.Instance.NoMoney();
 
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "Please check your network");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "Please check your network");
                     return;
                 }
 
@@ -166,13 +166,13 @@ public class Lobby : MonoBehaviour
                 {
                     SoundManage.Instance.NoMoney();
 
-                    EventsManage.GetInstance().TriigerEvent(EventsKey.GameMessgae, "Please check your network");
+                    EventsManage.GetInstance().TriggerEvent(EventsKey.GameMessgae, "Please check your network");
                     return;
                 }
 
                 SoundManage.Instance.BtnClick();
 
-                EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "ChampionshipsShow");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "ChampionshipsShow");
 
                 break;
 
@@ -210,14 +210,14 @@ public class Lobby : MonoBehaviour
     {
         SoundManage.Instance.BtnClick();
 
-        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "CheckInShow");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "CheckInShow");
     }
 
     public void Setting()
     {
         SoundManage.Instance.BtnClick();
 
-        EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "Setting");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "Setting");
     }
 
     public void BattlePass()
@@ -228,12 +228,12 @@ public class Lobby : MonoBehaviour
         {
             TimeManage.Instance.IsShowBattlePass(true);
 
-            EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "BattlePass");
-            EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshBattlePass, null);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "BattlePass");
+            EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshBattlePass, null);
         }
         else
         {
-            EventsManage.GetInstance().TriigerEvent(EventsKey.ShowDialog, "BattlePassPreview");
+            EventsManage.GetInstance().TriggerEvent(EventsKey.ShowDialog, "BattlePassPreview");
         }
     }
 

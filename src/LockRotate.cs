@@ -4,7 +4,7 @@ using UnityEngine;
 /// Keeps this child's X rotation tied to its rolling parent's rotation.
 /// </summary>
 public class LockRotate : MonoBehaviour {
-	private Transform ballPostion;
+	private Transform ballTransform;
 
 	/// <summary>
 	/// Caches the parent once, so this object must not be a root and must not be reparented
@@ -12,7 +12,7 @@ public class LockRotate : MonoBehaviour {
 	/// </summary>
 	void Start () {
 		//获得父节点
-		ballPostion = this.transform.parent;
+		ballTransform = this.transform.parent;
     }
 	void Update () {
 		
@@ -23,6 +23,6 @@ public class LockRotate : MonoBehaviour {
 	void FixedUpdate () {
 		//保持父子节点的X轴旋转一致
 		// The parent turns about X only, so its angle in degrees is 2 atan2(x, w) of its rotation.
-		this.transform.rotation = Quaternion.Euler(new Vector3(-2 * Mathf.Atan2(ballPostion.rotation.x, ballPostion.rotation.w) * Mathf.Rad2Deg, 0, 0));
+		this.transform.rotation = Quaternion.Euler(new Vector3(-2 * Mathf.Atan2(ballTransform.rotation.x, ballTransform.rotation.w) * Mathf.Rad2Deg, 0, 0));
     }
 }

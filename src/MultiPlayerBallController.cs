@@ -7,7 +7,7 @@ public class MultiPlayerBallController : MonoBehaviour
     [SerializeField]
     private float ballRadius;
     private Rigidbody ballRigidbody;
-    private Vector3 ballPushOrgin;
+    private Vector3 ballPushOrigin;
     private Vector3 ballPushDir;
     private Vector3 startVector;
     /// <summary>
@@ -117,12 +117,12 @@ public class MultiPlayerBallController : MonoBehaviour
                 {
                     GameHelp.instance.StopPhoneArmature();
 
-                    mainCamera.position = GlobalVariable.cameraBattlePostion;
+                    mainCamera.position = GlobalVariable.cameraBattlePosition;
                     mainCamera.rotation = Quaternion.Euler(GlobalVariable.cameraBattleRotation);
                 }
                 else
                 {
-                    mainCamera.position = ballTrans.position + GlobalVariable.cameraFollowPostion;
+                    mainCamera.position = ballTrans.position + GlobalVariable.cameraFollowPosition;
                 }
 
                 if (ballTrans.position.z >= 6.5)
@@ -147,7 +147,7 @@ public class MultiPlayerBallController : MonoBehaviour
         {
             GlobalVariable.gamePool.Despawn(transform);
             GlobalVariable.gamePool.Despawn(ballShadow);
-            EventsManage.GetInstance().TriigerEvent(EventsKey.BowlOutArea, null);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.BowlOutArea, null);
             isOutArea = false;
         }
     }
@@ -157,7 +157,7 @@ public class MultiPlayerBallController : MonoBehaviour
         if (Input.GetMouseButton(0) && !wasTouching)
         {
             startVector = Input.mousePosition;
-			MultiPlayerManage.Instance.ShowAndHideSocre(false);
+			MultiPlayerManage.Instance.ShowAndHideScore(false);
         }
 
         if (Input.GetMouseButton(0))

@@ -17,7 +17,7 @@ public class MultiPlayerBowl : MonoBehaviour
             {
                 isScore = true;
                 MultiPlayerManage.Instance.tempScore++;
-                EventsManage.GetInstance().TriigerEvent(EventsKey.BottleDown, index);
+                EventsManage.GetInstance().TriggerEvent(EventsKey.BottleDown, index);
             }
         }
     }

@@ -51,7 +51,7 @@ public class MultiPlayerManage : MonoBehaviour
     private bool newRack;
 
     private MultiPlayerBowl[] pins;
-    private Vector3[] pinPostions;
+    private Vector3[] pinPositions;
     private MulitPlayerRound roundModel;
 
     // The other side's ball, moved by its shoot and ball messages.
@@ -86,7 +86,7 @@ public class MultiPlayerManage : MonoBehaviour
             item.ShowScore();
         }
         pins = GlobalVariable.gamePool.Spawn("Bottle", new Vector3(0, 0, 8.4f), Quaternion.identity).GetComponentsInChildren<MultiPlayerBowl>();
-        pinPostions = pins.Select(pin => pin.transform.localPosition).ToArray();
+        pinPositions = pins.Select(pin => pin.transform.localPosition).ToArray();
         roundModel = gameObject.AddComponent<MulitPlayerRound>();
 
         Player player = GlobalVariable.currentPlayer;
@@ -153,7 +153,7 @@ public class MultiPlayerManage : MonoBehaviour
         }
     }
 
-    public void ShowAndHideSocre(bool isShow)
+    public void ShowAndHideScore(bool isShow)
     {
         score.SetActive(isShow);
     }
@@ -194,9 +194,9 @@ public class MultiPlayerManage : MonoBehaviour
             allScore[side] += item.allScore;
         }
         (side == 0 ? serverTotal : clientTotal).text = "Total : " + allScore[side];
-        Camera.main.transform.position = GlobalVariable.cameraDefaultPostion;
+        Camera.main.transform.position = GlobalVariable.cameraDefaultPosition;
         Camera.main.transform.rotation = Quaternion.Euler(GlobalVariable.cameraDefaultRotation);
-        ShowAndHideSocre(true);
+        ShowAndHideScore(true);
 
         if (round[side] != frame || isOver[side])
         {
@@ -267,7 +267,7 @@ public class MultiPlayerManage : MonoBehaviour
         {
             pins[i].isScore = System.Array.IndexOf(downs, pins[i].index.ToString()) >= 0;
             pins[i].gameObject.SetActive(!pins[i].isScore);
-            pins[i].transform.localPosition = pinPostions[i];
+            pins[i].transform.localPosition = pinPositions[i];
             pins[i].transform.localRotation = Quaternion.identity;
         }
     }
@@ -283,7 +283,7 @@ public class MultiPlayerManage : MonoBehaviour
         {
             GlobalVariable.gamePool.Despawn(ball);
         }
-        EventsManage.GetInstance().TriigerEvent(EventsKey.ChangeMaterials, isMine ? "Host" : "Client");
+        EventsManage.GetInstance().TriggerEvent(EventsKey.ChangeMaterials, isMine ? "Host" : "Client");
         ball = GlobalVariable.gamePool.Spawn("Bowl", new Vector3(0, 0.2f, -9.2f), Quaternion.identity);
         ball.GetComponent<MultiPlayerBallController>().InitBowl(isMine);
         if (isMine)

@@ -53,7 +53,7 @@ public class SettingDialog : MonoBehaviour {
     public void CloseDialog()
     {
         SoundManage.Instance.BtnBack();
-        EventsManage.GetInstance().TriigerEvent(EventsKey.CloseDialog, gameObject);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.CloseDialog, gameObject);
     }
 
     /// <summary>

@@ -105,12 +105,12 @@ public class SoundManage : MonoBehaviour
         PlayEffect("CheckIn");
     }
 
-    public void MachingBattle()
+    public void MatchingBattle()
     {
         PlayEffect("MachingBattle");
     }
 
-    public void MachingSuccess()
+    public void MatchingSuccess()
     {
         PlayEffect("MachingSuccess");
     }

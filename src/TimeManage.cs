@@ -66,11 +66,11 @@ public class TimeManage : MonoBehaviour
 
         if (isShowBattlePass)
         {
-            EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshBattlePass, null);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshBattlePass, null);
         }
         else
         {
-            EventsManage.GetInstance().TriigerEvent(EventsKey.RefreshTips, "Show");
+            EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshTips, "Show");
         }
     }
 

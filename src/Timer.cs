@@ -291,14 +291,14 @@ public class Timer
     /// <summary>
     /// Creating a timer does not schedule it, and m_curTime stays 0 until Start().
     /// </summary>
-    public Timer(float interval1, int loopCount1, Action callback, Action finishCallbakcFunc = null)
+    public Timer(float interval, int loopCount, Action callback, Action finishCallback = null)
     {
-        m_interval = interval1;
-        m_loopCount = loopCount1;
+        m_interval = interval;
+        m_loopCount = loopCount;
         // This private copy keeps the original count so ResetTimer can restore m_loopCount.
-        loopCount = loopCount1;
+        this.loopCount = loopCount;
         m_callbackAction = callback;
-        m_finishCallBackAction = finishCallbakcFunc;
+        m_finishCallBackAction = finishCallback;
         isRunning = false;
     }
 
@@ -383,13 +383,13 @@ public class FixedUpdateTimer
     /// <summary>
     /// Same rules as Timer, but ticked from FixedUpdate, and there is no ResetTimer.
     /// </summary>
-    public FixedUpdateTimer(float interval1, int loopCount1, Action callback, Action finishCallbakcFunc = null)
+    public FixedUpdateTimer(float interval, int loopCount, Action callback, Action finishCallback = null)
     {
-        m_interval = interval1;
-        m_loopCount = loopCount1;
-        loopCount = loopCount1;
+        m_interval = interval;
+        m_loopCount = loopCount;
+        this.loopCount = loopCount;
         m_callbackAction = callback;
-        m_finishCallBackAction = finishCallbakcFunc;
+        m_finishCallBackAction = finishCallback;
         isRunning = false;
     }
 
@@ -460,13 +460,13 @@ public class UnScaleTimer
 	/// <summary>
 	/// Same rules as Timer, but ticked with unscaled time.
 	/// </summary>
-	public UnScaleTimer(float interval1, int loopCount1, Action callback, Action finishCallbakcFunc = null)
+	public UnScaleTimer(float interval, int loopCount, Action callback, Action finishCallback = null)
 	{
-		m_interval = interval1;
-		m_loopCount = loopCount1;
-		loopCount = loopCount1;
+		m_interval = interval;
+		m_loopCount = loopCount;
+		this.loopCount = loopCount;
 		m_callbackAction = callback;
-		m_finishCallBackAction = finishCallbakcFunc;
+		m_finishCallBackAction = finishCallback;
 		isRunning = false;
 	}
 	

@@ -12,7 +12,7 @@ public class VSPlayerBallController : MonoBehaviour {
     private float ballRadius;//Balls的半径
     Rigidbody ballRigidbody;
 
-    private Vector3 ballPushOrgin;//Balls被推时的摄像机坐标
+    private Vector3 ballPushOrigin;//Balls被推时的摄像机坐标
     private Vector3 ballPushDir;//力的方向
     private Vector3 startVector;//触摸开始位置
     /// <summary>
@@ -41,14 +41,14 @@ public class VSPlayerBallController : MonoBehaviour {
     private static bool pushed = false;
     private float aiShootTime = 0.5f;
     private float aiBallRunTime = 0.05f;
-    private float[] aiPostion = { -0.2f, -0.1f, 0, 0.1f, 0.2f };
+    private float[] aiPosition = { -0.2f, -0.1f, 0, 0.1f, 0.2f };
     private float moveTime = 2;
     float tempx=-0.1f;
     /// <summary>
     /// Indexed by the pin index from GetUnDownBottle, so it must keep ten entries in the same order
     /// as the bottles array.
     /// </summary>
-    float[] bottlePostionX = { 0,- 0.125f, 0.125f,- 0.25f,0 ,0.25f, - 0.375f, - 0.125f, 0.125f, 0.375f };
+    float[] bottlePositionX = { 0,- 0.125f, 0.125f,- 0.25f,0 ,0.25f, - 0.375f, - 0.125f, 0.125f, 0.375f };
 
     private void Start()
     {
@@ -120,7 +120,7 @@ public class VSPlayerBallController : MonoBehaviour {
             SoundManage.Instance.RollBall();
             GameHelp.instance.StopHelpArmature();
             GameHelp.instance.PlayPhoneArmature();
-            EventsManage.GetInstance().TriigerEvent(EventsKey.ShopAnim,"0");
+            EventsManage.GetInstance().TriggerEvent(EventsKey.ShopAnim,"0");
             ballShadow.GetComponent<MeshRenderer>().enabled = true;
         }
         else
@@ -129,7 +129,7 @@ public class VSPlayerBallController : MonoBehaviour {
             // aiMoveTime is checked before isAiShoot.
             isAiShoot = true;
             aiBallRunTime = 0.05f;
-            EventsManage.GetInstance().TriigerEvent(EventsKey.ShopAnim, "1");
+            EventsManage.GetInstance().TriggerEvent(EventsKey.ShopAnim, "1");
         }
     }
 
@@ -153,8 +153,8 @@ public class VSPlayerBallController : MonoBehaviour {
                         //随机值移动的位置
                         moveTime = Random.Range(0.5f, 1f);
                         // Random.Range(0, 5) picks index 0 to 4, matching the five entries of
-                        // aiPostion.
-                        Vector3 v3 = new Vector3(aiPostion[Random.Range(0, 5)], ballTrans.position.y, ballTrans.position.z);
+                        // aiPosition.
+                        Vector3 v3 = new Vector3(aiPosition[Random.Range(0, 5)], ballTrans.position.y, ballTrans.position.z);
                         //移动球和影子
                         ballTrans.DOMoveX(v3.x, moveTime);
                         ballShadow.DOMove(new Vector3(v3.x, 0.0302f, ballTrans.position.z + 0.12f), moveTime);
@@ -182,7 +182,7 @@ public class VSPlayerBallController : MonoBehaviour {
                             if (aiShootTime < 0)
                             {
                                 isAiShoot = true;
-                                EventsManage.GetInstance().TriigerEvent(EventsKey.ShopAnim, "1");
+                                EventsManage.GetInstance().TriggerEvent(EventsKey.ShopAnim, "1");
                             }
                         }
                     }
@@ -205,18 +205,18 @@ public class VSPlayerBallController : MonoBehaviour {
                         speed += acceleration * Time.deltaTime;
                         // At speed 4.5 and a 0.02 step, the spin is 100 × 0.02 × 4.5 × 2.8 = 25.2
                         // degrees per step about x.
-                        Quaternion deltaRotaion = Quaternion.Euler(eulerAngleVelocity * Time.deltaTime * speed * 2.8f);
+                        Quaternion deltaRotation = Quaternion.Euler(eulerAngleVelocity * Time.deltaTime * speed * 2.8f);
                         //移动逻辑
                         //为了让ai的球大体方向朝向打中直立的瓶子
                         //先获取球的位置和没打中的瓶子的位置，当球左边时右移，球右边时左移，差不多朝向时直走即可。
                         if (aiUnDownBottleCount < 10)
                         {
                             //让球朝向没有打中的瓶子的方向,不足10个瓶子时
-                            if (ballTrans.position.x < bottlePostionX[unDownBottleNumber])
+                            if (ballTrans.position.x < bottlePositionX[unDownBottleNumber])
                             {
                                 tempx = 0.05f;
                             }
-                            else if (ballTrans.position.x > bottlePostionX[unDownBottleNumber])
+                            else if (ballTrans.position.x > bottlePositionX[unDownBottleNumber])
                             {
                                 tempx = -0.05f;
                             }
@@ -246,7 +246,7 @@ public class VSPlayerBallController : MonoBehaviour {
                             ballRigidbody.MovePosition(transform.position + new Vector3(tempx, 0, 1) * speed * Time.deltaTime);
                         }
 
-                        ballRigidbody.MoveRotation(ballRigidbody.rotation * deltaRotaion);
+                        ballRigidbody.MoveRotation(ballRigidbody.rotation * deltaRotation);
                         ballShadow.position = new Vector3(ballTrans.position.x,
                        0.0302f,
                        transform.position.z + 0.12f);
@@ -256,7 +256,7 @@ public class VSPlayerBallController : MonoBehaviour {
                         if (ballTrans.position.z >= 7)
                         {
                             Time.fixedDeltaTime = 0.005f;
-                            mainCamera.position = GlobalVariable.cameraBattlePostion;
+                            mainCamera.position = GlobalVariable.cameraBattlePosition;
                             mainCamera.rotation = Quaternion.Euler(GlobalVariable.cameraBattleRotation);
 
                         }
@@ -287,7 +287,7 @@ public class VSPlayerBallController : MonoBehaviour {
             {
                 GlobalVariable.gamePool.Despawn(this.transform);
                 GlobalVariable.gamePool.Despawn(ballShadow);
-                EventsManage.GetInstance().TriigerEvent(EventsKey.BowlOutArea, null);
+                EventsManage.GetInstance().TriggerEvent(EventsKey.BowlOutArea, null);
                 // Cleared so a reused pooled ball starts back in play.
                 isOutArea = false;
             }
@@ -325,23 +325,23 @@ public class VSPlayerBallController : MonoBehaviour {
                     }
 
                     speed += acceleration * Time.deltaTime;
-                    Quaternion deltaRotaion = Quaternion.Euler(eulerAngleVelocity * Time.deltaTime * speed * 2.8f);
+                    Quaternion deltaRotation = Quaternion.Euler(eulerAngleVelocity * Time.deltaTime * speed * 2.8f);
                     // A full tilt of 1 gives 0.12 sideways per unit forward.
                     ballRigidbody.MovePosition(transform.position + new Vector3(horizontal * 0.12f, 0, 1) * speed * Time.deltaTime);
-                    ballRigidbody.MoveRotation(ballRigidbody.rotation * deltaRotaion);
+                    ballRigidbody.MoveRotation(ballRigidbody.rotation * deltaRotation);
                     ballShadow.position = new Vector3(transform.position.x + (horizontal * 0.12f) * speed * Time.deltaTime,
                         0.0302f,
                         transform.position.z + 0.12f);
                     if (ballTrans.position.z >= 7)
                     {
                         GameHelp.instance.StopPhoneArmature();
-                        mainCamera.position = GlobalVariable.cameraBattlePostion;
+                        mainCamera.position = GlobalVariable.cameraBattlePosition;
                         mainCamera.rotation = Quaternion.Euler(GlobalVariable.cameraBattleRotation);
 
                     }
                     else
                     {
-                        mainCamera.position = ballTrans.position + GlobalVariable.cameraFollowPostion;
+                        mainCamera.position = ballTrans.position + GlobalVariable.cameraFollowPosition;
                     }
 
                 }
@@ -354,7 +354,7 @@ public class VSPlayerBallController : MonoBehaviour {
             {
                 GlobalVariable.gamePool.Despawn(this.transform);
                 GlobalVariable.gamePool.Despawn(ballShadow);
-                EventsManage.GetInstance().TriigerEvent(EventsKey.BowlOutArea, null);
+                EventsManage.GetInstance().TriggerEvent(EventsKey.BowlOutArea, null);
                 isOutArea = false;
             }
         }
@@ -368,7 +368,7 @@ public class VSPlayerBallController : MonoBehaviour {
         if (Input.GetMouseButton(0) && !wasTouching)
         {
             startVector = Input.mousePosition;
-            VSPlayerManage.Instance.ShowAndHideSocre(false);
+            VSPlayerManage.Instance.ShowAndHideScore(false);
         }
 
         if (Input.GetMouseButton(0))
@@ -382,12 +382,12 @@ public class VSPlayerBallController : MonoBehaviour {
                 SoundManage.Instance.RollBall();
                 GameHelp.instance.StopHelpArmature();
                 GameHelp.instance.PlayPhoneArmature();
-                EventsManage.GetInstance().TriigerEvent(EventsKey.ShopAnim, "0");
+                EventsManage.GetInstance().TriggerEvent(EventsKey.ShopAnim, "0");
                 ballShadow.GetComponent<MeshRenderer>().enabled = true;
                 float ballMoveX = Camera.main.ScreenToWorldPoint(Input.mousePosition + (Input.mousePosition - startVector) + new Vector3(0, 0, 1.4f)).x;
                 ballVelocity = ballMoveX;
 
-                VSPlayerManage.Instance.ShowAndHideSocre(false);
+                VSPlayerManage.Instance.ShowAndHideScore(false);
                 if (ballMoveX > 0.3f)
                 {
                     ballVelocity = 0.3f;
@@ -485,16 +485,16 @@ public class VSPlayerBowl : MonoBehaviour {
             {
                 isScore = true;
                 // Battle index 1 scores for player 1. Any other value scores for player 2.
-                if (GlobalVariable.VSPlayeBattleIndex == 1)
+                if (GlobalVariable.VSPlayerBattleIndex == 1)
                 {
                     VSPlayerManage.Instance.player1TempScore++;
                 }
                 else
                 {
-                    VSPlayerManage.Instance.player2TempSocre++;
+                    VSPlayerManage.Instance.player2TempScore++;
                 }
                 
-                EventsManage.GetInstance().TriigerEvent(EventsKey.BottleDown,index);
+                EventsManage.GetInstance().TriggerEvent(EventsKey.BottleDown,index);
 
 
             }

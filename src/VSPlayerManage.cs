@@ -26,7 +26,7 @@ public class VSPlayerManage : MonoBehaviour
     /// Pins knocked down by the current ball of each player; VSPlayerBowl adds to them.
     /// </summary>
     public int player1TempScore;
-    public int player2TempSocre;
+    public int player2TempScore;
 
     public GameObject[] scenes;
     public ScoreItem[] player1ScoreItems;
@@ -55,7 +55,7 @@ public class VSPlayerManage : MonoBehaviour
     void Awake()
     {
         Instance = this;
-        turnTimer = new Timer(TURN_TIME, 1, () => ballController.AutoShoot(GlobalVariable.VSPlayeBattleIndex != 1));
+        turnTimer = new Timer(TURN_TIME, 1, () => ballController.AutoShoot(GlobalVariable.VSPlayerBattleIndex != 1));
     }
 
     void OnEnable()
@@ -115,15 +115,15 @@ public class VSPlayerManage : MonoBehaviour
     /// <summary>
     /// Hides the scores while the player aims; they show again once the ball is scored.
     /// </summary>
-    public void ShowAndHideSocre(bool isShow)
+    public void ShowAndHideScore(bool isShow)
     {
         scoreBoard.SetActive(isShow);
     }
 
     void Turn(int battleIndex)
     {
-        GlobalVariable.VSPlayeBattleIndex = battleIndex;
-        EventsManage.GetInstance().TriigerEvent(EventsKey.ChangeMaterials, battleIndex == 1 ? "Player" : "Opponent");
+        GlobalVariable.VSPlayerBattleIndex = battleIndex;
+        EventsManage.GetInstance().TriggerEvent(EventsKey.ChangeMaterials, battleIndex == 1 ? "Player" : "Opponent");
         ScoreItem current = Items(battleIndex)[rounds[battleIndex - 1]];
         foreach (ScoreItem scoreItem in player1ScoreItems.Concat(player2ScoreItems))
         {
@@ -144,7 +144,7 @@ public class VSPlayerManage : MonoBehaviour
     void CreateBowl()
     {
         ballController = GlobalVariable.gamePool.Spawn("Bowl", new Vector3(0, 0.2f, -9.2f), Quaternion.identity).GetComponent<VSPlayerBallController>();
-        ballController.InitBowl(GlobalVariable.VSPlayeBattleIndex == 1, bottleObject.GetComponent<VSPlayerBowlManage>());
+        ballController.InitBowl(GlobalVariable.VSPlayerBattleIndex == 1, bottleObject.GetComponent<VSPlayerBowlManage>());
         turnTimer.Start();
     }
 
@@ -164,12 +164,12 @@ public class VSPlayerManage : MonoBehaviour
 
     void ShowScore()
     {
-        int battleIndex = GlobalVariable.VSPlayeBattleIndex;
+        int battleIndex = GlobalVariable.VSPlayerBattleIndex;
         int p = battleIndex - 1;
         int round = rounds[p];
-        int score = battleIndex == 1 ? player1TempScore : player2TempSocre;
+        int score = battleIndex == 1 ? player1TempScore : player2TempScore;
         player1TempScore = 0;
-        player2TempSocre = 0;
+        player2TempScore = 0;
 
         bool newBottle;
         bool frameOver = SetScore(p, score, out newBottle);
@@ -180,8 +180,8 @@ public class VSPlayerManage : MonoBehaviour
             totals[p] += scoreItem.allScore;
         }
         (battleIndex == 1 ? player1TotalScore : player2TotalScore).text = "Total : " + totals[p];
-        ShowAndHideSocre(true);
-        Camera.main.transform.position = GlobalVariable.cameraDefaultPostion;
+        ShowAndHideScore(true);
+        Camera.main.transform.position = GlobalVariable.cameraDefaultPosition;
         Camera.main.transform.rotation = Quaternion.Euler(GlobalVariable.cameraDefaultRotation);
 
         // The opponent's last frame ends the match.
@@ -197,8 +197,8 @@ public class VSPlayerManage : MonoBehaviour
         }
         else
         {
-            EventsManage.GetInstance().TriigerEvent(EventsKey.BottleClear);
-            EventsManage.GetInstance().TriigerEvent(EventsKey.BottleReset);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.BottleClear);
+            EventsManage.GetInstance().TriggerEvent(EventsKey.BottleReset);
         }
         if (frameOver)
         {
@@ -282,7 +282,7 @@ public class VSPlayerManage : MonoBehaviour
             players.Clear();
             return;
         }
-        int myIndex = GlobalVariable.chamoionshipMyPlayerIndex;
+        int myIndex = GlobalVariable.championshipMyPlayerIndex;
         players[myIndex].playerChampionshipLevel = level + 1;
         int seats = 1 << level;
         for (int i = 0; i < players.Count; i += seats)
@@ -306,7 +306,7 @@ public class VSPlayerManage : MonoBehaviour
 
     void ClearAllBottle()
     {
-        EventsManage.GetInstance().TriigerEvent(EventsKey.BottleRestAll);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.BottleRestAll);
         DestroyImmediate(bottleObject.gameObject);
     }
 

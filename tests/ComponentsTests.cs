@@ -43,12 +43,12 @@ public class ComponentsTests
             image.sprite = Sprite.Create(red, new Rect(0, 0, 1, 1), Vector2.zero);
             image.gameObject.AddComponent<ImageGray>();
         });
-        image.GetComponent<ImageGray>().IsGray1 = true;
+        image.GetComponent<ImageGray>().IsGray = true;
         Color grey = image.sprite.texture.GetPixel(0, 0);
         Assert.Equal(0.299f, grey.r, 3);
         Assert.Equal(0.299f, grey.b, 3);
         Assert.Equal(0.5f, grey.a, 3);
-        image.GetComponent<ImageGray>().IsGray1 = false;
+        image.GetComponent<ImageGray>().IsGray = false;
         Assert.Same(red, image.sprite.texture);
     }
 

@@ -104,7 +104,7 @@ public class LobbyTests
         return Object.FindObjectOfType<DialogBase>();
     }
 
-    static void Raise(EventsKey key, string data) { EventsManage.GetInstance().TriigerEvent(key, data); }
+    static void Raise(EventsKey key, string data) { EventsManage.GetInstance().TriggerEvent(key, data); }
 
     [Fact]
     public void GameMessageCodesMoveTheRightAmountsAndSave()

@@ -68,7 +68,7 @@ public class SinglePlayerTests
         Vector3 start = moved.localPosition;
         moved.localPosition += new Vector3(0.1f, 0, 0.2f);
         moved.localRotation = Quaternion.Euler(10, 0, 0);
-        EventsManage.GetInstance().TriigerEvent(EventsKey.BottleReset);
+        EventsManage.GetInstance().TriggerEvent(EventsKey.BottleReset);
         UnityEngine.Object.DestroyImmediate(lane);
         Assert.Equal(start, moved.localPosition);
     }
