@@ -158,13 +158,13 @@ public class BallController : MonoBehaviour
                 ballShadow.GetComponent<MeshRenderer>().enabled = true;
                 // The flick direction is doubled before projecting, and the result is snapped to
                 // -0.3, 0 or 0.3.
-                float temp = Camera.main.ScreenToWorldPoint(Input.mousePosition + (Input.mousePosition - startVector) + new Vector3(0, 0, 1.4f)).x;
-                ballVelocity = temp;
-                if (temp > 0.3f)
+                float ballMoveX = Camera.main.ScreenToWorldPoint(Input.mousePosition + (Input.mousePosition - startVector) + new Vector3(0, 0, 1.4f)).x;
+                ballVelocity = ballMoveX;
+                if (ballMoveX > 0.3f)
                 {
                     ballVelocity = 0.3f;
                 }
-                else if (temp < -0.3f)
+                else if (ballMoveX < -0.3f)
                 {
                     ballVelocity = -0.3f;
                 }

@@ -60,7 +60,7 @@ public class BattlePassDialog : MonoBehaviour
         string name = string.Empty;
         int type = -2;
 
-        List<string> strs = new List<string>();
+        List<string> rows = new List<string>();
         // Each row is "type#name#level": type 0 is a ball, 1 a pin, 2 a lane, -2 coins and -1
         // gems.
         for (int i = 1; i <= 1000; i++)
@@ -117,10 +117,10 @@ public class BattlePassDialog : MonoBehaviour
                 name = ProductConfig.lanes[index].laneName;
             }
 
-            strs.Add(type + "#" + name + "#" + i);
+            rows.Add(type + "#" + name + "#" + i);
         }
 
-        dataGrid.Data = strs.ToArray();
+        dataGrid.Data = rows.ToArray();
 
         isFirst = false;
     }

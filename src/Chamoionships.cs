@@ -61,12 +61,12 @@ public class Chamoionships : MonoBehaviour
                     // fixed seat, so it must keep the order set by the shuffle in Matching.
                     for (var i = 0; i < GlobalVariable.championshipsPlayerList.Count ; i++)
                     {
-                        var tmp = GlobalVariable.championshipsPlayerList[i];
-                        level1Player[i].transform.Find("Name").Find("Text").GetComponent<Text>().text = tmp.playerName;
+                        var player = GlobalVariable.championshipsPlayerList[i];
+                        level1Player[i].transform.Find("Name").Find("Text").GetComponent<Text>().text = player.playerName;
                         if (GlobalVariable.championshipsPlayerList[i].playerIcon != null)
                         {
                             level1Player[i].transform.Find("Icon").GetComponent<Image>().sprite =
-                                Sprite.Create(tmp.playerIcon, new Rect(0, 0, tmp.playerIcon.width, tmp.playerIcon.height), new Vector2(0, 0));
+                                Sprite.Create(player.playerIcon, new Rect(0, 0, player.playerIcon.width, player.playerIcon.height), new Vector2(0, 0));
                         }
                         else
                         {
@@ -78,12 +78,12 @@ public class Chamoionships : MonoBehaviour
                 case 3 :
                     for (var i = 0; i < GlobalVariable.championshipsPlayerList.Count ; i++)
                     {
-                        var tmp = GlobalVariable.championshipsPlayerList[i];
-                        level1Player[i].transform.Find("Name").Find("Text").GetComponent<Text>().text = tmp.playerName;
+                        var player = GlobalVariable.championshipsPlayerList[i];
+                        level1Player[i].transform.Find("Name").Find("Text").GetComponent<Text>().text = player.playerName;
                         if (GlobalVariable.championshipsPlayerList[i].playerIcon != null)
                         {
                             level1Player[i].transform.Find("Icon").GetComponent<Image>().sprite =
-                                Sprite.Create(tmp.playerIcon, new Rect(0, 0, tmp.playerIcon.width, tmp.playerIcon.height), new Vector2(0, 0));
+                                Sprite.Create(player.playerIcon, new Rect(0, 0, player.playerIcon.width, player.playerIcon.height), new Vector2(0, 0));
                         }
                         else
                         {
@@ -100,11 +100,11 @@ public class Chamoionships : MonoBehaviour
                         {
                             // Seats i and i^1 play each other in round one, so both feed semifinal
                             // slot i/2. For example, seats 4 and 5 both map to slot 2.
-                            level2Player[i/2].transform.Find("Name").Find("Text").GetComponent<Text>().text = tmp.playerName;
+                            level2Player[i/2].transform.Find("Name").Find("Text").GetComponent<Text>().text = player.playerName;
                             if (GlobalVariable.championshipsPlayerList[i].playerIcon != null)
                             {
                                 level2Player[i/2].transform.Find("Icon").GetComponent<Image>().sprite =
-                                    Sprite.Create(tmp.playerIcon, new Rect(0, 0, tmp.playerIcon.width, tmp.playerIcon.height), new Vector2(0, 0));
+                                    Sprite.Create(player.playerIcon, new Rect(0, 0, player.playerIcon.width, player.playerIcon.height), new Vector2(0, 0));
                             }
                             else
                             {
@@ -117,12 +117,12 @@ public class Chamoionships : MonoBehaviour
                 case 4 :
                     for (var i = 0; i < GlobalVariable.championshipsPlayerList.Count ; i++)
                     {
-                        var tmp = GlobalVariable.championshipsPlayerList[i];
-                        level1Player[i].transform.Find("Name").Find("Text").GetComponent<Text>().text = tmp.playerName;
+                        var player = GlobalVariable.championshipsPlayerList[i];
+                        level1Player[i].transform.Find("Name").Find("Text").GetComponent<Text>().text = player.playerName;
                         if (GlobalVariable.championshipsPlayerList[i].playerIcon != null)
                         {
                             level1Player[i].transform.Find("Icon").GetComponent<Image>().sprite =
-                                Sprite.Create(tmp.playerIcon, new Rect(0, 0, tmp.playerIcon.width, tmp.playerIcon.height), new Vector2(0, 0));
+                                Sprite.Create(player.playerIcon, new Rect(0, 0, player.playerIcon.width, player.playerIcon.height), new Vector2(0, 0));
                         }
                         else
                         {
@@ -135,11 +135,11 @@ public class Chamoionships : MonoBehaviour
                         }
                         if (GlobalVariable.championshipsPlayerList[i].playerChampionshipLevel > 1)
                         {
-                            level2Player[i/2].transform.Find("Name").Find("Text").GetComponent<Text>().text = tmp.playerName;
+                            level2Player[i/2].transform.Find("Name").Find("Text").GetComponent<Text>().text = player.playerName;
                             if (GlobalVariable.championshipsPlayerList[i].playerIcon != null)
                             {
                                 level2Player[i/2].transform.Find("Icon").GetComponent<Image>().sprite =
-                                    Sprite.Create(tmp.playerIcon, new Rect(0, 0, tmp.playerIcon.width, tmp.playerIcon.height), new Vector2(0, 0));
+                                    Sprite.Create(player.playerIcon, new Rect(0, 0, player.playerIcon.width, player.playerIcon.height), new Vector2(0, 0));
                             }
                             else
                             {
@@ -153,11 +153,11 @@ public class Chamoionships : MonoBehaviour
                             {
                                 // Each half of four seats feeds one finalist slot, so i/4 is 0 for
                                 // seats 0 to 3 and 1 for seats 4 to 7.
-                                level3Player[i/4].transform.Find("Name").Find("Text").GetComponent<Text>().text = tmp.playerName;
+                                level3Player[i/4].transform.Find("Name").Find("Text").GetComponent<Text>().text = player.playerName;
                                 if (GlobalVariable.championshipsPlayerList[i].playerIcon != null)
                                 {
                                     level3Player[i/4].transform.Find("Icon").GetComponent<Image>().sprite =
-                                        Sprite.Create(tmp.playerIcon, new Rect(0, 0, tmp.playerIcon.width, tmp.playerIcon.height), new Vector2(0, 0));
+                                        Sprite.Create(player.playerIcon, new Rect(0, 0, player.playerIcon.width, player.playerIcon.height), new Vector2(0, 0));
                                 }
                                 else
                                 {
@@ -254,18 +254,18 @@ public class Chamoionships : MonoBehaviour
 
         for (var i = 0; i < GlobalVariable.championshipsPlayerList.Count ; i++)
         {
-            var tmp = GlobalVariable.championshipsPlayerList[i];
+            var player = GlobalVariable.championshipsPlayerList[i];
             if (GlobalVariable.championshipsPlayerList[i].playerChampionshipLevel == 1)
             {
                 level1Player[i].transform.Find("Lose").gameObject.SetActive(true);
             }
             if (GlobalVariable.championshipsPlayerList[i].playerChampionshipLevel == 2)
             {
-                level2Player[i/2].transform.Find("Name").Find("Text").GetComponent<Text>().text = tmp.playerName;
+                level2Player[i/2].transform.Find("Name").Find("Text").GetComponent<Text>().text = player.playerName;
                 if (GlobalVariable.championshipsPlayerList[i].playerIcon != null)
                 {
                     level2Player[i/2].transform.Find("Icon").GetComponent<Image>().sprite =
-                                Sprite.Create(tmp.playerIcon, new Rect(0, 0, tmp.playerIcon.width, tmp.playerIcon.height), new Vector2(0, 0));
+                                Sprite.Create(player.playerIcon, new Rect(0, 0, player.playerIcon.width, player.playerIcon.height), new Vector2(0, 0));
                 }
                 else
                 {
@@ -338,15 +338,15 @@ public class Chamoionships : MonoBehaviour
 
         for (var i = 0; i < GlobalVariable.championshipsPlayerList.Count ; i++)
         {
-            var tmp = GlobalVariable.championshipsPlayerList[i];
+            var player = GlobalVariable.championshipsPlayerList[i];
             if (GlobalVariable.championshipsPlayerList[i].playerChampionshipLevel == 2)
             {
-                level2Player[i/2].transform.Find("Name").Find("Text").GetComponent<Text>().text = tmp.playerName;
+                level2Player[i/2].transform.Find("Name").Find("Text").GetComponent<Text>().text = player.playerName;
                 level2Player[i/2].transform.Find("Lose").gameObject.SetActive(true);
                 if (GlobalVariable.championshipsPlayerList[i].playerIcon != null)
                 {
                     level2Player[i/2].transform.Find("Icon").GetComponent<Image>().sprite =
-                        Sprite.Create(tmp.playerIcon, new Rect(0, 0, tmp.playerIcon.width, tmp.playerIcon.height), new Vector2(0, 0));
+                        Sprite.Create(player.playerIcon, new Rect(0, 0, player.playerIcon.width, player.playerIcon.height), new Vector2(0, 0));
                 }
                 else
                 {
@@ -355,11 +355,11 @@ public class Chamoionships : MonoBehaviour
             }
             if (GlobalVariable.championshipsPlayerList[i].playerChampionshipLevel == 3)
             {
-                level3Player[i/4].transform.Find("Name").Find("Text").GetComponent<Text>().text = tmp.playerName;
+                level3Player[i/4].transform.Find("Name").Find("Text").GetComponent<Text>().text = player.playerName;
                 if (GlobalVariable.championshipsPlayerList[i].playerIcon != null)
                 {
                     level3Player[i/4].transform.Find("Icon").GetComponent<Image>().sprite =
-                        Sprite.Create(tmp.playerIcon, new Rect(0, 0, tmp.playerIcon.width, tmp.playerIcon.height), new Vector2(0, 0));
+                        Sprite.Create(player.playerIcon, new Rect(0, 0, player.playerIcon.width, player.playerIcon.height), new Vector2(0, 0));
                 }
                 else
                 {
@@ -501,12 +501,12 @@ public class Chamoionships : MonoBehaviour
             // Assumes level1Player has at least 8 entries, one per seat.
             for (var i = 0; i < GlobalVariable.championshipsPlayerList.Count ; i++)
             {
-                var tmp = GlobalVariable.championshipsPlayerList[i];
-                level1Player[i].transform.Find("Name").Find("Text").GetComponent<Text>().text = tmp.playerName;
+                var player = GlobalVariable.championshipsPlayerList[i];
+                level1Player[i].transform.Find("Name").Find("Text").GetComponent<Text>().text = player.playerName;
                 if (GlobalVariable.championshipsPlayerList[i].playerIcon != null)
                 {
                     level1Player[i].transform.Find("Icon").GetComponent<Image>().sprite =
-                        Sprite.Create(tmp.playerIcon, new Rect(0, 0, tmp.playerIcon.width, tmp.playerIcon.height), new Vector2(0, 0));
+                        Sprite.Create(player.playerIcon, new Rect(0, 0, player.playerIcon.width, player.playerIcon.height), new Vector2(0, 0));
                 }
                 else
                 {

@@ -451,10 +451,10 @@ public class Competition : MonoBehaviour
     {
         SoundManage.Instance.MatchingBattle();
 
-        float random_1 = UnityEngine.Random.Range(-135, 136);
-        float random_2 = UnityEngine.Random.Range(-5, 231);
+        float randomX = UnityEngine.Random.Range(-135, 136);
+        float randomY = UnityEngine.Random.Range(-5, 231);
 
-        playerTransform.GetComponent<RectTransform>().localPosition = new Vector2(random_1, random_2);
+        playerTransform.GetComponent<RectTransform>().localPosition = new Vector2(randomX, randomY);
 
         matchingTime -= 0.5f;
 
@@ -515,25 +515,25 @@ public class Competition : MonoBehaviour
 
     private void CoinsAnim()
     {
-        Transform obj = Instantiate(coins, coins1).transform;
+        Transform leftCoin = Instantiate(coins, coins1).transform;
 
-        obj.localPosition = new Vector3(170, 150, 0);
-        obj.DOLocalMove(new Vector3(0, -30, 0), 0.2f).OnComplete(
+        leftCoin.localPosition = new Vector3(170, 150, 0);
+        leftCoin.DOLocalMove(new Vector3(0, -30, 0), 0.2f).OnComplete(
             () =>
             {
                 SoundManage.Instance.SmallCoins();
 
-                Destroy(obj.gameObject);
+                Destroy(leftCoin.gameObject);
             });
 
 
-        Transform obj2 = Instantiate(coins, coins2).transform;
+        Transform rightCoin = Instantiate(coins, coins2).transform;
 
-        obj2.localPosition = new Vector3(170, -240, 0);
-        obj2.DOLocalMove(new Vector3(0, -30, 0), 0.2f).OnComplete(
+        rightCoin.localPosition = new Vector3(170, -240, 0);
+        rightCoin.DOLocalMove(new Vector3(0, -30, 0), 0.2f).OnComplete(
             () =>
             {
-                Destroy(obj2.gameObject);
+                Destroy(rightCoin.gameObject);
             });
 
         animTimes++;

@@ -316,10 +316,10 @@ public class GameManage : MonoBehaviour
         // The total is rebuilt from every frame each time, since UpdateScore may change earlier
         // frames as bonuses arrive.
         allScore = 0;
-        foreach (ScoreItem tempScoreItem in scoreItems)
+        foreach (ScoreItem scoreItem in scoreItems)
         {
-            tempScoreItem.UpdateScore();
-            allScore = allScore + tempScoreItem.allScore;
+            scoreItem.UpdateScore();
+            allScore = allScore + scoreItem.allScore;
         }
         totalScore.text = "Total : " + allScore;
         //计分板 显示分数

@@ -80,36 +80,36 @@ public class GameMessage : MonoBehaviour {
         // data is "code|amount" or "code|amount|amount", e.g. "CA|100" or "CAJA|100|5". Fields go
         // through int.Parse, so a non-numeric field throws FormatException and a missing one
         // throws IndexOutOfRangeException.
-        string[] r_lei = data.ToString().Split('|');
+        string[] fields = data.ToString().Split('|');
 
-        switch (r_lei[0])
+        switch (fields[0])
         {
             case "CA":
                 rewardObject.transform.Find("Bg").Find("RewardCoins").gameObject.SetActive(true);
                 rewardObject.transform.Find("Bg").Find("RewardGems").gameObject.SetActive(false);
                 rewardObject.transform.Find("Bg").Find("RewardModel").gameObject.SetActive(false);
-                rewardObject.transform.Find("Bg").Find("RewardCoins").Find("Text").GetComponent<Text>().text = "+" + r_lei[1]; ;
+                rewardObject.transform.Find("Bg").Find("RewardCoins").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
                 // The balance changes before RefreshPlayerInfo fires, so listeners read the new
                 // value.
-                GlobalVariable.currentPlayer.playerCoins += int.Parse(r_lei[1]);
+                GlobalVariable.currentPlayer.playerCoins += int.Parse(fields[1]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
                 break;
             case "JA":
                 rewardObject.transform.Find("Bg").Find("RewardCoins").gameObject.SetActive(false);
                 rewardObject.transform.Find("Bg").Find("RewardGems").gameObject.SetActive(true);
                 rewardObject.transform.Find("Bg").Find("RewardModel").gameObject.SetActive(false);
-                rewardObject.transform.Find("Bg").Find("RewardGems").Find("Text").GetComponent<Text>().text = "+" + r_lei[1]; ;
-                GlobalVariable.currentPlayer.playerJewel += int.Parse(r_lei[1]);
+                rewardObject.transform.Find("Bg").Find("RewardGems").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
+                GlobalVariable.currentPlayer.playerJewel += int.Parse(fields[1]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
                 break;
             case "CAJA":
                 rewardObject.transform.Find("Bg").Find("RewardCoins").gameObject.SetActive(true);
                 rewardObject.transform.Find("Bg").Find("RewardGems").gameObject.SetActive(true);
                 rewardObject.transform.Find("Bg").Find("RewardModel").gameObject.SetActive(false);
-                rewardObject.transform.Find("Bg").Find("RewardCoins").Find("Text").GetComponent<Text>().text = "+" + r_lei[1]; ;
-                rewardObject.transform.Find("Bg").Find("RewardGems").Find("Text").GetComponent<Text>().text = "+" + r_lei[2]; ;
-                GlobalVariable.currentPlayer.playerCoins += int.Parse(r_lei[1]);
-                GlobalVariable.currentPlayer.playerJewel += int.Parse(r_lei[2]);
+                rewardObject.transform.Find("Bg").Find("RewardCoins").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
+                rewardObject.transform.Find("Bg").Find("RewardGems").Find("Text").GetComponent<Text>().text = "+" + fields[2]; ;
+                GlobalVariable.currentPlayer.playerCoins += int.Parse(fields[1]);
+                GlobalVariable.currentPlayer.playerJewel += int.Parse(fields[2]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
                 break;
@@ -122,9 +122,9 @@ public class GameMessage : MonoBehaviour {
                 ballIcon.type = Image.Type.Simple;
                 // For BALL, PIN and LANE the first field is an index into the matching
                 // ProductConfig array, not an amount.
-                rewardObject.transform.Find("Bg").Find("RewardModel").Find("Text").GetComponent<Text>().text = ProductConfig.balls[int.Parse(r_lei[1])].ballName;
+                rewardObject.transform.Find("Bg").Find("RewardModel").Find("Text").GetComponent<Text>().text = ProductConfig.balls[int.Parse(fields[1])].ballName;
 
-                if (ProductConfig.balls[int.Parse(r_lei[1])].effectName.Length > 0)
+                if (ProductConfig.balls[int.Parse(fields[1])].effectName.Length > 0)
                 {
                     // Disabling only the Image component hides the sprite but leaves its child
                     // objects active, so the effect instantiated under the icon below stays
@@ -137,7 +137,7 @@ public class GameMessage : MonoBehaviour {
                         Destroy(effectObject);
                         effectObject = null;
                     }
-                    effectObject = Instantiate(Resources.Load<GameObject>("Ball2DEffect/" + ProductConfig.balls[int.Parse(r_lei[1])].effectName), ballIcon.rectTransform);
+                    effectObject = Instantiate(Resources.Load<GameObject>("Ball2DEffect/" + ProductConfig.balls[int.Parse(fields[1])].effectName), ballIcon.rectTransform);
                    
                 }
                 else
@@ -148,7 +148,7 @@ public class GameMessage : MonoBehaviour {
                         effectObject = null;
                     }
                     ballIcon.enabled = true;
-                    ballIcon.sprite = ProductConfig.balls[int.Parse(r_lei[1])].ballIcon;
+                    ballIcon.sprite = ProductConfig.balls[int.Parse(fields[1])].ballIcon;
                     ballIcon.SetNativeSize();
                 }
                 
@@ -160,7 +160,7 @@ public class GameMessage : MonoBehaviour {
                 rewardObject.transform.Find("Bg").Find("RewardModel").gameObject.SetActive(true);
                 rewardObject.transform.Find("Bg").Find("RewardModel").Find("Icon").gameObject.SetActive(true);
                 Image pinIcon = rewardObject.transform.Find("Bg").Find("RewardModel").Find("Icon").GetComponent<Image>();
-                rewardObject.transform.Find("Bg").Find("RewardModel").Find("Text").GetComponent<Text>().text = ProductConfig.pins[int.Parse(r_lei[1])].pinName;
+                rewardObject.transform.Find("Bg").Find("RewardModel").Find("Text").GetComponent<Text>().text = ProductConfig.pins[int.Parse(fields[1])].pinName;
 
                 // Pins and lanes show a plain sprite, so any effect left from an earlier ball
                 // reward is removed.
@@ -171,7 +171,7 @@ public class GameMessage : MonoBehaviour {
                 }
 
                 pinIcon.enabled = true;
-                pinIcon.sprite = ProductConfig.pins[int.Parse(r_lei[1])].pinIcon;
+                pinIcon.sprite = ProductConfig.pins[int.Parse(fields[1])].pinIcon;
                 pinIcon.SetNativeSize();
 
                 break;
@@ -182,7 +182,7 @@ public class GameMessage : MonoBehaviour {
                 rewardObject.transform.Find("Bg").Find("RewardModel").gameObject.SetActive(true);
                 rewardObject.transform.Find("Bg").Find("RewardModel").Find("Icon").gameObject.SetActive(true);
                 Image laneIcon = rewardObject.transform.Find("Bg").Find("RewardModel").Find("Icon").GetComponent<Image>();
-                rewardObject.transform.Find("Bg").Find("RewardModel").Find("Text").GetComponent<Text>().text = ProductConfig.lanes[int.Parse(r_lei[1])].laneName;
+                rewardObject.transform.Find("Bg").Find("RewardModel").Find("Text").GetComponent<Text>().text = ProductConfig.lanes[int.Parse(fields[1])].laneName;
 
                 if (effectObject != null)
                 {
@@ -191,7 +191,7 @@ public class GameMessage : MonoBehaviour {
                 }
 
                 laneIcon.enabled = true;
-                laneIcon.sprite = ProductConfig.lanes[int.Parse(r_lei[1])].laneIcon;
+                laneIcon.sprite = ProductConfig.lanes[int.Parse(fields[1])].laneIcon;
                 laneIcon.SetNativeSize();
 
                 break;
@@ -209,32 +209,32 @@ public class GameMessage : MonoBehaviour {
     {
         moneyObject.gameObject.SetActive(true);
 
-        string[] r_lei = data.ToString().Split('|');
+        string[] fields = data.ToString().Split('|');
 
-        switch (r_lei[0])
+        switch (fields[0])
         {
             case "CA":
                 moneyObject.transform.Find("Coin").gameObject.SetActive(true);
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(false);
                 moneyObject.transform.Find("Exp").gameObject.SetActive(false);
-                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "+" + r_lei[1]; ;
-                GlobalVariable.currentPlayer.playerCoins += int.Parse(r_lei[1]);
+                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
+                GlobalVariable.currentPlayer.playerCoins += int.Parse(fields[1]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
                 break;
             case "JA":
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(true);
                 moneyObject.transform.Find("Coin").gameObject.SetActive(false);
                 moneyObject.transform.Find("Exp").gameObject.SetActive(false);
-                moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "+" + r_lei[1]; ;
-                GlobalVariable.currentPlayer.playerJewel += int.Parse(r_lei[1]);
+                moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
+                GlobalVariable.currentPlayer.playerJewel += int.Parse(fields[1]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
                 break;
             case "EA":
                 moneyObject.transform.Find("Exp").gameObject.SetActive(true);
                 moneyObject.transform.Find("Coin").gameObject.SetActive(false);
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(false);
-                moneyObject.transform.Find("Exp").Find("Text").GetComponent<Text>().text = "+" + r_lei[1]; ;
-                GlobalVariable.currentPlayer.playerExp += int.Parse(r_lei[1]);
+                moneyObject.transform.Find("Exp").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
+                GlobalVariable.currentPlayer.playerExp += int.Parse(fields[1]);
                 while (GlobalVariable.currentPlayer.playerExp >= GlobalVariable.currentLevelUpExp)
                 {
                     // playerLv is raised before GetNextLevelExp so the new threshold is computed
@@ -252,26 +252,26 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Coin").gameObject.SetActive(true);
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(false);
                 moneyObject.transform.Find("Exp").gameObject.SetActive(false);
-                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "-" + r_lei[1]; ;
-                GlobalVariable.currentPlayer.playerCoins -= int.Parse(r_lei[1]);
+                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "-" + fields[1]; ;
+                GlobalVariable.currentPlayer.playerCoins -= int.Parse(fields[1]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
                 break;
             case "JD":
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(true);
                 moneyObject.transform.Find("Coin").gameObject.SetActive(false);
                 moneyObject.transform.Find("Exp").gameObject.SetActive(false);
-                moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "-" + r_lei[1]; ;
-                GlobalVariable.currentPlayer.playerJewel -= int.Parse(r_lei[1]);
+                moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "-" + fields[1]; ;
+                GlobalVariable.currentPlayer.playerJewel -= int.Parse(fields[1]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
                 break;
             case "CAJA":
                 moneyObject.transform.Find("Coin").gameObject.SetActive(true);
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(true);
                 moneyObject.transform.Find("Exp").gameObject.SetActive(false);
-                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "+" + r_lei[1]; ;
-                moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "+" + r_lei[2]; ;
-                GlobalVariable.currentPlayer.playerCoins += int.Parse(r_lei[1]);
-                GlobalVariable.currentPlayer.playerJewel += int.Parse(r_lei[2]);
+                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
+                moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "+" + fields[2]; ;
+                GlobalVariable.currentPlayer.playerCoins += int.Parse(fields[1]);
+                GlobalVariable.currentPlayer.playerJewel += int.Parse(fields[2]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
                 break;
@@ -279,10 +279,10 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Coin").gameObject.SetActive(true);
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(true);
                 moneyObject.transform.Find("Exp").gameObject.SetActive(false);
-                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "+" + r_lei[1]; ;
-                moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "-" + r_lei[2]; ;
-                GlobalVariable.currentPlayer.playerCoins += int.Parse(r_lei[1]);
-                GlobalVariable.currentPlayer.playerJewel -= int.Parse(r_lei[2]);
+                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
+                moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "-" + fields[2]; ;
+                GlobalVariable.currentPlayer.playerCoins += int.Parse(fields[1]);
+                GlobalVariable.currentPlayer.playerJewel -= int.Parse(fields[2]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
                 break;
@@ -290,10 +290,10 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Coin").gameObject.SetActive(true);
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(false);
                 moneyObject.transform.Find("Exp").gameObject.SetActive(true);
-                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "+" + r_lei[1]; ;
-                moneyObject.transform.Find("Exp").Find("Text").GetComponent<Text>().text = "+" + r_lei[2]; ;
-                GlobalVariable.currentPlayer.playerCoins += int.Parse(r_lei[1]);
-                GlobalVariable.currentPlayer.playerExp += int.Parse(r_lei[2]);
+                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
+                moneyObject.transform.Find("Exp").Find("Text").GetComponent<Text>().text = "+" + fields[2]; ;
+                GlobalVariable.currentPlayer.playerCoins += int.Parse(fields[1]);
+                GlobalVariable.currentPlayer.playerExp += int.Parse(fields[2]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
                 while (GlobalVariable.currentPlayer.playerExp >= GlobalVariable.currentLevelUpExp)
                 {

@@ -104,20 +104,20 @@ public class LANNetworkManage
     /// Each pass reads exactly one framed message. The event fires on this worker thread, not on
     /// Unity's main thread.
     /// </summary>
-    void ReceiveClientMessage(object clientSocket)
+    void ReceiveClientMessage(object socket)
     {
-        Socket serverSocket = (Socket)clientSocket;
+        Socket messageSocket = (Socket)socket;
         while (true)
         {
             try
             {
-                byte[] dataReceived = ReceiveMessage(serverSocket);
+                byte[] dataReceived = ReceiveMessage(messageSocket);
                 if (dataReceived == null)
                 {
                     // The client has closed the connection: the socket is closed, the game gets one
                     // empty text and this thread ends.
                     isConnected = false;
-                    serverSocket.Close();
+                    messageSocket.Close();
                     EventsManage.GetInstance().TriggerEvent(EventsKey.LanClientMessageReveice, "");
                     break;
                 }
@@ -133,8 +133,8 @@ public class LANNetworkManage
                 // socket, then ends this thread.
                 Debug.Log("error222==>" + e.Message);
                 isConnected = false;
-                serverSocket.Shutdown(SocketShutdown.Both);
-                serverSocket.Close();
+                messageSocket.Shutdown(SocketShutdown.Both);
+                messageSocket.Close();
                 break;
             }
            
@@ -145,18 +145,18 @@ public class LANNetworkManage
     /// This is the client-side counterpart of ReceiveClientMessage and raises the server-message
     /// event.
     /// </summary>
-    void ReceiveServerMessage(object serverSocket)
+    void ReceiveServerMessage(object socket)
     {
-        Socket serverSocket1 = (Socket)serverSocket;
+        Socket messageSocket = (Socket)socket;
         while (true)
         {
             try
             {
-                byte[] dataReceived = ReceiveMessage(serverSocket1);
+                byte[] dataReceived = ReceiveMessage(messageSocket);
                 if (dataReceived == null)
                 {
                     isConnected = false;
-                    serverSocket1.Close();
+                    messageSocket.Close();
                     EventsManage.GetInstance().TriggerEvent(EventsKey.LanServerMessageReveice, "");
                     break;
                 }
@@ -169,8 +169,8 @@ public class LANNetworkManage
             {
                 Debug.Log("error111==>" + e.Message);
                 isConnected = false;
-                serverSocket1.Shutdown(SocketShutdown.Both);
-                serverSocket1.Close();
+                messageSocket.Shutdown(SocketShutdown.Both);
+                messageSocket.Close();
 
                 break;
             }

@@ -37,18 +37,18 @@ public class MultiPlayerScoreItem : MonoBehaviour
         scores = new Score[scoreTexts.Length - 1];
     }
 
-    public void SetScore(int _index, int score)
+    public void SetScore(int slot, int score)
     {
-        scores[_index] = new Score(score);
-        print("第" + index + "轮: " + _index + "球： 分数" + score);
+        scores[slot] = new Score(score);
+        print("第" + index + "轮: " + slot + "球： 分数" + score);
         // The frame's own pin total is recomputed from every recorded ball, so it is correct in
         // any order the balls are set.
         _allTempScore = 0;
-        foreach (Score score1 in scores)
+        foreach (Score ball in scores)
         {
-            if (score1 != null)
+            if (ball != null)
             {
-                _allTempScore += score1.Value;
+                _allTempScore += ball.Value;
             }
         }
     }
@@ -92,8 +92,8 @@ public class MultiPlayerScoreItem : MonoBehaviour
         if (isStrike && index<4)
         {
           
-            Score[] scores1 = isServer ? MultiPlayerManage.Instance.serverScoreItems[index + 1].scores : MultiPlayerManage.Instance.clientScoreItems[index + 1].scores;
-            foreach (Score score in scores1)
+            Score[] nextScores = isServer ? MultiPlayerManage.Instance.serverScoreItems[index + 1].scores : MultiPlayerManage.Instance.clientScoreItems[index + 1].scores;
+            foreach (Score score in nextScores)
             {
                 if (score != null)
                 {
@@ -113,8 +113,8 @@ public class MultiPlayerScoreItem : MonoBehaviour
                     // first ball instead.
                     if (index < 3)
                     {
-                        Score score11 = isServer ? MultiPlayerManage.Instance.serverScoreItems[index + 2].scores[0] : MultiPlayerManage.Instance.clientScoreItems[index+2].scores[0];
-                        if (score11 != null)
+                        Score afterNextScore = isServer ? MultiPlayerManage.Instance.serverScoreItems[index + 2].scores[0] : MultiPlayerManage.Instance.clientScoreItems[index+2].scores[0];
+                        if (afterNextScore != null)
                         {
                             allScore += isServer ? MultiPlayerManage.Instance.serverScoreItems[index + 2].scores[0].Value : MultiPlayerManage.Instance.clientScoreItems[index + 2].scores[0].Value;
                             scoreCount++;

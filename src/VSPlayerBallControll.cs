@@ -43,7 +43,7 @@ public class VSPlayerBallController : MonoBehaviour {
     private float aiBallRunTime = 0.05f;
     private float[] aiPosition = { -0.2f, -0.1f, 0, 0.1f, 0.2f };
     private float moveTime = 2;
-    float tempx=-0.1f;
+    float driftX=-0.1f;
     /// <summary>
     /// Indexed by the pin index from GetUnDownBottle, so it must keep ten entries in the same order
     /// as the bottles array.
@@ -154,10 +154,10 @@ public class VSPlayerBallController : MonoBehaviour {
                         moveTime = Random.Range(0.5f, 1f);
                         // Random.Range(0, 5) picks index 0 to 4, matching the five entries of
                         // aiPosition.
-                        Vector3 v3 = new Vector3(aiPosition[Random.Range(0, 5)], ballTrans.position.y, ballTrans.position.z);
+                        Vector3 target = new Vector3(aiPosition[Random.Range(0, 5)], ballTrans.position.y, ballTrans.position.z);
                         //移动球和影子
-                        ballTrans.DOMoveX(v3.x, moveTime);
-                        ballShadow.DOMove(new Vector3(v3.x, 0.0302f, ballTrans.position.z + 0.12f), moveTime);
+                        ballTrans.DOMoveX(target.x, moveTime);
+                        ballShadow.DOMove(new Vector3(target.x, 0.0302f, ballTrans.position.z + 0.12f), moveTime);
                         aiMoveTime--;
 
                     }
@@ -214,36 +214,36 @@ public class VSPlayerBallController : MonoBehaviour {
                             //让球朝向没有打中的瓶子的方向,不足10个瓶子时
                             if (ballTrans.position.x < bottlePositionX[unDownBottleNumber])
                             {
-                                tempx = 0.05f;
+                                driftX = 0.05f;
                             }
                             else if (ballTrans.position.x > bottlePositionX[unDownBottleNumber])
                             {
-                                tempx = -0.05f;
+                                driftX = -0.05f;
                             }
                             else
                             {
-                                tempx = 0;
+                                driftX = 0;
                             }
                             // Sideways drift is 0.05 per unit forward. At speed 4.5 and a 0.02
                             // step, that is 0.09 forward and 0.0045 sideways.
-                            ballRigidbody.MovePosition(transform.position + new Vector3(tempx, 0, 1) * speed * Time.deltaTime);
+                            ballRigidbody.MovePosition(transform.position + new Vector3(driftX, 0, 1) * speed * Time.deltaTime);
                         }
                         else
                         {
                             //10个瓶子时
                             if (ballTrans.position.x < -0.1f)
                             {
-                                tempx = 0.1f;
+                                driftX = 0.1f;
                             }
                             else if (ballTrans.position.x > 0.1f)
                             {
-                                tempx = -0.1f;
+                                driftX = -0.1f;
                             }
                             else
                             {
-                                tempx = 0;
+                                driftX = 0;
                             }
-                            ballRigidbody.MovePosition(transform.position + new Vector3(tempx, 0, 1) * speed * Time.deltaTime);
+                            ballRigidbody.MovePosition(transform.position + new Vector3(driftX, 0, 1) * speed * Time.deltaTime);
                         }
 
                         ballRigidbody.MoveRotation(ballRigidbody.rotation * deltaRotation);
@@ -316,12 +316,11 @@ public class VSPlayerBallController : MonoBehaviour {
                 else
                 {
                     float horizontal = Input.GetAxis("Horizontal");
-                    float h_1 = 0f;
-                    h_1 = Input.acceleration.x;
+                    float tilt = Input.acceleration.x;
                     // The keyboard axis takes priority. Tilt steers only when the axis reads zero.
-                    if (horizontal == 0 && h_1 != 0)
+                    if (horizontal == 0 && tilt != 0)
                     {
-                        horizontal = h_1;
+                        horizontal = tilt;
                     }
 
                     speed += acceleration * Time.deltaTime;
@@ -442,9 +441,9 @@ public class VSPlayerBallController : MonoBehaviour {
             // Only the first pin hit per roll plays a sound. InitBowl clears the flag.
             if (!isPlaySound)
             {
-                int i = col.gameObject.GetComponent<VSPlayerBowl>().index;
+                int index = col.gameObject.GetComponent<VSPlayerBowl>().index;
                 // Pins with index 5 or lower play one hit sound, higher ones the other.
-                if (i <= 5)
+                if (index <= 5)
                 {
                     SoundManage.Instance.BowlHit(true);
                 }
