@@ -85,8 +85,7 @@ public class BallController : MonoBehaviour
             {
 
                 float inputHorizontal = Input.GetAxis("Horizontal");
-                float inputPositionX = 0;
-                inputPositionX = Input.acceleration.x;
+                float inputPositionX = Input.acceleration.x;
                 // Keyboard axis wins; tilt is used only when there is no axis input, e.g. on
                 // devices without a keyboard.
                 if (inputHorizontal == 0 && inputPositionX != 0)

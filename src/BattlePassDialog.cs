@@ -138,7 +138,7 @@ public class BattlePassDialog : MonoBehaviour
             // formatted as time.
             desc.text = "Upgrade after <color=#FFFF00>" + Utils.GetFormatTime((int)GlobalVariable.battlePasslevelUpExp - GlobalVariable.battlePassExp) + "</color>";
             level.text = GlobalVariable.currentBattlePass.passLevel.ToString("00");
-            expProgress.fillAmount = ((float)GlobalVariable.battlePassExp / (float)GlobalVariable.battlePasslevelUpExp);
+            expProgress.fillAmount = GlobalVariable.battlePassExp / GlobalVariable.battlePasslevelUpExp;
         }
     }
 

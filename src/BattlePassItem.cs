@@ -109,8 +109,7 @@ public class BattlePassItem : ItemRender {
     /// </summary>
     protected override void OnSetData(object data)
     {
-        string dataTemp = data as string;
-        dataModel = dataTemp.Split('#');
+        dataModel = (data as string).Split('#');
         if (GlobalVariable.battlePassRewardList.ContainsKey(dataModel[2]))
         {
             currentReward = GlobalVariable.battlePassRewardList[dataModel[2]];
@@ -170,7 +169,7 @@ public class BattlePassItem : ItemRender {
 					ballEffect = null;
 				}
 				if (ProductConfig.balls[rewardIndex].effectName.Length > 0) {
-					ballEffect = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Ball2DEffect/"+ ProductConfig.balls[rewardIndex].effectName), icon.rectTransform) as GameObject;
+					ballEffect = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Ball2DEffect/"+ ProductConfig.balls[rewardIndex].effectName), icon.rectTransform);
 				}
                 break;
 

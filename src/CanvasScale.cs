@@ -8,7 +8,7 @@ public class CanvasScale : MonoBehaviour
     {
         // Applied once at start, so later changes to GlobalVariable.scaleWidthOrHeight are not
         // picked up; 0 matches width, 1 matches height.
-        this.GetComponent<CanvasScaler>().matchWidthOrHeight = (float)GlobalVariable.scaleWidthOrHeight;
+        this.GetComponent<CanvasScaler>().matchWidthOrHeight = GlobalVariable.scaleWidthOrHeight;
     }
 
     // Update is called once per frame

@@ -95,7 +95,7 @@ public class DataInit : MonoBehaviour
 
         GlobalVariable.scaleY = Screen.height / 1920f;
 
-        float ratio = (float)Screen.width / (float)Screen.height;
+        float ratio = (float)Screen.width / Screen.height;
 
         // A ratio of 0.5 is 1:2. A 1080x2160 screen gets mode 0, while 1080x1920 (ratio 0.5625)
         // gets mode 1.

@@ -52,12 +52,11 @@ public class GameData : MonoBehaviour
             // An empty file leaves the current map untouched.
             if (!string.IsNullOrEmpty(txt))
             {
-                string data = txt;
                 // Clear for reload.
                 mapGameData.Clear();
 
                 // RemoveEmptyEntries drops the empty piece after the trailing separator.
-                string[] arrayItem = data.Split(new string[] { SEPARATOR_ITEM }, StringSplitOptions.RemoveEmptyEntries);
+                string[] arrayItem = txt.Split(new string[] { SEPARATOR_ITEM }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (var item in arrayItem)
                 {
                     // Each item fails on its own: a bad line is logged and skipped. Add throws on
@@ -117,7 +116,7 @@ public class GameData : MonoBehaviour
 
     private static long ImporterFunc(int input)
     {
-        return (long)input;
+        return input;
     }
     /// <summary>
     /// 是否有该键
@@ -156,9 +155,7 @@ public class GameData : MonoBehaviour
     /// </summary>
     public static void Set<T>(string key, T value)
     {
-        Type ty = typeof(T);
-
-        if (ty == typeof(int))
+        if (typeof(T) == typeof(int))
         {
             int result = (int)((object)value);
             result = result ^ 2023406814;
@@ -326,9 +323,8 @@ public class GameData : MonoBehaviour
             }
         }
 
-        string contents = data;
         // Every Save rewrites the whole file. hasChanged is never reset, so later calls write
         // again.
-        File.WriteAllText(fileName, contents);
+        File.WriteAllText(fileName, data);
     }
 }

@@ -118,7 +118,7 @@ public class GameManage : MonoBehaviour
         CreateBowl();
         EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "letGo");
         GameHelp.instance.PlayHelpArmature();
-        scoreItems[round].GetComponent<ScoreItem>().ShowBlock(true);
+        scoreItems[round].ShowBlock(true);
     }
 
     void BowlOutArea(object data)
@@ -332,10 +332,10 @@ public class GameManage : MonoBehaviour
         // Moves the highlight from the previous frame to the current one.
         if (round > 0)
         {
-            scoreItems[round - 1].GetComponent<ScoreItem>().ShowBlock(false);
+            scoreItems[round - 1].ShowBlock(false);
         }
         // After a game-over round stays at 4, so this index stays in range.
-        scoreItems[round].GetComponent<ScoreItem>().ShowBlock(true);
+        scoreItems[round].ShowBlock(true);
     }
 
     /// <summary>

@@ -123,7 +123,7 @@ public class LANNetworkManage
                 }
                 ByteBuffer buffer = new ByteBuffer(dataReceived);
                 // This reads the frame length prefix that WriteMessage writes.
-                int length = buffer.ReadShort();
+                buffer.ReadShort();
                 string content = buffer.ReadString();
                 EventsManage.GetInstance().TriggerEvent(EventsKey.LanClientMessageReveice, content);
             }
@@ -161,7 +161,7 @@ public class LANNetworkManage
                     break;
                 }
                 ByteBuffer buffer = new ByteBuffer(dataReceived);
-                int length = buffer.ReadShort();
+                buffer.ReadShort();
                 string content = buffer.ReadString();
                 EventsManage.GetInstance().TriggerEvent(EventsKey.LanServerMessageReveice, content);
             }
@@ -208,7 +208,7 @@ public class LANNetworkManage
             {
                 byte[] dataReceived = ReceiveMessage(clientSocket);
                 ByteBuffer buffer = new ByteBuffer(dataReceived);
-                int length = buffer.ReadShort();
+                buffer.ReadShort();
                 string content = buffer.ReadString();
                 // Later reads wait as long as the host takes to send.
                 clientSocket.ReceiveTimeout = 0;
@@ -297,13 +297,11 @@ public class LANNetworkManage
     /// </summary>
     byte[] WriteMessage(byte[] message)
     {
-        MemoryStream memoryStream = null;
-        using (memoryStream = new MemoryStream())
+        using (MemoryStream memoryStream = new MemoryStream())
         {
             memoryStream.Position = 0;
             BinaryWriter binaryWriter = new BinaryWriter(memoryStream);
-            ushort len = (ushort)message.Length;
-            binaryWriter.Write(len);
+            binaryWriter.Write((ushort)message.Length);
             binaryWriter.Write(message);
             binaryWriter.Flush();
             return memoryStream.ToArray();

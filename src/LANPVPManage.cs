@@ -94,7 +94,7 @@ public class LANPVPManage : MonoBehaviour
 
     public void CreateHost()
     {
-        bool result = this.CreateHostWithName("Room1");
+        this.CreateHostWithName("Room1");
     }
 
     public void Refresh()
