@@ -121,7 +121,7 @@ public class BallController : MonoBehaviour
 
             // At z 9.6 the throw is over; the next step takes the else branch below, which returns
             // the ball to the pool and raises BowlOutArea.
-            if (ballTrans.position.z >= 9.6f)
+            if (ballTrans.position.z >= GlobalVariable.bowlOutAreaDistance)
             {
                 isOutArea = true;
                 GlobalVariable.gamePool.Despawn(ballShadow);
@@ -147,7 +147,7 @@ public class BallController : MonoBehaviour
         {
             // A throw starts once the finger has moved up more than 100 screen-scaled pixels since
             // the press.
-            if (Input.mousePosition.y - startVector.y > 100 * GlobalVariable.scaleX)
+            if (Input.mousePosition.y - startVector.y > GlobalVariable.minDragDistance * GlobalVariable.scaleX)
             {
                 pushed = true;
                 ballRigidbody.isKinematic = false;

@@ -181,7 +181,7 @@ public class GameManage : MonoBehaviour
         {
             if (tempNumBowl == 1)
             {
-                if (score == 10)
+                if (score == GlobalVariable.Round_Max_Score)
                 {
                     print("Strike全中");
                     scoreItems[round].isStrike = true;
@@ -206,7 +206,7 @@ public class GameManage : MonoBehaviour
             else if(tempNumBowl == 2)
             {
                 // A spare is when the two balls add up to 10, for example 7 then 3.
-                if (score + scoreItems[round].scores[0].Value == 10)
+                if (score + scoreItems[round].scores[0].Value == GlobalVariable.Round_Max_Score)
                 {
                     print("Spare补中");
                     scoreItems[round].isSpare = true;
@@ -226,7 +226,7 @@ public class GameManage : MonoBehaviour
         {
             if (tempNumBowl == 1)
             {
-                if (score == 10)
+                if (score == GlobalVariable.Round_Max_Score)
                 {
                     print("Strike全中");
                     scoreItems[round].isStrike = true;
@@ -249,7 +249,7 @@ public class GameManage : MonoBehaviour
                 //判断是不是第一个球是Strike//有可能是全中，两个Strike都会记录。
                 if (!scoreItems[round].isStrike)  //第一个球不是Strike
                 {
-                    if (scoreItems[round].scores[0].Value + score == 10)//第一球未全中，并且第二球加上第一球是全中
+                    if (scoreItems[round].scores[0].Value + score == GlobalVariable.Round_Max_Score)//第一球未全中，并且第二球加上第一球是全中
                     {
                         print("Spare补中");
                         scoreItems[round].isSpare = true;
@@ -282,7 +282,7 @@ public class GameManage : MonoBehaviour
                 }
                 else//第一个球是Strike
                 {
-                    if (score == 10)//第二个球是全中
+                    if (score == GlobalVariable.Round_Max_Score)//第二个球是全中
                     {
                         EventsManage.GetInstance().TriggerEvent(EventsKey.ShowTips, "strike");
                         ClearAllBottle();

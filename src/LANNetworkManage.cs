@@ -60,7 +60,7 @@ public class LANNetworkManage
     {
         IPAddress iPAddress = IPAddress.Parse(ipAddress);
         // The port must match the one used in ConnectToHost.
-        IPEndPoint iPEndPoint = new IPEndPoint(iPAddress, 12500);
+        IPEndPoint iPEndPoint = new IPEndPoint(iPAddress, GlobalVariable.LANPort);
         serverSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
         serverSocket.Bind(iPEndPoint);
         // The backlog is 2. The game expects only a single opponent.
@@ -192,7 +192,7 @@ public class LANNetworkManage
             clientSocket.ReceiveTimeout = 30000;
             try
             {
-                IPEndPoint iPEndPoint = new IPEndPoint(IPAddress.Parse(currentIp), 12500);
+                IPEndPoint iPEndPoint = new IPEndPoint(IPAddress.Parse(currentIp), GlobalVariable.LANPort);
                 clientSocket.Connect(iPEndPoint);
                 Debug.Log("连接服务器成功");
                

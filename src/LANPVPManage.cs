@@ -82,7 +82,7 @@ public class LANPVPManage : MonoBehaviour
             bool useNat = !Network.HavePublicAddress();
             // The server allows one connection on port 12500. NAT punch-through is used when the
             // peer has no public address.
-            if (Network.InitializeServer(1, 12500, useNat) != NetworkConnectionError.NoError) return false;
+            if (Network.InitializeServer(GlobalVariable.MAXConnect, GlobalVariable.LANPort, useNat) != NetworkConnectionError.NoError) return false;
             MasterServer.RegisterHost("PvP", hostName);
             return true;
         }

@@ -138,7 +138,7 @@ public class MultiPlayerBallController : MonoBehaviour
                 }
             }
 
-            if (ballTrans.position.z >= 9.6f)
+            if (ballTrans.position.z >= GlobalVariable.bowlOutAreaDistance)
             {
                 isOutArea = true;
             }
@@ -162,7 +162,7 @@ public class MultiPlayerBallController : MonoBehaviour
 
         if (Input.GetMouseButton(0))
         {
-            if (Input.mousePosition.y - startVector.y > 100 * GlobalVariable.scaleX)
+            if (Input.mousePosition.y - startVector.y > GlobalVariable.minDragDistance * GlobalVariable.scaleX)
             {
 				Singleton<GameMgr>.instance.SendShootInfo();
 

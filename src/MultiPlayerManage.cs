@@ -223,11 +223,11 @@ public class MultiPlayerManage : MonoBehaviour
         newRack = false;
         if (round[side] < 4)
         {
-            if (numBowl == 1 && score == 10)
+            if (numBowl == 1 && score == GlobalVariable.Round_Max_Score)
             {
                 item.isStrike = true;
             }
-            if (numBowl == 2 && score + item.scores[0].Value == 10)
+            if (numBowl == 2 && score + item.scores[0].Value == GlobalVariable.Round_Max_Score)
             {
                 item.isSpare = true;
             }
@@ -240,12 +240,12 @@ public class MultiPlayerManage : MonoBehaviour
         }
         else
         {
-            if (numBowl == 1 && score == 10)
+            if (numBowl == 1 && score == GlobalVariable.Round_Max_Score)
             {
                 item.isStrike = true;
                 newRack = true;
             }
-            else if (numBowl == 2 && (item.isStrike ? score == 10 : item.scores[0].Value + score == 10))
+            else if (numBowl == 2 && (item.isStrike ? score == GlobalVariable.Round_Max_Score : item.scores[0].Value + score == GlobalVariable.Round_Max_Score))
             {
                 item.isSpare = !item.isStrike;
                 newRack = true;

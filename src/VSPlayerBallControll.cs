@@ -276,7 +276,7 @@ public class VSPlayerBallController : MonoBehaviour {
                         }
 
                         // The next FixedUpdate despawns the ball and raises BowlOutArea.
-                        if (ballTrans.position.z >= 9.6f)
+                        if (ballTrans.position.z >= GlobalVariable.bowlOutAreaDistance)
                         {
                             isOutArea = true;
                         }
@@ -344,7 +344,7 @@ public class VSPlayerBallController : MonoBehaviour {
                     }
 
                 }
-                if (ballTrans.position.z >= 9.6f)
+                if (ballTrans.position.z >= GlobalVariable.bowlOutAreaDistance)
                 {
                     isOutArea = true;
                 }
@@ -374,7 +374,7 @@ public class VSPlayerBallController : MonoBehaviour {
         {
             // Launch happens once the touch has moved up more than 100 × scaleX pixels from where
             // it started.
-            if (Input.mousePosition.y - startVector.y > 100 * GlobalVariable.scaleX)
+            if (Input.mousePosition.y - startVector.y > GlobalVariable.minDragDistance * GlobalVariable.scaleX)
             {
                 pushed = true;
                 ballRigidbody.isKinematic = false;
