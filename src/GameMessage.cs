@@ -88,7 +88,7 @@ public class GameMessage : MonoBehaviour {
                 rewardObject.transform.Find("Bg").Find("RewardCoins").gameObject.SetActive(true);
                 rewardObject.transform.Find("Bg").Find("RewardGems").gameObject.SetActive(false);
                 rewardObject.transform.Find("Bg").Find("RewardModel").gameObject.SetActive(false);
-                rewardObject.transform.Find("Bg").Find("RewardCoins").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
+                rewardObject.transform.Find("Bg").Find("RewardCoins").Find("Text").GetComponent<Text>().text = "+" + fields[1];
                 // The balance changes before RefreshPlayerInfo fires, so listeners read the new
                 // value.
                 GlobalVariable.currentPlayer.playerCoins += int.Parse(fields[1]);
@@ -98,7 +98,7 @@ public class GameMessage : MonoBehaviour {
                 rewardObject.transform.Find("Bg").Find("RewardCoins").gameObject.SetActive(false);
                 rewardObject.transform.Find("Bg").Find("RewardGems").gameObject.SetActive(true);
                 rewardObject.transform.Find("Bg").Find("RewardModel").gameObject.SetActive(false);
-                rewardObject.transform.Find("Bg").Find("RewardGems").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
+                rewardObject.transform.Find("Bg").Find("RewardGems").Find("Text").GetComponent<Text>().text = "+" + fields[1];
                 GlobalVariable.currentPlayer.playerJewel += int.Parse(fields[1]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
                 break;
@@ -106,8 +106,8 @@ public class GameMessage : MonoBehaviour {
                 rewardObject.transform.Find("Bg").Find("RewardCoins").gameObject.SetActive(true);
                 rewardObject.transform.Find("Bg").Find("RewardGems").gameObject.SetActive(true);
                 rewardObject.transform.Find("Bg").Find("RewardModel").gameObject.SetActive(false);
-                rewardObject.transform.Find("Bg").Find("RewardCoins").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
-                rewardObject.transform.Find("Bg").Find("RewardGems").Find("Text").GetComponent<Text>().text = "+" + fields[2]; ;
+                rewardObject.transform.Find("Bg").Find("RewardCoins").Find("Text").GetComponent<Text>().text = "+" + fields[1];
+                rewardObject.transform.Find("Bg").Find("RewardGems").Find("Text").GetComponent<Text>().text = "+" + fields[2];
                 GlobalVariable.currentPlayer.playerCoins += int.Parse(fields[1]);
                 GlobalVariable.currentPlayer.playerJewel += int.Parse(fields[2]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
@@ -217,7 +217,7 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Coin").gameObject.SetActive(true);
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(false);
                 moneyObject.transform.Find("Exp").gameObject.SetActive(false);
-                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
+                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "+" + fields[1];
                 GlobalVariable.currentPlayer.playerCoins += int.Parse(fields[1]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
                 break;
@@ -225,7 +225,7 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(true);
                 moneyObject.transform.Find("Coin").gameObject.SetActive(false);
                 moneyObject.transform.Find("Exp").gameObject.SetActive(false);
-                moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
+                moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "+" + fields[1];
                 GlobalVariable.currentPlayer.playerJewel += int.Parse(fields[1]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
                 break;
@@ -233,7 +233,7 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Exp").gameObject.SetActive(true);
                 moneyObject.transform.Find("Coin").gameObject.SetActive(false);
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(false);
-                moneyObject.transform.Find("Exp").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
+                moneyObject.transform.Find("Exp").Find("Text").GetComponent<Text>().text = "+" + fields[1];
                 GlobalVariable.currentPlayer.playerExp += int.Parse(fields[1]);
                 while (GlobalVariable.currentPlayer.playerExp >= GlobalVariable.currentLevelUpExp)
                 {
@@ -252,7 +252,7 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Coin").gameObject.SetActive(true);
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(false);
                 moneyObject.transform.Find("Exp").gameObject.SetActive(false);
-                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "-" + fields[1]; ;
+                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "-" + fields[1];
                 GlobalVariable.currentPlayer.playerCoins -= int.Parse(fields[1]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
                 break;
@@ -260,7 +260,7 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(true);
                 moneyObject.transform.Find("Coin").gameObject.SetActive(false);
                 moneyObject.transform.Find("Exp").gameObject.SetActive(false);
-                moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "-" + fields[1]; ;
+                moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "-" + fields[1];
                 GlobalVariable.currentPlayer.playerJewel -= int.Parse(fields[1]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Jewel");
                 break;
@@ -268,8 +268,8 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Coin").gameObject.SetActive(true);
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(true);
                 moneyObject.transform.Find("Exp").gameObject.SetActive(false);
-                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
-                moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "+" + fields[2]; ;
+                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "+" + fields[1];
+                moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "+" + fields[2];
                 GlobalVariable.currentPlayer.playerCoins += int.Parse(fields[1]);
                 GlobalVariable.currentPlayer.playerJewel += int.Parse(fields[2]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
@@ -279,8 +279,8 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Coin").gameObject.SetActive(true);
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(true);
                 moneyObject.transform.Find("Exp").gameObject.SetActive(false);
-                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
-                moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "-" + fields[2]; ;
+                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "+" + fields[1];
+                moneyObject.transform.Find("Jewel").Find("Text").GetComponent<Text>().text = "-" + fields[2];
                 GlobalVariable.currentPlayer.playerCoins += int.Parse(fields[1]);
                 GlobalVariable.currentPlayer.playerJewel -= int.Parse(fields[2]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
@@ -290,8 +290,8 @@ public class GameMessage : MonoBehaviour {
                 moneyObject.transform.Find("Coin").gameObject.SetActive(true);
                 moneyObject.transform.Find("Jewel").gameObject.SetActive(false);
                 moneyObject.transform.Find("Exp").gameObject.SetActive(true);
-                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "+" + fields[1]; ;
-                moneyObject.transform.Find("Exp").Find("Text").GetComponent<Text>().text = "+" + fields[2]; ;
+                moneyObject.transform.Find("Coin").Find("Text").GetComponent<Text>().text = "+" + fields[1];
+                moneyObject.transform.Find("Exp").Find("Text").GetComponent<Text>().text = "+" + fields[2];
                 GlobalVariable.currentPlayer.playerCoins += int.Parse(fields[1]);
                 GlobalVariable.currentPlayer.playerExp += int.Parse(fields[2]);
                 EventsManage.GetInstance().TriggerEvent(EventsKey.RefreshPlayerInfo, "Coin");
